@@ -1,0 +1,7 @@
+using Debugor;
+using UnityEngine;
+
+/// <summary>
+/// Shared base of the Addr media loaders; it has no members.
+/// </summary>
+public class AddrMediaBase {}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Lanravex/+ condev.dialog", order = 1)]
+public class DataDialogCondition : DataConditionnalEvent {
+
+}

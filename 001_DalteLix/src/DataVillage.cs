@@ -1,0 +1,12 @@
+using DalteLix.Map;
+using GameplayFeature = GameplayFeatureVillage;
+using UnityEngine;
+using MiplayFeature = GuardianData.MiplayFeature;
+
+/// <summary>
+/// Empty asset type kept as a menu-creatable village data holder.
+/// </summary>
+[CreateAssetMenu(menuName = "Lanravex/Engine/village data", order = 1)]
+public class DataVillage: ScriptableObject
+{
+}

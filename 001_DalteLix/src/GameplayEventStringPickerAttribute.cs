@@ -1,0 +1,9 @@
+using DalteLix.MagicAttributes;
+using UnityEngine;
+
+/// <summary>
+/// Marks a string field for a gameplay event picker.
+/// </summary>
+public class GameplayEventStringPickerAttribute : PropertyAttribute
+{
+}

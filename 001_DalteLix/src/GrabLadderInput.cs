@@ -1,0 +1,45 @@
+using UnityEngine;
+using DalteLix.Fsm;
+
+/// <summary>
+/// Grabs a ladder when the stick is pushed vertically next to one.
+/// </summary>
+public class GrabLadderInput : MachinaState
+{
+	private KappaToMove kappaToMove;
+	private KappaToUseUmbrella kappaToUseUmbrella;
+	private KappaToClimb kappaToClimb;
+
+	public override void OnEnter()
+	{
+		base.OnEnter();
+
+		InitAction(out kappaToMove, false);
+		InitAction(out kappaToUseUmbrella, false);
+		InitAction(out kappaToClimb, false);
+	}
+
+	public override void OnVerticalJoyLeft(float value)
+	{
+		base.OnVerticalJoyLeft(value);
+
+		if (kappaToClimb == null)
+		{
+			return;
+		}
+
+		if (VerticalJoyLeftIsInactive())
+		{
+			return;
+		}
+
+		if (kappaToClimb.CanGrabLadder(value))
+		{
+			// Walking stops and the umbrella closes before switching, so neither carries onto the
+			// ladder.
+			kappaToMove?.Stop();
+			kappaToUseUmbrella?.CloseUmbrella();
+			SetControllerState<MastaOnLadderInput>();
+		}
+	}
+}

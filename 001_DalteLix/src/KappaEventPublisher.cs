@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker base for parts that raise events.
+/// </summary>
+public abstract class KappaEventPublisher : KappaBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker base for parts that supply information.
+/// </summary>
+public abstract class KappaInfoProvider : KappaBase
+{
+}

@@ -1,0 +1,5 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+
+public class LabyVideoSkipButton : MonoBehaviour {}

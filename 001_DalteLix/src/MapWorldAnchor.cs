@@ -1,0 +1,3 @@
+public abstract class MapWorldAnchor : TiniesObjectUpdateOptIn {
+    public abstract bool isTarget(string filter);
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to the conditional dialog base.
+/// </summary>
+public class OisterActivityBlackboard : OisterActivityDialogsCond
+{ } // OisterActivityBlackboard

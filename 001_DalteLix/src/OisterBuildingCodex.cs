@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty subclass; codex signatures are moved offscreen in OisterBuildable.build.
+/// </summary>
+public class OisterBuildingCodex : OisterBuilding
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Shared base for liquid actors.
+/// </summary>
+public abstract class OisterLiquid : OisterActor<BrainBase>
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+
+// a simple OK exit window
+public class OkWindow : MonoBehaviour {
+}

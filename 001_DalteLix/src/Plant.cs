@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Atom type with no behaviour of its own.
+/// </summary>
+public class Plant : TiniesAtom
+{
+
+}

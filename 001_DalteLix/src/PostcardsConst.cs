@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty container for postcard constants.
+/// </summary>
+public class PostcardsConst
+{
+}

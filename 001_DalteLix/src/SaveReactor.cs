@@ -1,0 +1,7 @@
+/// <summary>
+/// Only holds a reference to a checker.
+/// </summary>
+public class SaveReactor : TiniesObject
+{
+  public SaveChecker checker;
+}

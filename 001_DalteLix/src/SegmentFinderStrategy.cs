@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SegmentFinderStrategy<T> : FinderStrategy where T : OisterFindable
+{
+    public SegmentFinderStrategy(KappaFinder finder) : base(finder)
+    {
+    }
+}

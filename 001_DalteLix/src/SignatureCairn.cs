@@ -1,0 +1,9 @@
+using UnityEngine;
+using MiomeEditor;
+
+[CreateAssetMenu(menuName = "Lanravex/Signatures/ +cairn", order = 1)]
+public class SignatureCairn : SignatureEncyclopedia
+{
+  [Header("cairns unlocks")]
+  [MiomeStringPicker] public string[] miomes;
+}

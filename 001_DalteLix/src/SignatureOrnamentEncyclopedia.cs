@@ -1,0 +1,14 @@
+using AYellowpaper.SerializedCollections;
+using ScriptableObjectDropdown;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Adds no members; only the asset type and its menu entry differ.
+/// </summary>
+[CreateAssetMenu(menuName = "Lanravex/Signatures/ornamentEncycloItem", order = 1)]
+public class SignatureOrnamentEncyclopedia : SignatureEncyclopedia
+{
+    
+}

@@ -1,0 +1,18 @@
+using AYellowpaper.SerializedCollections;
+using console.view;
+using Dreamteck.Splines;
+using PlayMaker.Actions;
+using PlayMaker.FsmTemplates;
+using System.Runtime.CompilerServices;
+using DalteLix.Factory;
+using UnityEditor;
+using UnityEngine;
+using UnityEngine.U2D;
+
+/// <summary>
+/// Adds no members of its own; only the type sets panorama assets apart.
+/// </summary>
+[CreateAssetMenu(menuName = "Lanravex/Signatures/+panorama", order = 1)]
+public class SignaturePanorama : SignatureEncyclopedia
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine.Timeline;
+
+public class Tarker : Marker
+{
+
+}

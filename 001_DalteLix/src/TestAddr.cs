@@ -1,0 +1,17 @@
+using System.Collections;
+using UnityEngine;
+
+using fwp.appendix;
+
+/// <summary>
+/// Start only waits one frame and does nothing after.
+/// </summary>
+public class TestAddr : MonoBehaviour
+{
+
+    IEnumerator Start()
+    {
+        yield return null;
+    }
+
+}

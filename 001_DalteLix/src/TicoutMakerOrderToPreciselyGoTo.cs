@@ -1,0 +1,21 @@
+using HutongGames.PlayMaker;
+using UnityEngine;
+
+public class TicoutMakerOrderToPreciselyGoTo : FsmStateTicoutOrderAction
+{
+    [ObjectType(typeof(Transform)), RequiredField]
+    public FsmObject destination;
+    public MovementPace moveType;
+
+    /// <summary>
+    /// The cast yields null when destination is unset or is not a Transform.
+    /// </summary>
+    protected override TicoutOrder CreateOrder()
+    {
+        return new TicoutOrderToPreciselyGoTo()
+        {
+            destination = destination.Value as Transform,
+            movementPace = moveType
+        };
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using DalteLix.Tico;
+using UnityEngine;
+using DalteLix.Singleton;
+
+/// <summary>
+/// Opens the codex overlay and switches to the requested tab.
+/// </summary>
+[Serializable]
+public class TicoutOpenCodex : Ticout
+{
+	public MetaType tabToFocus;
+
+	override public void Execute(Action onDone)
+	{
+		TiniesOverlay.openOverlay<OverlayEncyclopedia>(TiniesOverlays.codex,cml);
+	}
+
+	/// <summary>
+	/// Runs once the overlay is open; a tab that cannot be shown logs an error.
+	/// </summary>
+	void cml(OverlayEncyclopedia ovl){
+		if(!ovl.openCodex (tabToFocus)){
+			Debug.LogError("can't swap to tab "+tabToFocus);
+		}
+	}
+}

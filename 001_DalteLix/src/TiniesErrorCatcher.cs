@@ -1,0 +1,9 @@
+using fwp.debug;
+
+/// <summary>
+/// Uses ErrorCatcherDisplay unchanged.
+/// </summary>
+public class TiniesErrorCatcher : ErrorCatcherDisplay
+{
+
+}

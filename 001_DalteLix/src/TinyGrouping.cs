@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty marker type used to group objects.
+/// </summary>
+public class TinyGrouping : TiniesObject
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty component.
+/// </summary>
+public class TinySfx : MonoBehaviour
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
+/// <summary>
+/// Obsolete window kept without content.
+/// </summary>
+[System.Obsolete]
+public class UiInfoWindow : TinyObjectUi
+{
+}

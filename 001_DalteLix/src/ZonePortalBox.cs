@@ -1,0 +1,6 @@
+using System;
+
+[Obsolete("utiliser ZopoTico a la place")]
+public class ZonePortalBox : ZopoTico
+{
+}

@@ -1,0 +1,6 @@
+using System;
+
+[Obsolete("utiliser ZonePortalInvert a la place")]
+public class ZonePortalGate : ZopoTico
+{
+}

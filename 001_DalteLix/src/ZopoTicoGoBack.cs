@@ -1,0 +1,37 @@
+using UnityEngine;
+using DalteLix.Ki;
+using DalteLix.Ticonds;
+using DalteLix.Tico;
+
+/// <summary>
+/// Portal that sends the selected character walking back to goBackPivot, and keeps the blocker
+/// collider on only while materialized.
+/// </summary>
+public class ZopoTicoGoBack : ZonePortalInvert
+{
+    public Transform goBackPivot;
+    public BoxCollider2D blocker;
+
+    protected override void reactMaterialize()
+    {
+        base.reactMaterialize();
+        blocker.enabled = true;
+    }
+    protected override void reactDematerialize()
+    {
+        base.reactDematerialize();
+        blocker.enabled = false;
+    }
+
+    protected override void reactCrossIn(iZoneCrosser crosser)
+    {
+        base.reactCrossIn(crosser);
+        new TicoutOrderToGoTo()
+        {
+            // Orders the currently selected brain, not necessarily the crosser.
+            brainToOrder = BrainSelector.Selected(),
+            destination = goBackPivot,
+            movementPace = DalteLix.Ki.Movor.MovementPace.Walk
+        }.Execute();
+    }
+}

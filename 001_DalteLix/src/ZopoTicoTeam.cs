@@ -1,0 +1,16 @@
+using UnityEngine;
+using DalteLix.Tico;
+using DalteLix.Ticonds;
+
+/// <summary>
+/// ZopoTico that also turns on the team check.
+/// </summary>
+public class ZopoTicoTeam : ZopoTico
+{
+    protected override void setupInternal()
+    {
+        base.setupInternal();
+        optinTeamCheck();
+    }
+
+}

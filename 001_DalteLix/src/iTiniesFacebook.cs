@@ -1,0 +1,11 @@
+using fwp.industries.facebook;
+using UnityEngine;
+using UnityEngine.Rendering;
+using static PhotoModeController;
+
+/// <summary>
+/// Empty marker: it adds no members and groups game types apart from other IFacebook types.
+/// </summary>
+public interface iTiniesFacebook : IFacebook
+{
+}
