@@ -1,5 +1,4 @@
 using MackySoft.SerializeReferenceExtensions;
-using DalteLix.MagicAttributes;
 using UnityEngine;
 
 namespace DalteLix.Animotion

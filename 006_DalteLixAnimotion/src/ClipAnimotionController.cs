@@ -1,6 +1,5 @@
 using System;
 using Cysharp.Threading.Tasks;
-using MagicAttributes;
 using UnityEngine;
 
 namespace DalteLix.Animotion {

@@ -1,4 +1,3 @@
-using MagicAttributes;
 using UnityEngine;
 
 namespace DalteLix.Animotion {

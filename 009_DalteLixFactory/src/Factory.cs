@@ -10,6 +10,7 @@ namespace DalteLix.Factory
     public abstract class Factory<T> : ICreator<T>, IRecycler<T>, IDisposable where T : class, IProduct
     {
         protected Stack<T> stack { get; private set; }
+        readonly List<T> inUse = new List<T>();
         protected Factory()
         {
             stack = new Stack<T>();
@@ -41,6 +42,7 @@ namespace DalteLix.Factory
             } while (product == null);
 
             product.Initialize();
+            inUse.Add(product);
             return product;
         }
         T GetOrCreateProduct()
@@ -55,7 +57,7 @@ namespace DalteLix.Factory
         
         public void RecycleAll()
         {
-            foreach (var product in stack)
+            foreach (var product in inUse.ToArray())
             {
                 Recycle(product);
             }
@@ -72,6 +74,7 @@ namespace DalteLix.Factory
             }
 
             product.Recycle();
+            inUse.Remove(product);
             stack.Push(product);
         }
 

@@ -4,6 +4,8 @@ using UnityEngine;
 
 namespace DalteLix.Phyla
 {
+    using Debug = UnityEngine.Debug;
+
     [System.Serializable]
     public abstract class Phyla: ICloneable
     {

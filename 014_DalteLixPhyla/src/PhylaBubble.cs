@@ -3,6 +3,8 @@ using UnityEngine;
 
 namespace DalteLix.Phyla
 {
+    using Debug = UnityEngine.Debug;
+
     [System.Serializable]
     public class PhylaBubble : Phyla
     {

@@ -2,6 +2,8 @@ using UnityEngine;
 
 namespace DalteLix.Singleton
 {
+    using Debug = UnityEngine.Debug;
+
     public abstract class SingletonMono<T> : MonoBehaviour where T : Component
     {
         private static T _instance;

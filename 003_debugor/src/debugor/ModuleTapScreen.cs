@@ -69,7 +69,7 @@ namespace debugor {
         }
 
         public virtual Vector2 tapScreenPosition() {
-            return Mouse.current.position.ReadDefaultValue();
+            return Mouse.current.position.ReadValue();
         }
         
         public void drawGizmos()

@@ -3,6 +3,8 @@ using UnityEngine.UI;
 
 namespace DalteLix.UIComponent
 {
+    using Debug = UnityEngine.Debug;
+
     public class UIComponentImage : UIComponent
     {
         [Header("Components")]

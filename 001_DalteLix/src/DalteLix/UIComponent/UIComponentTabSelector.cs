@@ -9,6 +9,8 @@ using UnityEngine.UI;
 
 namespace DalteLix.UIComponent
 {
+	using Debug = UnityEngine.Debug;
+
 	[System.Serializable]
 	public class FeedbackTab_Data
 	{

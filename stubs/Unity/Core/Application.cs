@@ -1,0 +1,92 @@
+// Stand-in for UnityEngine's Application: a player that runs in the stand-in loop; folders under the system temp folder.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        LinuxPlayer = 13,
+        LinuxEditor = 16,
+        Switch = 32,
+        LinuxHeadlessSimulation = 35,
+        EmbeddedLinuxArm64 = 39,
+        EmbeddedLinuxX64 = 41,
+        LinuxServer = 43,
+        WindowsServer = 44,
+        OSXServer = 45
+    }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            LogCallback cb = logMessageReceived;
+            if (cb != null)
+            {
+                cb(condition, stackTrace, type);
+            }
+        }
+
+        static string Root => Path.Combine(Path.GetTempPath(), "DalteLix");
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                string path = Path.Combine(Root, "persistent");
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+
+        public static string dataPath => Path.Combine(Root, "Data");
+
+        public static string streamingAssetsPath => Path.Combine(Root, "Data", "StreamingAssets");
+
+        public static bool isPlaying => true;
+
+        public static bool isEditor => false;
+
+        public static RuntimePlatform platform
+        {
+            get
+            {
+                if (OperatingSystem.IsWindows())
+                {
+                    return RuntimePlatform.WindowsPlayer;
+                }
+                return OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
+            }
+        }
+
+        public static string version => "1.0";
+
+        public static int targetFrameRate { get; set; } = -1;
+
+        internal static bool s_QuitRequested;
+
+        public static void Quit()
+        {
+            s_QuitRequested = true;
+        }
+
+        public static void OpenURL(string url)
+        {
+        }
+
+        internal static void Reset()
+        {
+            s_QuitRequested = false;
+            targetFrameRate = -1;
+        }
+    }
+}
