@@ -50,10 +50,8 @@ namespace UnityEngine
         public float GetFloat(int id) => parameters.TryGetValue(id, out object value) && value is float f ? f : 0f;
         public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
         public void SetInteger(int id, int value) => parameters[id] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(StringToHash(name), out object value) && value is int i ? i : 0;
         public void SetTrigger(string name) => parameters[StringToHash(name)] = true;
         public void SetTrigger(int id) => parameters[id] = true;
-        public void ResetTrigger(string name) => parameters[StringToHash(name)] = false;
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
         {
@@ -93,6 +91,5 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length { get; set; } = 1f;
-        public float frameRate { get; set; } = 60f;
     }
 }

@@ -21,15 +21,11 @@ namespace UnityEngine.Playables
         private Handle handle;
 
         public static PlayableGraph Create() => new PlayableGraph { handle = new Handle() };
-        public static PlayableGraph Create(string name) => Create();
 
         public bool IsValid() => handle != null && !handle.destroyed;
         public void Destroy() => handle.destroyed = true;
         public void SetTimeUpdateMode(DirectorUpdateMode value) => handle.mode = value;
-        public DirectorUpdateMode GetTimeUpdateMode() => handle.mode;
         public void Evaluate(float deltaTime = 0f) => handle.time += deltaTime;
-
-        internal double time => handle.time;
     }
 
     public struct Playable

@@ -70,24 +70,12 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
-        public Vector2 size { get; set; }
 
         protected override Bounds defaultLocalBounds => sprite != null ? sprite.bounds : base.defaultLocalBounds;
     }
 
     public class Shader : Object
     {
-        public static Shader Find(string name)
-        {
-            return new Shader { name = name };
-        }
-
-        public static int PropertyToID(string name)
-        {
-            return Animator.StringToHash(name);
-        }
     }
 
     public class Material : Object
