@@ -1,4 +1,3 @@
-using Debugor;
 using UnityEngine;
 
 /// <summary>

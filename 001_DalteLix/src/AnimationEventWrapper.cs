@@ -1,5 +1,6 @@
 using FMODUnity;
 using UnityEngine;
+using fwp.localizator;
 
 /// <summary>
 /// Animation event receivers that forward play, stop and key-off to the audio wrapper, logging

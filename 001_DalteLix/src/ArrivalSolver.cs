@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Cinemachine;
 using fwp.halpers;
-using fwp.halpers.yield;
-using DalteLix.Flag;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Serialization;

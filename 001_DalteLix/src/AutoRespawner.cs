@@ -1,21 +1,16 @@
 using Cysharp.Threading.Tasks;
-using Cysharp.Threading.Tasks.Linq;
-using Cysharp.Threading.Tasks.Triggers;
 using System;
-using DalteLix.FwkThreading;
 using DalteLix.Newton;
 using DalteLix.PubSub;
 using DalteLix.Singleton;
-using TinyPolyCommon.Halpers;
 using UnityEngine;
-using TinyBuildor;
 using static ab.fwp.buildor.UnityComponentFetcher;
-using ConditionalExpressionNamespace;
 
 using Cinemachine;
 using MackySoft.SerializeReferenceExtensions;
 using DalteLix.Anify;
 using UnityEngine.Events;
+using fwp.localizator;
 
 public class AutoRespawner : TiniesObject
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using DalteLix.Fsm;
-using DalteLix.Brain;
 
 /// <summary>
 /// While selected, revives dead team members one at a time and recruits each one back into the

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Cinemachine;
-using UnityEngine.InputSystem.UI;
 using fwp.industries;
 
 public class BenchSpawner : TiniesObjectUpdate, ISelectableButton, ISelectableDpad {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.UIElements;
-using UnityEngine.Profiling;
 using FMODUnity;
 using System.Diagnostics.Tracing;
 using FMOD.Studio;

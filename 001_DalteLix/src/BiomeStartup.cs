@@ -12,8 +12,7 @@ using fwp.buzz;
 using fwp.halpers;
 using fwp.verbosity;
 using Cysharp.Threading.Tasks;
-using FmodWrapper;
-using DalteLix.Fader.Transitions.Animations;
+using static FmodWrapper;
 
 /// <summary>
 /// Drives one region entry from start to reveal, then destroys its own GameObject; only one may

@@ -1,4 +1,3 @@
-using ab.fwp.localizator;
 using DalteLix.Singleton;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using fwp.industries;
 using fwp.industries.facebook;
-using fwp.industries.transport;
 
 
 /// <summary>

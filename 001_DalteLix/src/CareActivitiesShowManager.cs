@@ -1,13 +1,10 @@
 using fwp.halpers;
-using Modules.Bbox.Script;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using DalteLix.Anify;
 using DalteLix.Displayable;
 using DalteLix.Factory;
-using DalteLix.Verbosity;
-using TiniesConstruction;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -92,7 +89,7 @@ public class CareActivitiesShowManager : TiniesVillageObject, iTiniesSavable, fw
     [SerializeField, ReadOnly] private uint cleanActivitiesNumber;
     [Header("Care Activities")]
     [SerializeField, ReadOnly] private bool isHardlock;
-    [SerializeField, fwp.halpers.ReadOnly] private PopulationInfo population;
+    [SerializeField, ReadOnly] private PopulationInfo population;
 
     [System.Serializable]
     public struct PopulationInfo

@@ -1,8 +1,5 @@
 using UnityEngine;
-using fwp.industries.halpers;
-using fwp.industries.localizator;
 using DalteLix.Fader;
-using fwp.industries.verbosity;
 
 /// <summary>
 /// Gere l'activiter de nettoyage du frigo

@@ -1,6 +1,5 @@
 using UnityEngine;
 using FMODUnity;
-using fwp.industries.verbosity;
 
 /// <summary>
 /// Gere l'activite de nettoyage d'un objet salissable

@@ -1,4 +1,3 @@
-using fwp.byol;
 using System;
 using UnityEngine;
 using UnityEngine.Rendering;

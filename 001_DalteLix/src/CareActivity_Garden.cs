@@ -1,8 +1,5 @@
 using UnityEngine;
 using fwp.industries;
-using fwp.industries.localizator;
-using fwp.industries.halpers;
-using fwp.industries.verbosity;
 using DalteLix.Anify;
 using System.Collections;
 

@@ -1,9 +1,6 @@
 using UnityEngine;
 using FMODUnity;
-using fwp.industries.verbosity;
 using System.Collections;
-using fwp.industries.halpers;
-using fwp.industries.localizator;
 using DalteLix.Fader;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using fwp.halpers.yield;
 using fwp.industries.facebook;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using DalteLix;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 public class ConstructionReadyUI : TiniesObject
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using fwp.halpers;
-using DalteLix.MagicAttributes;
 using UnityEngine;
 
 /*

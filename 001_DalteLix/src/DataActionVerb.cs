@@ -1,4 +1,3 @@
-using DalteLix.Lockers;
 using DalteLix.Singleton;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Cinemachine;
-using UnityEngine.VirtualTexturing;
 
 /// <summary>
 /// Animatic data; addressables live under a separate folder from plain videos.

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Telsanor;
 using fwp.industries;
 [CreateAssetMenu(menuName = "Lanravex/Benchmark/new facto signatures[]", order = 1)]
 public class DataFactorySignatures : ScriptableObject

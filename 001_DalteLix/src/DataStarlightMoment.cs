@@ -1,24 +1,6 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// One tint per moment, read by the sun through the profile.
-/// </summary>
-[Serializable]
-public struct StarlightMoment
-{
-    public Color tint;
-}
-
-[Serializable]
-public enum StarlightMoments
-{
-    aube,
-    jour,
-    crepuscule,
-    nuit,
-}
-
 [Serializable]
 public enum StarlightHalfDay
 {

@@ -50,6 +50,9 @@ public class DataStarlightProfil : ScriptableObject
     }
 }
 
+/// <summary>
+/// One tint per moment, read by the sun through the profile.
+/// </summary>
 [Serializable]
 public class StarlightMoment
 {

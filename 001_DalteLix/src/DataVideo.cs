@@ -1,6 +1,5 @@
 using UnityEngine;
 using Cinemachine;
-using UnityEngine.VirtualTexturing;
 
 /// <summary>
 /// Video data asset; the played flag is stored as a postcard keyed by the uid.

@@ -1,6 +1,5 @@
 using System;
 using debugor;
-using DalteLix.PlayerInput;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.InputSystem;
+using fwp.localizator;
 
 /// <summary>
 /// Debug-only tool that teleports the whole group of the currently selected tiny to a clicked or

@@ -1,5 +1,4 @@
 using DalteLix.Phyla;
-using DalteLix.MagicAttributes;
 using UnityEngine;
 
 public class DialogSpeakerAnimator

@@ -1,4 +1,3 @@
-using DalteLix.Fsm;
 using UnityEngine;
 
 /// <summary>
@@ -17,14 +16,14 @@ public class DiveInput : MachinaState
         InitAction(out kappaToDive, false);
     }
 
-    public override bool OnButtonDown(UnityEngine.InputSystem.InputButtons buttonType)
+    public override bool OnButtonDown(InputButtons buttonType)
     {
         if (base.OnButtonDown(buttonType))
         {
             return true;
         }
 
-        bool pressDive = buttonType == UnityEngine.InputSystem.InputButtons.PAD_WEST;
+        bool pressDive = buttonType == InputButtons.PAD_WEST;
         // The press stays unhandled when no dive is possible, so other states can still use the
         // west button.
         if (pressDive && OnDiveButtonDown())

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using fwp.save;
 using System.Linq;
-using fwp.debugor;
-using ysl.collections;
 
 #region tinies needs
 

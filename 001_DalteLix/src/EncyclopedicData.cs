@@ -1,7 +1,6 @@
 using System;
 using fwp.save;
 using UnityEngine;
-using fwp.ql;
 
 
 

@@ -1,4 +1,3 @@
-using DalteLix.FwkThreading;
 using System.Collections;
 using UnityEngine;
 using static UnityEngine.Debug;

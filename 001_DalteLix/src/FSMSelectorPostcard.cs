@@ -1,4 +1,3 @@
-using fwp.gadgets;
 using fwp.verbosity;
 using UnityEngine;
 using HutongGames.PlayMaker;

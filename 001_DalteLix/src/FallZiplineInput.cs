@@ -1,5 +1,4 @@
 using UnityEngine.InputSystem;
-using DalteLix.Fsm;
 using UnityEngine;
 
 /// <summary>

@@ -5,7 +5,6 @@ using DalteLix.Singleton;
 using TriangleNet.Geometry;
 using TriangleNet.Meshing;
 using UnityEngine;
-using UnityEngine.PlayerLoop;
 
 [Obsolete("use FuildSurfaceVisual instead ?")]
 public class FluidVisual : TiniesObjectUpdate

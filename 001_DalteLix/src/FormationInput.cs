@@ -1,7 +1,5 @@
 using UnityEngine;
-using DalteLix.Fsm;
 using UnityEngine.InputSystem;
-using DalteLix.Brain;
 
 /// <summary>
 /// D-pad orders to the group: east follow, west follow closely, north stack, south leave; holding a

@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using Modularity.Venus;
 using UnityEngine;
 
 /// <summary>

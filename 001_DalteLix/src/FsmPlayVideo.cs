@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using DalteLix.Phyla.Miome;
 
 /// <summary>
 /// Finishes only when the video command calls back.

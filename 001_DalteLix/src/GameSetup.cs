@@ -1,6 +1,4 @@
 using fwp.buzz;
-using ab.fwp.verbosity;
-using fwp.input;
 using UnityEngine;
 using System.Collections;
 

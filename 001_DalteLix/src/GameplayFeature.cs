@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using fwp.save;
 
 public static class GameplayFeatureExtensions
 {

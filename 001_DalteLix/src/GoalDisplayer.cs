@@ -4,7 +4,6 @@ using DalteLix.Anify;
 using DalteLix.Singleton;
 using TMPro;
 using UnityEngine;
-using MagicAttributes;
 
 
 public class GoalDisplayer : TiniesObject

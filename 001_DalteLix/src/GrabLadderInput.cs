@@ -1,5 +1,4 @@
 using UnityEngine;
-using DalteLix.Fsm;
 
 /// <summary>
 /// Grabs a ladder when the stick is pushed vertically next to one.

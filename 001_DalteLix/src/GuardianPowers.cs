@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Diagnostics;
 
 public class GuardianPowers : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DalteLix.Fsm;
 
 public class HorizontalMoveInput : MachinaState
 {

@@ -1,4 +1,3 @@
-using DalteLix.Fsm;
 
 /// <summary>
 /// Hands over to the fluid surface state once the creature is more than 60% submerged and still

@@ -1,5 +1,3 @@
-using prompto;
-using DalteLix.Haptic;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;

@@ -1,4 +1,3 @@
-using DalteLix.Fsm;
 using UnityEngine.InputSystem;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine.InputSystem;
-using DalteLix.Fsm;
 
 /// <summary>
 /// The west button starts a job; it counts as handled only when the work starts.

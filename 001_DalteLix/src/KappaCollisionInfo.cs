@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Library.Engine;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System.Linq;
 using FMODUnity;
 using UnityEngine;
 using static SubEmitterFootsteps;
-using Phyla.Optics;
 
 /// <summary>
 /// Emitter hub for a selectable character: collects its child emitters, pauses them with its

@@ -1,5 +1,4 @@
 using UnityEngine;
-using fwp.localization;
 
 /// <summary>
 /// Villager that can be talked to when a village is focused, offering the first-meeting dialog,

@@ -1,4 +1,3 @@
-using Library.Engine.Utils;
 using DalteLix.PubSub;
 using UnityEngine;
 

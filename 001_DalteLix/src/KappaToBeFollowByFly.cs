@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MBE.Physics;
 
 /// <summary>
 /// Keeps a flag set by Followed and UnFollowed, apart from the follower list used for checks by

@@ -1,4 +1,3 @@
-using MBE.Debugging;
 using UnityEngine;
 
 /// <summary>

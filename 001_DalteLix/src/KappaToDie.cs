@@ -1,4 +1,3 @@
-using DalteLix.MagicAttributes;
 using DalteLix.PubSub;
 using DalteLix.Singleton;
 using UnityEngine;

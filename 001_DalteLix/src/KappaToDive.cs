@@ -1,4 +1,3 @@
-using MBE.Physics;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Threading;
 using Cysharp.Threading.Tasks;
-using Library.Engine;
 using DalteLix.Phyla;
 using UnityEngine;
 using VisualInfo = BrainCritterTiny.VisualInfo;

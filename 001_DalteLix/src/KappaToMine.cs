@@ -1,5 +1,5 @@
 using FMODUnity;
-using FmodWrapper;
+using static FmodWrapper;
 using UnityEngine;
 
 /// <summary>

@@ -1,9 +1,7 @@
 using UnityEngine;
 using DalteLix.Singleton;
 using DalteLix.Factory;
-using DalteLix.Newton.Timers;
 using DalteLix.Newton;
-using DalteLix.Newton.Drop;
 
 /// <summary>
 /// Looking up or down through a script-driven value on the looking override state: 1 is up, 0 is

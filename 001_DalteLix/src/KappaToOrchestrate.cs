@@ -2,7 +2,6 @@ using UnityEngine;
 using Cinemachine;
 using DalteLix.Singleton;
 using DalteLix.Factory;
-using DalteLix.Newton.Timers;
 using DalteLix.Newton;
 
 /// <summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using DalteLix.Singleton;
 using DalteLix.Factory;
-using DalteLix.Newton.Timers;
 using DalteLix.Newton;
 
 /// <summary>

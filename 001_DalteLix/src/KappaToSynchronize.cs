@@ -1,6 +1,5 @@
 using Cysharp.Threading.Tasks;
 using System.Threading;
-using DalteLix.MagicAttributes;
 using UnityEngine;
 
 /// <summary>

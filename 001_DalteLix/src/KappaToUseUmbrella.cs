@@ -1,4 +1,3 @@
-using DalteLix.MagicAttributes;
 using DalteLix.PubSub;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -1,4 +1,3 @@
-using DalteLix.MagicAttributes;
 using UnityEngine;
 
 public class KappaToUseZipline : KappaToFind

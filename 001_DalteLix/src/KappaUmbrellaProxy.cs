@@ -3,7 +3,7 @@ using Cysharp.Threading.Tasks;
 using System;
 using System.Threading;
 using FMODUnity;
-using FmodWrapper;
+using static FmodWrapper;
 
 
 /// <summary>

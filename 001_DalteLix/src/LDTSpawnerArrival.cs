@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using fwp.localizator;
 
 public class LDTSpawnerArrival : LDTSpawner
 {

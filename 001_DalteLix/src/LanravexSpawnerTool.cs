@@ -1,4 +1,4 @@
-using FmodWrapper;
+using static FmodWrapper;
 using System;
 using System.Collections;
 using DalteLix.Phyla;

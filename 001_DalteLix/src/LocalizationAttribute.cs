@@ -1,5 +1,5 @@
 using UnityEngine;
-using TiniesLanguages;
+using static TiniesLanguages;
 
 /// <summary>
 /// Inspector hint for localization key fields, holding the sheet to look in and whether the key was

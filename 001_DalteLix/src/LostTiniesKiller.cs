@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DalteLix.Chronos;
 using DalteLix.Factory;
-using DalteLix.FwkThreading;
 using DalteLix.PubSub;
 using DalteLix.Singleton;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using DalteLix.Chronos;
 using DalteLix.Factory;
-using DalteLix.FwkThreading;
 using DalteLix.PubSub;
 using DalteLix.Singleton;
 using UnityEngine;

@@ -1,6 +1,4 @@
 using System.Collections;
-using fwp.filter;
-using Gaia;
 using HutongGames.PlayMaker;
 using DalteLix.Tico;
 using UnityEngine;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using DalteLix.Fsm;
-using DalteLix.Brain;
 using UnityEngine.InputSystem;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using DalteLix.Brain;
-using DalteLix.Fsm;
 using UnityEngine.InputSystem;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine.InputSystem;
-using DalteLix.Fsm;
 
 /// <summary>
 /// State while hanging on a zipline; attaching happens on entry and the east button lets go.

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using DalteLix.Brain;
-using DalteLix.Fsm;
-using DalteLix.Game;
 using DalteLix.Singleton;
 
 using UnityEngine;

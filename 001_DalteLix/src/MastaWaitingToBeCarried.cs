@@ -1,6 +1,4 @@
 using UnityEngine.InputSystem;
-using DalteLix.Fsm;
-using DalteLix.Brain;
 
 /// <summary>
 /// State while waiting to be carried; any exit, including the east button, drops the creature.

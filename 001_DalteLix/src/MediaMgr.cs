@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Debugor;
 using UnityEngine;
 
 public abstract partial class MediaMgr : MonoBehaviour {

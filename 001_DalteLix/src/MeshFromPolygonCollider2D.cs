@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DalteLix.MagicAttributes;
 using TriangleNet.Geometry;
 using TriangleNet.Meshing;
 using UnityEngine;

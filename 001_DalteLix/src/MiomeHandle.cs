@@ -5,9 +5,9 @@ using fwp.scenes;
 using System;
 using DalteLix.Builder;
 using DalteLix.Singleton;
-using DalteLix.TinyEvents;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using fwp.localizator;
 
 //un handle sur une scène miome
 //il expose le profil et fait le runtime load/unload

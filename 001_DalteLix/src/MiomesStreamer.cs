@@ -3,12 +3,11 @@ using fwp.industries;
 using System;
 using System.Collections.Generic;
 using DalteLix.Builder;
-using DalteLix.Genesis;
 using DalteLix.PubSub;
 using DalteLix.Singleton;
-using DalteLix.TinyEvents;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using fwp.localizator;
 
 //* MiomesStreamer handles stream activity
 public static class MiomesStreamer

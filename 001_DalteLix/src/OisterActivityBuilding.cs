@@ -2,17 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Cinemachine;
-using Com.TheFallenGames.OSA.DataHelpers;
 using Cysharp.Threading.Tasks;
-using DG.Tweening;
-using fmod_wrap;
-using PlayerTools;
-using Tini;
-using Tiny.Language;
 using DalteLix.Displayable;
 using DalteLix.Tico;
 using UnityEngine;
-using UnityEngine.Localization.Settings;
 
 /// <summary>
 /// Base for activities hosted by a placed building and run by a resident landlord; subclasses

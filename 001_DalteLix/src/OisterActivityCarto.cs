@@ -1,14 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using Cinemachine;
-using Com.TheFallenGames.OSA.DataHelpers;
 using Cysharp.Threading.Tasks;
-using DG.Tweening;
-using fmod_wrap;
-using PlayerTools;
-using Tiny.Language;
 using UnityEngine;
-using UnityEngine.Localization.Settings;
 
 /// <summary>
 /// Cartographer activity: reveals newly discovered map areas.

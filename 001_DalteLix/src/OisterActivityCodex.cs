@@ -1,15 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using Com.TheFallenGames.OSA.DataHelpers;
-using Com.TheFallenGames.OSA.Example1;
-using DG.Tweening;
-using flanne.core;
-using Highrise.Client;
-using PlayerTools;
-using Tiny.Language;
 using DalteLix.Tico;
 using UnityEngine;
-using UnityEngine.Localization.Settings;
 
 /// <summary>
 /// Opens the codex overlay filtered to codexType; unlike building activities, it needs no landlord.

@@ -1,14 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Com.TheFallenGames.OSA.DataHelpers;
-using Com.TheFallenGames.OSA.Example1;
-using DG.Tweening;
-using flanne.core;
-using Highrise.Client;
-using PlayerTools;
-using Tiny.Language;
 using UnityEngine;
-using UnityEngine.Localization.Settings;
 
 /// <summary>
 /// Cooking activity: opens the cooking overlay on this kitchen.

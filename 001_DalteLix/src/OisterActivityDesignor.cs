@@ -2,14 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Cinemachine;
-using Com.TheFallenGames.OSA.DataHelpers;
 using Cysharp.Threading.Tasks;
-using DG.Tweening;
-using fmod_wrap;
-using PlayerTools;
-using Tiny.Language;
 using UnityEngine;
-using UnityEngine.Localization.Settings;
 
 /// <summary>
 /// Decoration activity: unlocks ornaments and, on first meeting, the village mood feature.

@@ -1,14 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Com.TheFallenGames.OSA.DataHelpers;
 using Cysharp.Threading.Tasks;
-using DG.Tweening;
-using fmod_wrap;
-using PlayerTools;
-using Tiny.Language;
 using UnityEngine;
-using UnityEngine.Localization.Settings;
 
 /// <summary>
 /// Plays dialogs in order, gated by conditions; the chosen dialog is computed before interactivity

@@ -1,5 +1,4 @@
 using System.Collections;
-using UnityEngine.Localization.Settings;
 
 /// <summary>
 /// Harbour variant of travel with no timeline step.

@@ -1,7 +1,5 @@
 using System.Collections;
-using PlayerTools;
 using UnityEngine;
-using UnityEngine.Localization.Settings;
 
 /// <summary>
 /// Farming activity: talking once is the whole activity; afterwards the building is no longer

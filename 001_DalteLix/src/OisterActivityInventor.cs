@@ -1,12 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Com.TheFallenGames.OSA.DataHelpers;
-using Com.TheFallenGames.OSA.Util.Twinner;
-using DG.Tweening;
-using PlayerTools;
-using Tiny.Language;
 using UnityEngine;
-using UnityEngine.Localization.Settings;
 
 // the basic one make you ahve fun
 public class OisterActivityInventor : OisterActivityBuilding

@@ -1,5 +1,4 @@
 using fwp.industries.facebook;
-using DalteLix.Octree;
 using UnityEngine;
 
 /// <summary>

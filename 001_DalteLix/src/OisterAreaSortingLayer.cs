@@ -1,7 +1,6 @@
 using fwp.industries.facebook;
 using TMPro;
 using UnityEngine;
-using UnityEngine.UIElements;
 
 /// <summary>
 /// Puts crossers in the gameplay foreground layer while they are inside the tracked area.

@@ -1,13 +1,7 @@
-using fwp.industries.exports;
 using fwp.industries.facebook;
-using fwp.industries.signals;
-using fwp.variables;
 using System;
 using UnityEngine;
-using UnityEngine.InputSystem.UI;
-using UnityEngine.Splines;
 using UnityEngine.U2D;
-using UnityEngine.UIElements;
 using Object = UnityEngine.Object;
 
 /// <summary>

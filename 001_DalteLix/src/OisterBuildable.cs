@@ -1,11 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
-using Chronos;
+using DalteLix.Chronos;
 using fwp.industries;
 using fwp.industries.facebook;
 using fwp.save;
-using PlayMaker;
-using DalteLix.MagicAttributes;
 using UnityEngine;
 using UnityEngine.Playables;
 using CursorId = MouseCursorManager.CursorId;

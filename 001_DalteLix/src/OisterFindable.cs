@@ -1,9 +1,6 @@
 using Cysharp.Threading.Tasks;
-using Cysharp.Threading.Tasks.Linq;
 using fwp.industries;
-using fwp.industries.exports;
 using fwp.industries.facebook;
-using DalteLix.Stringifiable;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Merlin;
 using System.Collections;
 using System.Collections.Generic;
 using DalteLix.Tico;

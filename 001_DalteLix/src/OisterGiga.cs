@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using DalteLix.Tico;
 using fwp.save;
-using fwp.distribution;
 using System;
 
 /// <summary>

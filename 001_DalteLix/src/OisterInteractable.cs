@@ -1,9 +1,7 @@
 using System;
 using System.Threading;
 using Cysharp.Threading.Tasks;
-using fwp.industries.exports;
 using fwp.industries.facebook;
-using fwp.patterns.statemachines;
 using DalteLix.Map;
 using UnityEngine;
 using static SelectableInputReactor;

@@ -1,14 +1,10 @@
 using System.Text.RegularExpressions;
 using fwp.industries;
 using fwp.industries.facebook;
-using fwp.industries.serials;
-using fwp.patterns.flowcontrol;
 using fwp.save;
-using fwp.variables;
 using System;
 using UnityEngine;
 using UnityEngine.Rendering;
-using UnityEngine.Splines;
 using UnityEngine.U2D;
 
 /// <summary>

@@ -1,4 +1,4 @@
-using FmodWrapper;
+using static FmodWrapper;
 using UnityEngine;
 
 public abstract class OisterMinigameVillage : OisterMinigame

@@ -1,4 +1,3 @@
-using ConditionalExpression;
 using Cysharp.Threading.Tasks;
 using System;
 using System.Collections;

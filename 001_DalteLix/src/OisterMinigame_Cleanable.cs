@@ -1,5 +1,4 @@
 using FMODUnity;
-using fwp.industries.verbosity;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System.Collections;
-using Modules.Extensions;
 using TMPro;
 using UnityEngine;
 using DalteLix;

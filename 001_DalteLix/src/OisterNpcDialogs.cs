@@ -4,7 +4,6 @@ using DalteLix.Newton;
 using UnityEngine;
 using DalteLix.Displayable;
 using DalteLix.Tico;
-using DalteLix.MagicAttributes;
 using DalteLix.Phyla;
 
 

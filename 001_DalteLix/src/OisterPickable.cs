@@ -1,6 +1,5 @@
 using fwp.save;
 using System;
-using DalteLix.MagicAttributes;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DalteLix.MagicAttributes;
 
 /// <summary>
 /// Trigger zone that dirties characters with one fluid on entry, or washes every kind of dirt off

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using fwp.save;
-using DalteLix.MagicAttributes;
 using DalteLix.Tico;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using DalteLix.MagicAttributes;
 using DalteLix.Newton;
 using DalteLix.Phyla;
 using UnityEngine;

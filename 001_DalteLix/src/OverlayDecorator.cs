@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using fwp.buildor;
-using fwp.localization;
-using FmodWrapper;
+using static FmodWrapper;
 using fwp.verbosity;
 
 using Cysharp.Threading.Tasks;

@@ -3,8 +3,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using DalteLix.UDK;
-using fwp.localization;
 using System.Linq;
 using fwp.verbosity;
 

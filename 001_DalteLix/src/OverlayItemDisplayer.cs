@@ -2,8 +2,6 @@ using Cysharp.Threading.Tasks;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using DalteLix.UDK;
-using fwp.localization;
 using System.Linq;
 using System.Threading;
 using fwp.verbosity;

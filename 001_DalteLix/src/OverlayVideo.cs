@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using FmodWrapper;
+using static FmodWrapper;
 using DalteLix.Fader;
 using DalteLix.Singleton;
 using UnityEngine;

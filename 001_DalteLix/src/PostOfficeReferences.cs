@@ -6,6 +6,7 @@ using UnityEngine;
 using fwp.verbosity;
 
 using DalteLix.Tico;
+using fwp.localizator;
 
 /// <summary>
 /// Cached lists of mailboxes and scene FSMs that postcards are bubbled to; refreshCandidates

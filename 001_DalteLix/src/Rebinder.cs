@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine.InputSystem;
-using UnityEngine.InputSystem.Utilities;
 
 //call when initializing the input script
 public class Rebinder

@@ -1,4 +1,3 @@
-using DalteLix.FwkThreading;
 using DalteLix.PubSub;
 using DalteLix.Singleton;
 using UnityEngine;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using DalteLix.Newton;
 
 /// <summary>
 /// Test driver that swings the rope's first segment sideways while the rest of the rope follows.

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using FmodWrapper;
+using static FmodWrapper;
 
 public class SDMusicZonesHandler : SDZonesHandler
 {

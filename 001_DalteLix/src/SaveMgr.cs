@@ -6,7 +6,6 @@ Outils pour les fichiers de save
 using Cysharp.Threading.Tasks;
 using System;
 using System.IO;
-using DalteLix.Localisation;
 using fwp.save;
 using fwp.settings;
 using UnityEngine;

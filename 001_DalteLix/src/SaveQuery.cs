@@ -1,4 +1,3 @@
-using DalteLix.Traveling;
 
 public static class SaveQuery
 {

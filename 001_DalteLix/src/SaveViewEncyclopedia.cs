@@ -1,5 +1,4 @@
 using System;
-using DalteLix.Traveling;
 
 /// <commentary>
 /// historic class SEEN. for backward compatible the 'EncyclopedicData.seen' serves this purpose.

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
-using fwp.logging;
 using fwp.save;
-using DalteLix.Bbox.Console;
 using DalteLix.Map;
 using UnityEngine;
 

@@ -2,10 +2,8 @@ using Cysharp.Threading.Tasks;
 using fwp.localizator;
 using fwp.screens;
 using DalteLix.Animotion;
-using DalteLix.MagicAttributes;
 using DalteLix.UIComponent;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.Video;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System;
 using Cinemachine;
 using Cysharp.Threading.Tasks;
 using FMODUnity;
-using DalteLix.Localization;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using fwp.localizator;
 
 [Serializable]
 public class InteractableInput :System.IEquatable<InteractableInput>

@@ -1,5 +1,5 @@
 using UnityEngine;
-using TiniesLanguages;
+using static TiniesLanguages;
 using UnityEngine.Rendering;
 
 

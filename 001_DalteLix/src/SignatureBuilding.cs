@@ -3,9 +3,9 @@ using UnityEngine;
 using DalteLix.Map;
 using Cinemachine;
 using System.Runtime.CompilerServices;
-using Chronos;
+using DalteLix.Chronos;
 using static EncyclopedicData;
-using TiniesLanguages;
+using static TiniesLanguages;
 using System;
 
 [CreateAssetMenu(menuName = "Lanravex/Signatures/building", order = 1)]

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiomeEditor;
 
 [CreateAssetMenu(menuName = "Lanravex/Signatures/ +cairn", order = 1)]
 public class SignatureCairn : SignatureEncyclopedia

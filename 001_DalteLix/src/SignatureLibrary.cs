@@ -1,4 +1,3 @@
-using console.view;
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "Lanravex/Books/(singleton) library", order = 1)]

@@ -1,7 +1,4 @@
-using AYellowpaper.SerializedCollections;
-using ScriptableObjectDropdown;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.EventSystems;
 
 /// <summary>

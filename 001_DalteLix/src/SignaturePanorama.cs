@@ -1,11 +1,5 @@
-using AYellowpaper.SerializedCollections;
-using console.view;
-using Dreamteck.Splines;
-using PlayMaker.Actions;
-using PlayMaker.FsmTemplates;
 using System.Runtime.CompilerServices;
 using DalteLix.Factory;
-using UnityEditor;
 using UnityEngine;
 using UnityEngine.U2D;
 

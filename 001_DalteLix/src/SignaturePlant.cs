@@ -1,6 +1,3 @@
-using console.view;
-using PlayMaker.FsmTemplates;
-using UnityEditor;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using console.view;
-using UnityEditor;
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "Lanravex/Signatures/portable", order = 1)]

@@ -1,8 +1,6 @@
-using console.view;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEditor;
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "Lanravex/Signatures/recipe", order = 1)]

@@ -1,6 +1,3 @@
-using console.view;
-using PlayMaker.Actions;
-using UnityEditor;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using console.view;
-using UnityEditor;
 using UnityEngine;
 
 /// <summary>

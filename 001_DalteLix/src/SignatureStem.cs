@@ -1,6 +1,4 @@
-using console.view;
 using System;
-using UnityEditor;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,4 @@
-using AYellowpaper.SerializedCollections;
-using PlayMaker.Actions;
 using System;
-using UnityEditor;
 using UnityEngine;
 
 public class SignatureUiIdentifier

@@ -1,4 +1,3 @@
-using UnityEditor;
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "Lanravex/Signatures/vanguardia", order = 1)]

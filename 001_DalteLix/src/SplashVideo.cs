@@ -1,6 +1,5 @@
 using System.Collections;
 using TMPro;
-using DalteLix.Extensions.Lists;
 using DalteLix.Fader;
 using DalteLix.Singleton;
 using UnityEngine;

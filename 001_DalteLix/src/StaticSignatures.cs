@@ -1,7 +1,3 @@
-using AYellowpaper.SerializedCollections;
-using console.view;
-using DalbeVex.Steamie;
-using UnityEditor;
 using UnityEngine;
 
 public class StaticSignatures

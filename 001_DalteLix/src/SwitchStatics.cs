@@ -1,4 +1,3 @@
-using fwp.halpers.yield;
 using UnityEngine;
 
 public class SwitchStatics

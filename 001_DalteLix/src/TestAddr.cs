@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-using fwp.appendix;
 
 /// <summary>
 /// Start only waits one frame and does nothing after.

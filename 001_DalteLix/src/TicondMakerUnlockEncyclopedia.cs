@@ -1,4 +1,3 @@
-using fwp.wish;
 using DalteLix.Tico;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using DalteLix.Tico;
 using UnityEngine;
-using DalteLix.Miome;
 
 /// <summary>
 /// Shows or hides the biome discovery banner, then grants the visit achievement.

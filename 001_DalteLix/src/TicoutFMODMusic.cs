@@ -1,4 +1,4 @@
-using FmodWrapper;
+using static FmodWrapper;
 using HutongGames.PlayMaker;
 using System;
 using DalteLix.Tico;

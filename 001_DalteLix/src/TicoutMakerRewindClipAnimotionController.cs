@@ -1,8 +1,6 @@
 using HutongGames.PlayMaker;
 using DalteLix.Animotion;
-using DalteLix.CinematicEvent;
 using DalteLix.Tico;
-using DalteLix.Uid;
 
 public class TicoutMakerRewindClipAnimotionController : FsmStateTicoutAction
 {

@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using DalteLix.CinematicEvent;
 using DalteLix.Tico;
 
 public class TicoutMakerSetBrainEventReactorActive : FsmStateTicoutAction

@@ -1,6 +1,7 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
 using DalteLix.Tico;
+using fwp.localizator;
 
 /// <summary>
 /// Spawns a tiny by job identity and can store the spawned object in an FSM variable.

@@ -1,5 +1,4 @@
 using System.Collections;
-using DalteLix.Extensions;
 using DalteLix.Tico;
 using UnityEngine;
 

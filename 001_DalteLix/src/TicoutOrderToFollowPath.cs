@@ -1,5 +1,4 @@
 using Cysharp.Threading.Tasks;
-using DalteLix.Machina;
 using UnityEngine;
 
 /// <summary>

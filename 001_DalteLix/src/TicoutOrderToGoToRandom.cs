@@ -1,4 +1,3 @@
-using DalteLix.Machina;
 using UnityEngine;
 
 [System.Serializable]

@@ -1,4 +1,3 @@
-using DalteLix.Machina;
 using DalteLix.Singleton;
 using UnityEngine;
 

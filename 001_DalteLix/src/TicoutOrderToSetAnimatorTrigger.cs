@@ -1,4 +1,3 @@
-using DalteLix.Extensions;
 using DalteLix.Tico;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using DalteLix.Tico;
 using UnityEngine;
+using fwp.localizator;
 
 /// <summary>
 /// Hides a phyla found by uid; it finds only phylas that were started with a non-empty uid.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.AI;
 using DalteLix.Tico;
 using DalteLix.Singleton;
 

@@ -1,4 +1,4 @@
-using FmodWrapper;
+using static FmodWrapper;
 using DalteLix.Tico;
 
 /// <summary>

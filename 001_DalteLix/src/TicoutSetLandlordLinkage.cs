@@ -1,6 +1,5 @@
 using System;
 using DalteLix.Tico;
-using DalteLix.Utility;
 using UnityEngine;
 
 /// <summary>

@@ -5,8 +5,6 @@ using UnityEngine.Rendering;
 using UnityEngine;
 using Cinemachine;
 using DalteLix.Singleton;
-using UnityEngine.Splines;
-using DalteLix.Utility;
 using DalteLix.Tico;
 
 /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using DalteLix.Tico;
+using fwp.localizator;
 
 [Serializable]
 public class TicoutStartDialog : Ticout 

@@ -1,5 +1,4 @@
 using System;
-using DalteLix.Utility;
 using UnityEngine;
 using DalteLix.Singleton;
 using DalteLix.Tico;

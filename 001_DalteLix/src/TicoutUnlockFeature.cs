@@ -2,6 +2,7 @@ using System;
 using DalteLix.Singleton;
 using DalteLix.Tico;
 using UnityEngine;
+using fwp.localizator;
 
 /// <summary>
 /// Unlocks any of three feature kinds at once; NUN means none for that kind.

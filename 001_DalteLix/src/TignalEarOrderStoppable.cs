@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class TignalEarOrderStoppable : TignalEar
+public partial class TignalEarOrderStoppable : TignalEar
 {
     public BrainSelector brainTarget;
 
@@ -24,12 +24,5 @@ public class TignalEarOrderStoppable : TignalEar
         _timePressed = -1;
 
         base.Ended();
-    }
-
-    public void Stop()
-    {
-        _timePressed = -1;
-        // Pauses the whole director instead of setting speed.
-        director.Pause();
     }
 }

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using FmodWrapper;
+using static FmodWrapper;
 
 /// <summary>
 /// Signal receiver that starts the storm flash and plays the thunder emitter.

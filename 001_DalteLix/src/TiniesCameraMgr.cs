@@ -1,4 +1,3 @@
-using Modules.Extensions;
 using UnityEngine;
 
 public class TiniesCameraMgr : TiniesObject, iOctreeViewer, iOctreeCandidate, iStreamCrawler

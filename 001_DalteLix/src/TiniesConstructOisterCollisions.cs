@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DalteLix.Collections;
-using DalteLix.MagicAttributes;
 using UnityEngine;
 
 public class TiniesConstructOisterCollisions : TiniesAtom

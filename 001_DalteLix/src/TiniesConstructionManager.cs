@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Cinemachine;
-using DalteLix.MagicAttributes;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -1,12 +1,8 @@
 using fwp.halpers;
 using System.Collections;
-using DalteLix.Singleton.Attributes;
 using DalteLix.Tico;
-using DalteLix.Tico.Working;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.InputSystem;
-using UnityEngine.InputSystem.LowLevel;
 using UnityEngine.SceneManagement;
 using static EngineBoot;
 using static UnityEngine.Debug;

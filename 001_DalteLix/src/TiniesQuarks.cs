@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using ab.fwp.debugor;
 
 [System.Serializable]
 public class TiniesQuarks : iDebugSelection {

@@ -2,7 +2,7 @@ using System.Collections;
 using Cysharp.Threading.Tasks;
 using DalteLix.Fader;
 using DalteLix.Singleton;
-using UIOverlaySubscreen;
+using static UIOverlaySubscreen;
 using UnityEngine;
 
 /// <summary>

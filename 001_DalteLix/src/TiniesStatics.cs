@@ -1,5 +1,4 @@
 using System;
-using fwp.dialogs;
 using fwp.platforms;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -2,9 +2,6 @@ using System;
 using System.Linq;
 using FMODUnity;
 using DalteLix;
-using DalteLix.MagicAttributes;
-using DalteLix.TSpawn;
-using DalteLix.Identity;
 using UnityEngine;
 using UnityEngine.InputSystem;
 

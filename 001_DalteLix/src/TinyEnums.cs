@@ -19,38 +19,6 @@ public enum ZoneMoodName
     zone9,
 };
 [Serializable]
-public enum StarlightHours
-{
-    /// <summary>
-    /// h00 is 0 through h23 at 23, so (StarlightHours)14 is h14. Casting 24 gives an unnamed value,
-    /// not h00.
-    /// </summary>
-    h00,
-    h01,
-    h02,
-    h03,
-    h04,
-    h05,
-    h06,
-    h07,
-    h08,
-    h09,
-    h10,
-    h11,
-    h12,
-    h13,
-    h14,
-    h15,
-    h16,
-    h17,
-    h18,
-    h19,
-    h20,
-    h21,
-    h22,
-    h23,
-};
-[Serializable]
 public enum StarlightMoments
 {
     /// <summary>

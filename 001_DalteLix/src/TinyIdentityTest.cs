@@ -1,6 +1,5 @@
 using HutongGames.PlayMaker;
 
-using DalteLix.Puffin;
 
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using fwp.verbosity;
-using DalteLix.Localization;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,4 +1,3 @@
-using DalteLix.Animotion.Recycling;
 using DalteLix.UIComponent;
 using UnityEngine;
 

@@ -1,10 +1,8 @@
 using System.Threading;
 using Cysharp.Threading.Tasks;
-using DalteLix.Animotion.Recycling;
 using DalteLix.UIComponent;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.UIElements;
 
 /// <summary>
 /// Footer hint for one action verb. It swaps between the gamepad and keyboard glyph views and

@@ -1,5 +1,4 @@
 using Cysharp.Threading.Tasks;
-using DalteLix.Animotion.Recycling;
 using DalteLix.Singleton;
 using DalteLix.UIComponent;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DalteLix.MagicAttributes;
 using DalteLix.UIComponent;
 using TMPro;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using Cysharp.Threading.Tasks;
-using DalteLix.Animotion.Recycling;
 using DalteLix.UIComponent;
 using UnityEngine;
+using fwp.localizator;
 
 /// <summary>
 /// Overlay screen shown by toggling its Canvas or CanvasGroup, with a footer of input hints and its

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Rendering.VirtualTexturing;
 
 /// <summary>
 /// Audio layer for the video player, built on one AudioSource. The static aPlayer holds the most

@@ -1,9 +1,7 @@
 using UnityEngine;
 using DalteLix.Newton;
-using fwp.industries.verbosity;
 using FMODUnity;
 using DalteLix.Anify;
-using fwp.industries.localizator;
 
 /// <summary>
 /// Base for village care chores: holds the village-active flag and the activity type label that

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using fwp.industries.verbosity;
-using ConditionalExpression;
 
 /// <summary>
 /// Groups hand-listed cleanables; the zone counts as active when at least one listed cleanable is

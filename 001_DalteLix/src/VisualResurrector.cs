@@ -1,7 +1,6 @@
 using System.Threading;
 using DalteLix.Anify;
 using Cysharp.Threading.Tasks;
-using TinyPolyCommon.SerializeReferenceExtensions;
 using UnityEngine;
 using UnityEngine.UI;
 using MackySoft.SerializeReferenceExtensions;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using FmodWrapper;
+using static FmodWrapper;
 
 /// <summary>
 /// Sends an FMOD biome change: biomeIn on entering, biomeOut on leaving.

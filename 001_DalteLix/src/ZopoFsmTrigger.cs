@@ -1,7 +1,7 @@
 using UnityEngine;
 using DalteLix.Tico;
 using MackySoft.SerializeReferenceExtensions;
-using FmodWrapper;
+using static FmodWrapper;
 
 /// <summary>
 /// One-shot-capable portal that sends a PlayMaker event to fsm when its conditions hold on entry.

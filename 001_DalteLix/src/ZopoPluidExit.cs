@@ -1,5 +1,4 @@
 using UnityEngine;
-using DalteLix.Ticonds;
 using DalteLix.Tico;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using fwp.halpers;
-using MiomeStreamig;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using MackySoft.SerializeReferenceExtensions;
 using DalteLix.Tico;
-using DalteLix.Ticonds;
 using UnityEngine;
 using fwp.industries.facebook;
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using DalteLix.Ki;
-using DalteLix.Ticonds;
 using DalteLix.Tico;
 
 /// <summary>
@@ -31,7 +29,7 @@ public class ZopoTicoGoBack : ZonePortalInvert
             // Orders the currently selected brain, not necessarily the crosser.
             brainToOrder = BrainSelector.Selected(),
             destination = goBackPivot,
-            movementPace = DalteLix.Ki.Movor.MovementPace.Walk
+            movementPace = MovementPace.Walk
         }.Execute();
     }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DalteLix.Tico;
-using DalteLix.Ticonds;
 
 /// <summary>
 /// ZopoTico that also turns on the team check.

@@ -1,4 +1,3 @@
-using fwp.facebook;
 using fwp.industries.facebook;
 using fwp.save;
 

@@ -1,4 +1,3 @@
-using UnityEngine.AI;
 
 /// <summary>
 /// Very simple interface to provide NavSpawnData to allow Director to fetch "gate Uname" (to force executeSpawn).

@@ -1,4 +1,3 @@
-using DalteLix.Helpers;
 using DalteLix.Singleton;
 using UnityEngine;
 

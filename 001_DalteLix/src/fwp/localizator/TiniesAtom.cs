@@ -1,19 +1,8 @@
 using System.Diagnostics;
 using fwp.localizator;
 using ab.fwp.debugor;
-using ab.fwp.verbosity;
-using fwp.agonizers;
-using fwp.apps;
-using fwp.cams;
-using fwp.factories;
-using fwp.fsm.atoms;
-using fwp.input;
-using fwp.phantom.graphics;
 using System;
 using System.Linq;
-using ab.fwp.tinier;
-using ab.ue.fwp.arkheia;
-using fwp.appendices;
 using fwp.halpers;
 using UnityEngine;
 

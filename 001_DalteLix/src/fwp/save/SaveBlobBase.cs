@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Profiling;
 
 namespace fwp.save
 {
@@ -28,7 +27,7 @@ namespace fwp.save
             {
                 _dirty = value;
                 if (_dirty)
-                    fwp.save.SaveMgr.SaveActive.setDirty(this.GetType().ToString());
+                    SaveMgr.SaveActive.setDirty(this.GetType().ToString());
             }
         }
 

@@ -1,8 +1,6 @@
 using System;
 using fwp.buzz;
 using ab.fwp.debugor;
-using ab.fwp.verbosity;
-using fwp.input;
 using fwp.localizator;
 using UnityEngine;
 using UnityEngine.UI;
