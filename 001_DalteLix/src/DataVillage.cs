@@ -1,7 +1,6 @@
 using DalteLix.Map;
 using GameplayFeature = GameplayFeatureVillage;
 using UnityEngine;
-using MiplayFeature = GuardianData.MiplayFeature;
 
 /// <summary>
 /// Empty asset type kept as a menu-creatable village data holder.

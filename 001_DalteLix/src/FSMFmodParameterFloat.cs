@@ -12,7 +12,7 @@ public class FSMFMODParameterFloat : FsmStateAction
         base.OnEnter();
 
         // The no-value entry finishes the action without touching any parameter.
-        if( specialMoment == SdStatics.SpecialMoment.invalidOrNoValue )
+        if( specialMoment == SdStatics.SpecialMoment.none )
         {
             Finish();
             return;

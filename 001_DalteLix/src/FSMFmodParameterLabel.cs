@@ -11,7 +11,7 @@ public class FSMFMODParameterLabel : FsmStateAction
     {
         base.OnEnter();
 
-        if( specialMoment == SdStatics.SpecialMoment.invalidOrNoValue )
+        if( specialMoment == SdStatics.SpecialMoment.none )
         {
             Finish();
             return;

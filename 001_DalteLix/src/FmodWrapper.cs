@@ -319,13 +319,13 @@ public class FmodWrapper {
     // e.g. 1.4 is applied as 1 and -0.2 as 0.
     float vol = Mathf.Clamp01(volume_normalized);
 
-    // Only master, music and fx are applied; other values do nothing.
+    // Only MASTER, MUSIC and SFX are applied; other values do nothing.
     switch(vca) {
-      case SdStatics.VCA.none:
+      case SdStatics.VCA.NONE:
         break;
-      case SdStatics.VCA.master:
-      case SdStatics.VCA.music:
-      case SdStatics.VCA.fx:
+      case SdStatics.VCA.MASTER:
+      case SdStatics.VCA.MUSIC:
+      case SdStatics.VCA.SFX:
         VCA volMaster;
         RuntimeManager.StudioSystem.getVCA("vca:/" + vca, out volMaster);
 
@@ -349,11 +349,11 @@ public class FmodWrapper {
     }
 
     switch(vca) {
-      case SdStatics.VCA.none:
+      case SdStatics.VCA.NONE:
         break;
-      case SdStatics.VCA.master:
-      case SdStatics.VCA.music:
-      case SdStatics.VCA.fx:
+      case SdStatics.VCA.MASTER:
+      case SdStatics.VCA.MUSIC:
+      case SdStatics.VCA.SFX:
         VCA volMaster = new VCA();
         RuntimeManager.StudioSystem.getVCA("vca:/" + vca, out volMaster);
 

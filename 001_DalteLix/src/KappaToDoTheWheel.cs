@@ -1,7 +1,7 @@
 using Cinemachine;
 using DalteLix.Newton;
 using UnityEngine;
-using VisualInfo = BrainCritterTiny.VisualInfo;
+using VisualInfo = KappaVisualInfo;
 
 /// <summary>
 /// Seats the creature at a fixed spot on a rotating wheel: it lerps there, then is parented to the

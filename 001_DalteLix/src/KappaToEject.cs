@@ -3,7 +3,7 @@ using System.Threading;
 using Cysharp.Threading.Tasks;
 using DalteLix.Newton;
 using UnityEngine;
-using VisualInfo = BrainCritterTiny.VisualInfo;
+using VisualInfo = KappaVisualInfo;
 /// <summary>
 /// Launches this creature upward and then sends each ejector out in a fan, one after another.
 /// </summary>

@@ -2,7 +2,7 @@ using System.Threading;
 using Cysharp.Threading.Tasks;
 using DalteLix.Phyla;
 using UnityEngine;
-using VisualInfo = BrainCritterTiny.VisualInfo;
+using VisualInfo = KappaVisualInfo;
 
 /// <summary>
 /// Shows one expression at a time at the pivot, optionally hidden after a duration in seconds.

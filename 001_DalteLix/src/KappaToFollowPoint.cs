@@ -2,7 +2,7 @@ using System;
 using Cysharp.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.Rendering.Universal;
-using VisualInfo = BrainCritterTiny.VisualInfo;
+using VisualInfo = KappaVisualInfo;
 
 /// <summary>
 /// Moves a firefly toward a smoothed point behind its target, with a small random oscillation on

@@ -1,5 +1,5 @@
 using UnityEngine;
-using VisualInfo = BrainCritterTiny.VisualInfo;
+using VisualInfo = KappaVisualInfo;
 
 /// <summary>
 /// Slows the fall for a limited time and scales horizontal speed from an initial to a final gliding

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using VisualInfo = BrainCritterTiny.VisualInfo;
+using VisualInfo = KappaVisualInfo;
 
 /// <summary>
 /// Grapple ability: shows aim feedback on the found hookable and throws the grapple on request.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using VisualInfo = BrainCritterTiny.VisualInfo;
+using VisualInfo = KappaVisualInfo;
 
 /// <summary>
 /// Passes an interaction to the found object when that object is an IInteractable.

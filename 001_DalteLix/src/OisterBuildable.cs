@@ -6,7 +6,6 @@ using fwp.industries.facebook;
 using fwp.save;
 using UnityEngine;
 using UnityEngine.Playables;
-using CursorId = MouseCursorManager.CursorId;
 
 /// <summary>
 /// Placeable piece that moves from hidden to ghost preview to constructing to active, tracking its

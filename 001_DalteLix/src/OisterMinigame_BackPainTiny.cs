@@ -25,7 +25,7 @@ public class OisterMinigame_BackPainTiny : OisterMinigameVillageQte, ISelectable
 
         // The bubble is shown in the spawn callback because the merlie must exist before it can
         // express.
-        LanravexController.Create1Merlie(new MerlieCreatorTemplate(MerlieToCreate.A, dispawnOnLaunch:true, TicoutOrder.Flip.Left, overrideAnimation:"override_eyes_close"), () => {
+        LanravexController.Create1Merlie(new MerlieCreatorTemplate(MerlieToCreate.A, overrideFlip:true, TicoutOrder.Flip.Left, animToPlay:"override_eyes_close"), () => {
             LanravexController.ExpressPhyla(MerlieToCreate.A, phylas[0], delay:0f);
         });
     }

@@ -22,8 +22,8 @@ public class OisterMinigame_Bain : OisterMinigameVillageQte, ISelectableAbsorb
 
         // An empty override animation is used, then the merlie is dirtied and given its start
         // bubble once spawned.
-        LanravexController.Create1Merlie(new MerlieCreatorTemplate(MerlieToCreate.A, dispawnOnLaunch:true, 
-            overrideAnimation:""), 
+        LanravexController.Create1Merlie(new MerlieCreatorTemplate(MerlieToCreate.A, overrideFlip:true, 
+            animToPlay:""), 
             () => {
                 LanravexController.DirtyMerlie(MerlieToCreate.A);
                 LanravexController.ExpressPhyla(MerlieToCreate.A, phylaOnStart);

@@ -92,9 +92,9 @@ public class OisterMinigame_Bubbles : OisterMinigameVillageQte, ISelectableAbsor
 
         LanravexController.Create1Merlie(new MerlieCreatorTemplate()
         {
-            merlieName = MerlieToCreate.A,
-            lookDirectionX = TicoutOrder.Flip.Left,
-            animationMerlieName = "lyingDown"
+            merlie = MerlieToCreate.A,
+            flip = TicoutOrder.Flip.Left,
+            animToPlay = "lyingDown"
         },
         () =>
         { });

@@ -35,9 +35,9 @@ public class OisterMinigame_Cairn : OisterMinigameVillageQte, ISelectableAbsorb,
 
         LanravexController.Create1Merlie(new MerlieCreatorTemplate()
         {
-            merlieName = MerlieToCreate.A,
-            lookDirectionX = TicoutOrder.Flip.Left,
-            animationMerlieName = "cairning"
+            merlie = MerlieToCreate.A,
+            flip = TicoutOrder.Flip.Left,
+            animToPlay = "cairning"
         },
         () =>
         { });

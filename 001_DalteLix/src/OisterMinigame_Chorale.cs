@@ -42,27 +42,27 @@ public class OisterMinigame_Chorale : OisterMinigameVillageQte, ISelectableAbsor
 
         LanravexController.Create1Merlie(new MerlieCreatorTemplate()
         {
-            merlieName = MerlieToCreate.A,
-            lookDirectionX = TicoutOrder.Flip.Left,
-            animationMerlieName = ""
+            merlie = MerlieToCreate.A,
+            flip = TicoutOrder.Flip.Left,
+            animToPlay = ""
         },
         () =>
         { });
 
         LanravexController.Create1Merlie(new MerlieCreatorTemplate()
         {
-            merlieName = MerlieToCreate.B,
-            lookDirectionX = TicoutOrder.Flip.Right,
-            animationMerlieName = ""
+            merlie = MerlieToCreate.B,
+            flip = TicoutOrder.Flip.Right,
+            animToPlay = ""
         },
         () =>
         { });
 
         LanravexController.Create1Merlie(new MerlieCreatorTemplate()
         {
-            merlieName = MerlieToCreate.C,
-            lookDirectionX = TicoutOrder.Flip.Right,
-            animationMerlieName = ""
+            merlie = MerlieToCreate.C,
+            flip = TicoutOrder.Flip.Right,
+            animToPlay = ""
         },
         () =>
         { });

@@ -24,9 +24,9 @@ public class OisterMinigame_Dance : OisterMinigameVillageQte, ISelectableAbsorb,
 
         LanravexController.Create1Merlie(new MerlieCreatorTemplate()
         {
-            merlieName = MerlieToCreate.A,
-            lookDirectionX = TicoutOrder.Flip.Left,
-            animationMerlieName = "resurrecting"
+            merlie = MerlieToCreate.A,
+            flip = TicoutOrder.Flip.Left,
+            animToPlay = "resurrecting"
         },
         () =>
         {

@@ -12,7 +12,7 @@ public class OisterMinigame_SadTiny : OisterMinigameVillageQte, ISelectableAbsor
     public override void InitializeMiniGame(float resetTime) {
         base.InitializeMiniGame(resetTime);
 
-        LanravexController.Create1Merlie(new MerlieCreatorTemplate(MerlieToCreate.A, dispawnOnLaunch:true, TicoutOrder.Flip.Left, overrideAnimation:"override_eyes_close"), () => {
+        LanravexController.Create1Merlie(new MerlieCreatorTemplate(MerlieToCreate.A, overrideFlip:true, TicoutOrder.Flip.Left, animToPlay:"override_eyes_close"), () => {
             LanravexController.ExpressPhyla(MerlieToCreate.A, phylas[0], delay:0f);
         });
     }

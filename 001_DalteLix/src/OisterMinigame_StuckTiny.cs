@@ -45,13 +45,13 @@ public class OisterMinigame_StuckTiny : OisterMinigameVillageQte, ISelectableAbs
         // launch.
         TicoutOrder.Flip direction = (TicoutOrder.Flip)(StuckVertical ? 0:1);
 
-        LanravexController.Create1Merlie(new MerlieCreatorTemplate(MerlieToCreate.A, dispawnOnLaunch:true, TicoutOrder.Flip.Left, overrideAnimation:"shaking"), () => {
+        LanravexController.Create1Merlie(new MerlieCreatorTemplate(MerlieToCreate.A, overrideFlip:true, TicoutOrder.Flip.Left, animToPlay:"shaking"), () => {
             LanravexController.ExpressPhyla(MerlieToCreate.A, phylaOnStart);
         });
 
         // When horizontal, B is rotated 90 degrees on Z after spawning; the win animation resets
         // it to zero.
-        LanravexController.Create1Merlie(new MerlieCreatorTemplate(MerlieToCreate.B, dispawnOnLaunch:true, direction, overrideAnimation:"hit"), () => {
+        LanravexController.Create1Merlie(new MerlieCreatorTemplate(MerlieToCreate.B, overrideFlip:true, direction, animToPlay:"hit"), () => {
             if(!StuckVertical)
                 LanravexController.Set1MerlieRotation(MerlieToCreate.B, new Vector3(0,0,90.0f));
         });

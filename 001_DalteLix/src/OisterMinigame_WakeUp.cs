@@ -15,8 +15,8 @@ public class OisterMinigame_WakeUp : OisterMinigameVillageQte, ISelectableAbsorb
         base.InitializeMiniGame(resetTime);
 
         // Spawn has no callback work; the merlie only starts in the sleeping pose.
-        LanravexController.Create1Merlie(new MerlieCreatorTemplate(MerlieToCreate.A, dispawnOnLaunch:true, 
-            overrideAnimation:"sleeping"), 
+        LanravexController.Create1Merlie(new MerlieCreatorTemplate(MerlieToCreate.A, overrideFlip:true, 
+            animToPlay:"sleeping"), 
             () => {
             });
     }
