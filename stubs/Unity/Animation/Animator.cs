@@ -18,12 +18,97 @@ namespace UnityEngine
         }
     }
 
+    public enum AnimatorControllerParameterType
+    {
+        Float = 1,
+        Int = 3,
+        Bool = 4,
+        Trigger = 9
+    }
+
+    public class AnimatorControllerParameter
+    {
+        public string name { get; set; }
+        public int nameHash => Animator.StringToHash(name);
+        public AnimatorControllerParameterType type { get; set; }
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+    }
+
+    public abstract class StateMachineBehaviour : ScriptableObject
+    {
+    }
+
     public class Animator : Behaviour
     {
-        private readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
-        private readonly Dictionary<int, AnimatorStateInfo> states = new Dictionary<int, AnimatorStateInfo>();
+        private Dictionary<int, object> _parameters = new Dictionary<int, object>();
+        private Dictionary<int, AnimatorControllerParameter> _declared = new Dictionary<int, AnimatorControllerParameter>();
+        private Dictionary<int, AnimatorStateInfo> _states = new Dictionary<int, AnimatorStateInfo>();
+        private int _owner;
 
         public float speed { get; set; } = 1f;
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        // A clone made by Instantiate starts from a copy of the original's values rather than sharing them.
+        private void own()
+        {
+            if (_owner == GetInstanceID())
+                return;
+            _parameters = new Dictionary<int, object>(_parameters);
+            _declared = new Dictionary<int, AnimatorControllerParameter>(_declared);
+            _states = new Dictionary<int, AnimatorStateInfo>(_states);
+            _owner = GetInstanceID();
+        }
+
+        private Dictionary<int, object> parameterValues
+        {
+            get
+            {
+                own();
+                return _parameters;
+            }
+        }
+
+        private Dictionary<int, AnimatorStateInfo> states
+        {
+            get
+            {
+                own();
+                return _states;
+            }
+        }
+
+        public int layerCount
+        {
+            get
+            {
+                if (runtimeAnimatorController == null)
+                    return 0;
+                int count = 1;
+                foreach (int layer in states.Keys)
+                    count = Mathf.Max(count, layer + 1);
+                return count;
+            }
+        }
+
+        // No controller asset: the parameters are those set so far.
+        public AnimatorControllerParameter[] parameters
+        {
+            get
+            {
+                own();
+                return new List<AnimatorControllerParameter>(_declared.Values).ToArray();
+            }
+        }
+
+        private void set(string name, int id, object value, AnimatorControllerParameterType type)
+        {
+            parameterValues[id] = value;
+            if (!_declared.TryGetValue(id, out AnimatorControllerParameter declared) || (name != null && declared.name != name))
+                _declared[id] = new AnimatorControllerParameter { name = name ?? (declared != null ? declared.name : ""), type = type };
+        }
 
         /// <summary>
         /// Unity hashes names with CRC-32.
@@ -40,18 +125,18 @@ namespace UnityEngine
             return unchecked((int)~crc);
         }
 
-        public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
-        public void SetBool(int id, bool value) => parameters[id] = value;
+        public void SetBool(string name, bool value) => set(name, StringToHash(name), value, AnimatorControllerParameterType.Bool);
+        public void SetBool(int id, bool value) => set(null, id, value, AnimatorControllerParameterType.Bool);
         public bool GetBool(string name) => GetBool(StringToHash(name));
-        public bool GetBool(int id) => parameters.TryGetValue(id, out object value) && value is bool b && b;
-        public void SetFloat(string name, float value) => parameters[StringToHash(name)] = value;
-        public void SetFloat(int id, float value) => parameters[id] = value;
+        public bool GetBool(int id) => parameterValues.TryGetValue(id, out object value) && value is bool b && b;
+        public void SetFloat(string name, float value) => set(name, StringToHash(name), value, AnimatorControllerParameterType.Float);
+        public void SetFloat(int id, float value) => set(null, id, value, AnimatorControllerParameterType.Float);
         public float GetFloat(string name) => GetFloat(StringToHash(name));
-        public float GetFloat(int id) => parameters.TryGetValue(id, out object value) && value is float f ? f : 0f;
-        public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
-        public void SetInteger(int id, int value) => parameters[id] = value;
-        public void SetTrigger(string name) => parameters[StringToHash(name)] = true;
-        public void SetTrigger(int id) => parameters[id] = true;
+        public float GetFloat(int id) => parameterValues.TryGetValue(id, out object value) && value is float f ? f : 0f;
+        public void SetInteger(string name, int value) => set(name, StringToHash(name), value, AnimatorControllerParameterType.Int);
+        public void SetInteger(int id, int value) => set(null, id, value, AnimatorControllerParameterType.Int);
+        public void SetTrigger(string name) => set(name, StringToHash(name), true, AnimatorControllerParameterType.Trigger);
+        public void SetTrigger(int id) => set(null, id, true, AnimatorControllerParameterType.Trigger);
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
         {
@@ -63,10 +148,13 @@ namespace UnityEngine
 
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f)
         {
+            // Replaying the current state by either of its hashes keeps both.
+            bool same = states.TryGetValue(Mathf.Max(layer, 0), out AnimatorStateInfo current)
+                && (current.shortNameHash == stateNameHash || current.fullPathHash == stateNameHash);
             states[Mathf.Max(layer, 0)] = new AnimatorStateInfo
             {
-                shortNameHash = stateNameHash,
-                fullPathHash = stateNameHash,
+                shortNameHash = same ? current.shortNameHash : stateNameHash,
+                fullPathHash = same ? current.fullPathHash : stateNameHash,
                 normalizedTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime,
                 length = 1f
             };

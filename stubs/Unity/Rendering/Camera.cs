@@ -7,12 +7,15 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
         public int cullingMask = -1;
+        public RenderTexture targetTexture { get; set; }
+
+        public Rect pixelRect => targetTexture != null ? new Rect(0f, 0f, targetTexture.width, targetTexture.height) : new Rect(0f, 0f, Screen.width, Screen.height);
 
         private float _aspect = -1f;
 
         public float aspect
         {
-            get => _aspect > 0 ? _aspect : (float)Screen.width / Screen.height;
+            get => _aspect > 0 ? _aspect : pixelRect.width / pixelRect.height;
             set => _aspect = value;
         }
 
@@ -55,12 +58,14 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 viewport = WorldToViewportPoint(position);
-            return new Vector3(viewport.x * Screen.width, viewport.y * Screen.height, viewport.z);
+            Rect pixels = pixelRect;
+            return new Vector3(viewport.x * pixels.width, viewport.y * pixels.height, viewport.z);
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
-            return ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z));
+            Rect pixels = pixelRect;
+            return ViewportToWorldPoint(new Vector3(position.x / pixels.width, position.y / pixels.height, position.z));
         }
     }
 }
