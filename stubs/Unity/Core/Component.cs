@@ -60,6 +60,8 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>(bool includeInactive) => m_GameObject.GetComponentInParent<T>(includeInactive);
 
+        public Component GetComponentInParent(Type t) => m_GameObject.GetComponentInParent(t, false);
+
         public T[] GetComponentsInParent<T>() => m_GameObject.GetComponentsInParent<T>(false);
 
         public T[] GetComponentsInParent<T>(bool includeInactive) => m_GameObject.GetComponentsInParent<T>(includeInactive);

@@ -9,6 +9,7 @@ namespace UnityEngine.StandIn
     public static class Engine
     {
         public const int DontDestroyOnLoadSceneHandle = -1;
+        public const int StartSceneHandle = 1;
 
         internal static readonly List<Object> s_Objects = new List<Object>();
         internal static readonly HashSet<Object> s_Assets = new HashSet<Object>();
@@ -23,7 +24,7 @@ namespace UnityEngine.StandIn
 
         public static SynchronizationContext Context => s_Context;
 
-        public static int ActiveSceneHandle { get; set; }
+        public static int ActiveSceneHandle { get; set; } = StartSceneHandle;
 
         public static bool QuitRequested => Application.s_QuitRequested;
 
@@ -117,7 +118,9 @@ namespace UnityEngine.StandIn
             s_Context.Clear();
             s_FixedAccumulator = 0;
             s_InEndOfFrame = false;
-            ActiveSceneHandle = 0;
+            ActiveSceneHandle = StartSceneHandle;
+            SceneManagement.SceneManager.Reset();
+            Input.Reset();
             Time.Reset();
             PlayerPrefs.DeleteAll();
             Resources.Reset();

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's GameObject: a plain working replacement (components, hierarchy, active state, tags, Find), written from the game's callers.
 using System;
 using System.Collections.Generic;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 
 namespace UnityEngine
@@ -46,6 +47,15 @@ namespace UnityEngine
         public Transform transform => m_Transform;
 
         public GameObject gameObject => this;
+
+        public Scene scene
+        {
+            get
+            {
+                GameObject root = m_Transform.root.m_GameObject;
+                return root.m_IsAsset ? default : new Scene(root.m_SceneHandle);
+            }
+        }
 
         public bool activeSelf => m_ActiveSelf;
 

@@ -45,8 +45,6 @@ namespace UnityEngine
             Engine.s_Objects.Add(this);
         }
 
-        internal bool IsAlive => !m_Destroyed;
-
         public string name
         {
             get { return GetName(); }
@@ -243,6 +241,11 @@ namespace UnityEngine
         public static T[] FindObjectsByType<T>(FindObjectsInactive findObjectsInactive, FindObjectsSortMode sortMode) where T : Object
         {
             return All<T>(findObjectsInactive == FindObjectsInactive.Include);
+        }
+
+        public static Object[] FindObjectsByType(Type type, FindObjectsInactive findObjectsInactive, FindObjectsSortMode sortMode)
+        {
+            return new List<Object>(Search(type, findObjectsInactive == FindObjectsInactive.Include)).ToArray();
         }
 
     }

@@ -182,6 +182,7 @@ namespace UnityEngine
             Vector3 worldScale = lossyScale;
             if ((object)m_Parent != null)
             {
+                m_GameObject.m_SceneHandle = root.m_GameObject.m_SceneHandle;
                 m_Parent.m_Children.Remove(this);
             }
             m_Parent = parent;
