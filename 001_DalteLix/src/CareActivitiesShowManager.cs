@@ -5,6 +5,7 @@ using System.Linq;
 using DalteLix.Anify;
 using DalteLix.Displayable;
 using DalteLix.Factory;
+using fwp.save;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -1,4 +1,5 @@
 using System;
+using fwp.save;
 using UnityEngine;
 using UnityEngine.Rendering;
 

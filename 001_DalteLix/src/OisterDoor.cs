@@ -1,4 +1,5 @@
 using fwp.industries.facebook;
+using fwp.save;
 using UnityEngine;
 
 public class OisterDoor : OisterTouchable, iTiniesSavable, iTiniesFacebook

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using DalteLix.Tico;
+using fwp.save;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,5 @@
 using fwp.industries.facebook;
+using fwp.save;
 using UnityEngine;
 using UnityEngine.Serialization;
 

@@ -1,4 +1,5 @@
 using static FmodWrapper;
+using fwp.save;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,6 @@
 using Cysharp.Threading.Tasks;
 using fwp.industries.facebook;
+using fwp.save;
 using UnityEngine;
 using UnityEngine.Serialization;
 

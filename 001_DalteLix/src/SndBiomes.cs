@@ -1,3 +1,4 @@
+using fwp.save;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

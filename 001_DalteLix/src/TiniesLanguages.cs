@@ -33,14 +33,14 @@ public class TiniesLanguages : LanguagesMind {
     public static IsoLanguages GetIso() {
         return LocalizatorMinds.Languages.getLanguage();
     } 
-    public static void    SetIso(IsoLanguages iso, bool bubble) {
+    public static void    SetIso(IsoLanguages iso, bool bubble = true) {
         LocalizatorMinds.Languages.setLanguage(iso, bubble);
     }
 
     /// <summary>
     /// Idempotent either way: subscribing twice or unsubscribing an absent listener does nothing.
     /// </summary>
-    public static void subReact(iLanguageChangeReact cand, bool sub) {
+    public static void subReact(iLanguageChangeReact cand, bool sub = true) {
         if ( sub && !reacts.Contains(cand))    { reacts.Add(cand); }
         if (!sub &&  reacts.Contains(cand)) { reacts.Remove(cand); } 
     }

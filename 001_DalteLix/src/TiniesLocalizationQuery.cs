@@ -8,7 +8,7 @@ public static class TiniesLocalizationQuery {
     /// <summary>
     /// Ensures the localization minds exist before lookup, so this can run before any scene setup.
     /// </summary>
-    public static string extractLocalization(string uid) {
+    public static string extractLocalization(this string uid) {
         TiniesLocalizatorMinds.Presence();
         var found = LocalizationQuery.GetContent(uid);
 
@@ -18,7 +18,7 @@ public static class TiniesLocalizationQuery {
 
         return found;
     }
-    public static string extractParsed(string uid) {
+    public static string extractParsed(this string uid) {
         return DialogTextParser.parseLine(extractLocalization(uid));
     }
 

@@ -502,7 +502,7 @@ public class TiniesMiomeObject : TiniesPresence,
             if (SaveBlob == null)
                 debugStr += "\nsave:-none-";
             else
-                debugStr += "\nsave:"+SaveBlob.stringify();
+                debugStr += "\nsave:"+SaveBlob.stringify(false);
         }
 
         if (marker != null)

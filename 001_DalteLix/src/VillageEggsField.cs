@@ -1,3 +1,4 @@
+using fwp.save;
 using UnityEngine;
 
 public class VillageEggsField : TiniesVillageObject, iTiniesSavable

@@ -50,7 +50,31 @@ namespace UnityEngine
 
         public static string dataPath => Path.Combine(Root, "Data");
 
-        public static string streamingAssetsPath => Path.Combine(Root, "Data", "StreamingAssets");
+        static bool s_StreamingAssetsLaid;
+
+        // The files a player build ships in StreamingAssets (beside the program) are laid out here on first use.
+        public static string streamingAssetsPath
+        {
+            get
+            {
+                string path = Path.Combine(Root, "Data", "StreamingAssets");
+                if (!s_StreamingAssetsLaid)
+                {
+                    s_StreamingAssetsLaid = true;
+                    string shipped = Path.Combine(System.AppContext.BaseDirectory, "StreamingAssets");
+                    if (Directory.Exists(shipped))
+                    {
+                        foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+                        {
+                            string target = Path.Combine(path, Path.GetRelativePath(shipped, file));
+                            Directory.CreateDirectory(Path.GetDirectoryName(target));
+                            File.Copy(file, target, true);
+                        }
+                    }
+                }
+                return path;
+            }
+        }
 
         public static bool isPlaying => true;
 

@@ -82,7 +82,7 @@ namespace fwp.save
         /// Serializes each couple that has a live serializer into its blob. An empty filter takes
         /// all; otherwise only uids containing it. Returns true only if something was serialized.
         /// </summary>
-        public async UniTask<bool> gather(string filter, bool nullSerializorRefs)
+        public async UniTask<bool> gather(string filter = "", bool nullSerializorRefs = false)
         {
             onGatherStart();
 
