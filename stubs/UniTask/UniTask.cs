@@ -38,6 +38,13 @@ namespace Cysharp.Threading.Tasks
         LastTimeUpdate = 15
     }
 
+    public enum DelayType
+    {
+        DeltaTime,
+        UnscaledDeltaTime,
+        Realtime
+    }
+
     [AsyncMethodBuilder(typeof(AsyncUniTaskMethodBuilder))]
     public readonly struct UniTask
     {
@@ -93,11 +100,28 @@ namespace Cysharp.Threading.Tasks
 
         public static UniTask CompletedTask => default;
 
-        internal static UniTask FromCanceled(CancellationToken cancellationToken)
+        public static UniTask FromCanceled(CancellationToken cancellationToken = default)
         {
             Promise promise = new Promise();
             promise.TrySetCanceled(cancellationToken);
             return new UniTask(promise);
+        }
+
+        public static UniTask<T> FromResult<T>(T value)
+        {
+            return new UniTask<T>(value);
+        }
+
+        public static UniTask Never(CancellationToken cancellationToken)
+        {
+            return Wait(PlayerLoopTiming.Update, cancellationToken, () => false);
+        }
+
+        public static UniTask<T> Never<T>(CancellationToken cancellationToken)
+        {
+            Promise<T> promise = new Promise<T>();
+            Never(cancellationToken).Source.OnCompleted(() => promise.TrySetCanceled(cancellationToken));
+            return new UniTask<T>(promise);
         }
 
         public static UniTask Yield(PlayerLoopTiming timing = PlayerLoopTiming.Update)
@@ -132,6 +156,21 @@ namespace Cysharp.Threading.Tasks
             return WaitForSeconds(millisecondsDelay / 1000f, ignoreTimeScale, delayTiming, cancellationToken);
         }
 
+        public static UniTask Delay(int millisecondsDelay, DelayType delayType, PlayerLoopTiming delayTiming = PlayerLoopTiming.Update, CancellationToken cancellationToken = default)
+        {
+            return WaitForSeconds(millisecondsDelay / 1000f, delayType != DelayType.DeltaTime, delayTiming, cancellationToken);
+        }
+
+        public static UniTask Delay(TimeSpan delayTimeSpan, bool ignoreTimeScale = false, PlayerLoopTiming delayTiming = PlayerLoopTiming.Update, CancellationToken cancellationToken = default)
+        {
+            return WaitForSeconds((float)delayTimeSpan.TotalSeconds, ignoreTimeScale, delayTiming, cancellationToken);
+        }
+
+        public static UniTask Delay(TimeSpan delayTimeSpan, DelayType delayType, PlayerLoopTiming delayTiming = PlayerLoopTiming.Update, CancellationToken cancellationToken = default)
+        {
+            return WaitForSeconds((float)delayTimeSpan.TotalSeconds, delayType != DelayType.DeltaTime, delayTiming, cancellationToken);
+        }
+
         public static UniTask WaitForSeconds(float duration, bool ignoreTimeScale = false, PlayerLoopTiming delayTiming = PlayerLoopTiming.Update, CancellationToken cancellationToken = default)
         {
             int startFrame = Time.frameCount;
@@ -150,6 +189,21 @@ namespace Cysharp.Threading.Tasks
         public static UniTask WaitUntil(Func<bool> predicate, PlayerLoopTiming timing = PlayerLoopTiming.Update, CancellationToken cancellationToken = default)
         {
             return Wait(timing, cancellationToken, predicate);
+        }
+
+        public static UniTask WaitWhile(Func<bool> predicate, PlayerLoopTiming timing = PlayerLoopTiming.Update, CancellationToken cancellationToken = default)
+        {
+            return Wait(timing, cancellationToken, () => !predicate());
+        }
+
+        public static UniTask WaitForEndOfFrame(CancellationToken cancellationToken = default)
+        {
+            return Wait(PlayerLoopTiming.LastPostLateUpdate, cancellationToken, () => true);
+        }
+
+        public static UniTask WaitForEndOfFrame(MonoBehaviour coroutineRunner, CancellationToken cancellationToken = default)
+        {
+            return WaitForEndOfFrame(cancellationToken);
         }
 
         public static UniTask WhenAll(IEnumerable<UniTask> tasks)
@@ -189,6 +243,91 @@ namespace Cysharp.Threading.Tasks
                 });
             }
             return new UniTask(promise);
+        }
+
+        public static UniTask<T[]> WhenAll<T>(IEnumerable<UniTask<T>> tasks)
+        {
+            return WhenAll(tasks.ToArray());
+        }
+
+        public static UniTask<T[]> WhenAll<T>(params UniTask<T>[] tasks)
+        {
+            T[] results = new T[tasks.Length];
+            Promise<T[]> promise = new Promise<T[]>();
+            UniTask all = WhenAll(tasks.Select((task, i) => Store(task, results, i)).ToArray());
+            if (all.Source == null)
+            {
+                return new UniTask<T[]>(results);
+            }
+            all.Source.OnCompleted(() =>
+            {
+                if (all.Source.Status == UniTaskStatus.Succeeded)
+                {
+                    promise.TrySetResult(results);
+                }
+                else
+                {
+                    promise.TrySetException(all.Source.Error);
+                }
+            });
+            return new UniTask<T[]>(promise);
+        }
+
+        static async UniTask Store<T>(UniTask<T> task, T[] results, int index)
+        {
+            results[index] = await task;
+        }
+
+        public static UniTask<int> WhenAny(params UniTask[] tasks)
+        {
+            Promise<int> promise = new Promise<int>();
+            for (int i = 0; i < tasks.Length; i++)
+            {
+                int index = i;
+                Promise source = tasks[i].source;
+                if (source == null)
+                {
+                    promise.TrySetResult(index);
+                    continue;
+                }
+                source.OnCompleted(() =>
+                {
+                    if (source.Status == UniTaskStatus.Succeeded)
+                    {
+                        promise.TrySetResult(index);
+                    }
+                    else
+                    {
+                        promise.TrySetException(source.Error);
+                    }
+                });
+            }
+            return new UniTask<int>(promise);
+        }
+
+        public static UniTask<(int winArgumentIndex, T result)> WhenAny<T>(params UniTask<T>[] tasks)
+        {
+            Promise<(int, T)> promise = new Promise<(int, T)>();
+            for (int i = 0; i < tasks.Length; i++)
+            {
+                int index = i;
+                UniTask<T> task = tasks[i];
+                task.GetAwaiter().OnCompleted(() =>
+                {
+                    T result;
+                    try
+                    {
+                        result = task.GetAwaiter().GetResult();
+                    }
+                    catch (Exception e)
+                    {
+                        promise.TrySetException(e);
+                        return;
+                    }
+                    promise.TrySetResult((index, result));
+                });
+            }
+            return new UniTask<(int winArgumentIndex, T result)>(promise);
         }
 
         static UniTask Wait(PlayerLoopTiming timing, CancellationToken cancellationToken, Func<bool> isDone)
@@ -252,6 +391,8 @@ namespace Cysharp.Threading.Tasks
         }
 
         internal Promise<T> Source => source;
+
+        public UniTaskStatus Status => source == null ? UniTaskStatus.Succeeded : source.Status;
 
         public Awaiter GetAwaiter()
         {
