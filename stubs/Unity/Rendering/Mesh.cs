@@ -111,5 +111,11 @@ namespace UnityEngine
         {
             System.Array.Copy(positions, _positions, Mathf.Min(positions.Length, _positions.Length));
         }
+
+        public void SetPositions(Unity.Collections.NativeArray<Vector3> positions)
+        {
+            for (int i = 0; i < Mathf.Min(positions.Length, _positions.Length); i++)
+                _positions[i] = positions[i];
+        }
     }
 }

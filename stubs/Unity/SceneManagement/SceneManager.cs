@@ -82,6 +82,25 @@ namespace UnityEngine.SceneManagement
             s_Setups.Add(new Setup { path = named.path, layOut = layOut, buildIndex = buildIndex });
         }
 
+        // The build's scene list: the start scene, then the scenes the host sets up, by build index
+        // and then in the order they were set up.
+        internal static List<string> BuildScenePaths()
+        {
+            List<string> paths = new List<string> { s_All[Engine.StartSceneHandle].path };
+            List<Setup> setups = new List<Setup>(s_Setups);
+            setups.Sort((a, b) => (a.buildIndex < 0 ? int.MaxValue : a.buildIndex).CompareTo(b.buildIndex < 0 ? int.MaxValue : b.buildIndex));
+            foreach (Setup setup in setups)
+            {
+                if (!paths.Contains(setup.path))
+                {
+                    paths.Add(setup.path);
+                }
+            }
+            return paths;
+        }
+
+        public static int sceneCountInBuildSettings => BuildScenePaths().Count;
+
         // Queries
 
         internal static SceneData Find(int handle) => s_All.TryGetValue(handle, out SceneData data) ? data : null;
@@ -376,6 +395,15 @@ namespace UnityEngine.SceneManagement
                     Debug.LogException(e);
                 }
             }
+        }
+    }
+
+    public static class SceneUtility
+    {
+        public static string GetScenePathByBuildIndex(int buildIndex)
+        {
+            List<string> paths = SceneManager.BuildScenePaths();
+            return buildIndex >= 0 && buildIndex < paths.Count ? paths[buildIndex] : string.Empty;
         }
     }
 }
