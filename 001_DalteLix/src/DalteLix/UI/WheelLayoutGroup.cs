@@ -29,6 +29,8 @@ namespace DalteLix.UI
 
         [System.NonSerialized] private List<Vector2> positions = new List<Vector2>();
 
+        private List<RectTransform> children => rectChildren;
+
         #endregion Not Serialized Fields
 
         #region Protected Methods
