@@ -39,7 +39,7 @@ public class BiomeStartup : TiniesAtom, iBeeDyn
     protected override bool isVerbose()
     {
         return base.isVerbose() 
-            || Verbosity.isToggled(VerbosityUniversal.focusing)
+            || fwp.verbosity.Verbosity.isToggled(VerbosityUniversal.focusing)
             || Terbosity.IsToggled(TerbositySection.stream)
             ;
     }

@@ -12,7 +12,7 @@ public class FSMSelectorPostcard : TiniesObject
     public PlayMakerFSM[] fsms;
     protected override bool isVerbose()
     {
-        return base.isVerbose() || Verbosity.isToggled(TerbositySection.postal);
+        return base.isVerbose() || fwp.verbosity.Verbosity.isToggled(TerbositySection.postal);
     }
 
     [Tooltip("won't stop after starting the first one")]

@@ -107,10 +107,16 @@ namespace UnityEngine
         {
         }
 
+        static readonly System.Collections.Generic.Dictionary<LogType, StackTraceLogType> s_StackTraceLogTypes = new System.Collections.Generic.Dictionary<LogType, StackTraceLogType>();
+
+        public static void SetStackTraceLogType(LogType logType, StackTraceLogType stackTraceType) => s_StackTraceLogTypes[logType] = stackTraceType;
+
         internal static void Reset()
         {
             s_QuitRequested = false;
             targetFrameRate = -1;
+            s_StackTraceLogTypes.Clear();
+            Debug.Reset();
         }
     }
 }

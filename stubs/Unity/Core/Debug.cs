@@ -12,12 +12,39 @@ namespace UnityEngine
         Exception = 4
     }
 
+    public enum StackTraceLogType
+    {
+        None,
+        ScriptOnly,
+        Full
+    }
+
+    public class Logger
+    {
+        public bool logEnabled { get; set; } = true;
+        public LogType filterLogType { get; set; } = LogType.Log;
+
+        // Exceptions always pass; other types pass up to the filter's severity, as Unity orders them.
+        public bool IsLogTypeAllowed(LogType logType)
+        {
+            if (!logEnabled)
+                return false;
+            return logType == LogType.Exception || filterLogType == LogType.Exception || logType <= filterLogType;
+        }
+    }
+
     public static class Debug
     {
         public static bool isDebugBuild => false;
 
+        public static Logger unityLogger { get; private set; } = new Logger();
+
+        internal static void Reset() => unityLogger = new Logger();
+
         static void Write(LogType type, string message, string stackTrace)
         {
+            if (!unityLogger.IsLogTypeAllowed(type))
+                return;
             string prefix = type switch
             {
                 LogType.Warning => "warning: ",

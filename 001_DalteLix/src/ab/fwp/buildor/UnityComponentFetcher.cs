@@ -1,0 +1,6 @@
+namespace ab.fwp.buildor
+{
+    public static class UnityComponentFetcher
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace fwp.verbosity
+{
+    public static class verbz
+    {
+    }
+}
