@@ -12,7 +12,7 @@ public class FSMLocker : TiniesPresence
     public const string cross_enter = "EnterArea";
     public const string cross_exit = "LeaveArea";
 
-    [Tooltip("send when exiting zone")]
+    [HutongGames.PlayMaker.Tooltip("send when exiting zone")]
     public string sendExit = "off";
 
     public ZonePortalInvert zTico;

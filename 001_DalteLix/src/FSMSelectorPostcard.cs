@@ -15,7 +15,7 @@ public class FSMSelectorPostcard : TiniesObject
         return base.isVerbose() || fwp.verbosity.Verbosity.isToggled(TerbositySection.postal);
     }
 
-    [Tooltip("won't stop after starting the first one")]
+    [HutongGames.PlayMaker.Tooltip("won't stop after starting the first one")]
     public bool activateAllValids;
 
     /// <summary>

@@ -9,9 +9,9 @@ public class HasPostOfficeReceived : FsmStateAction {
     public string miomeUid;
     public string eventUid;
     
-    [Tooltip("Event sent if Float 1 equals Float 2 (within Tolerance)")]
+    [HutongGames.PlayMaker.Tooltip("Event sent if Float 1 equals Float 2 (within Tolerance)")]
     public FsmEvent received;
-    [Tooltip("Event sent if Float 1 is less than Float 2")]
+    [HutongGames.PlayMaker.Tooltip("Event sent if Float 1 is less than Float 2")]
     public FsmEvent absent;
     
     

@@ -2,9 +2,9 @@ using HutongGames.PlayMaker;
 using UnityEngine;
 
 [ActionCategory("Custom/Village")]
-[Tooltip("Increase the happiness bar value in the VillageHappiness component.")]
+[HutongGames.PlayMaker.Tooltip("Increase the happiness bar value in the VillageHappiness component.")]
 public class IncreaseHappiness : FsmStateAction {
-    [Tooltip("Amount to increase the happiness by.")]
+    [HutongGames.PlayMaker.Tooltip("Amount to increase the happiness by.")]
     public FsmFloat amount;
 
     public override void Reset() {

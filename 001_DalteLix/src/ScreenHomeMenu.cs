@@ -248,7 +248,7 @@ public class ScreenHomeMenu : TiniesScreenInteractive, IUIComponentMediator, iLa
         Terbosity.flow("home.newgame", "video..");
 
         TiniesOverlay.openOverlay<OverlayVideo>(TiniesOverlays.video, ovl => {
-            if (TiniesStatics.ArteVideoAfterNewGame)
+            if (TiniesStatics.DalledorVideoAfterNewGame)
             {
                 // The optional video is queued before the intro, so it plays first.
                 ovl.queueVideo(GuardianData.Instance.animatics.video_arte);

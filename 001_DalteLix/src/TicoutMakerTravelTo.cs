@@ -13,7 +13,7 @@ public class TicoutMakerTravelTo : FsmStateTicoutAction
     public MakerMiomeSelector miome;
     public string arrival;
     public string postcardOnArrival;
-    [Tooltip("don't use vestiaire, use actual last known team")]
+    [HutongGames.PlayMaker.Tooltip("don't use vestiaire, use actual last known team")]
     public bool useDynamicTeam;
 
     protected override Ticout CreateTicout()
