@@ -1,6 +1,7 @@
 using System.Threading;
 using Cysharp.Threading.Tasks;
 using DalteLix.Animotion;
+using System.Linq;
 
 /// <summary>
 /// Plays or rewinds a group of clips together; starting either one cancels the run in progress.

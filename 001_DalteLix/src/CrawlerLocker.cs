@@ -1,7 +1,7 @@
 using fwp.industries.facebook;
 using UnityEngine;
 
-public class CrawlerLocker : TiniesObject, iStreamCrawler
+public class CrawlerLocker : TiniesObject, iStreamCrawler, ISelectableAbsorb
 {
     [SerializeField][ReadOnly] bool crawling;
 

@@ -6,7 +6,7 @@ using UnityEngine;
 /// Collects feedbacks under two containers, keyed by concrete type, and forwards selection
 /// callbacks to the selection ones.
 /// </summary>
-public class KappaFeedbacksProxy : KappaProxy, ISelectable
+public class KappaFeedbacksProxy : KappaProxy, ISelectable, ISelectableCallback
 {
     [SerializeField] private Transform feedbacksContainer;
     [SerializeField] private Transform additionalFeedbacksContainer;

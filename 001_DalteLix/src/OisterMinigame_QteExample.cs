@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Minimal template of the QTE flow: queue selection, walk, run the QTE, then branch on the result.
 /// </summary>
-public class OisterMinigame_QteExample : OisterMinigameVillageQte, ISelectable
+public class OisterMinigame_QteExample : OisterMinigameVillageQte, ISelectableAbsorb
 {
     private bool Done;
 

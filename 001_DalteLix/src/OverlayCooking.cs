@@ -5,7 +5,6 @@ using FMODUnity;
 using UnityEngine;
 using System;
 using DalteLix.UIComponent;
-using static InputController;
 
 /// <summary>
 /// the main base when opening the cooking kitchen (and juicer/kebab kitchen refers)

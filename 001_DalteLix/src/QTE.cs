@@ -3,6 +3,7 @@ using System.Threading;
 using Cysharp.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.Serialization;
+using System.Linq;
 
 /// <summary>
 /// Base for quick button challenges: ticks only while launched, absorbs input through the selector,

@@ -7,7 +7,7 @@ using UnityEngine.InputSystem;
 /// Counts idle time while the left stick rests and fires each subscriber's callback once its delay
 /// is passed.
 /// </summary>
-public class TrackerInactivity : TiniesObjectUpdateOptIn, ISelectableJoy {
+public class TrackerInactivity : TiniesObjectUpdateOptIn, ISelectableAbsorb, ISelectableJoy {
     public static TrackerInactivity instance;
 
     [SerializeField, ReadOnly] private float timer;

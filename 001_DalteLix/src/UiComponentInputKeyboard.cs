@@ -58,7 +58,7 @@ public class UiComponentInputKeyboard : UIComponent
             case 0:
                 // A single-key layout cannot show a stick direction, so the prompt is left
                 // unchanged and not shown.
-                if (averb.Input.Stick != InputCardinal.NONE)
+                if (averb.Input.Stick != InputJoystickSide.NONE)
                 {
                     Debug.LogError("layout#0 & stick input ??", this);
                     Debug.LogError("verb:" + averb, averb.verb);

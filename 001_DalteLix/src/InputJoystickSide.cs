@@ -1,0 +1,7 @@
+public enum InputJoystickSide
+{
+    NONE,
+    LEFT,
+    RIGHT,
+    None = NONE
+}

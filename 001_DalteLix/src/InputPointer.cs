@@ -1,0 +1,6 @@
+public enum InputPointer
+{
+    NONE,
+    LEFT,
+    RIGHT
+}

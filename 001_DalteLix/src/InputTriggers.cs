@@ -1,0 +1,6 @@
+public enum InputTriggers
+{
+    NONE,
+    LT,
+    RT
+}
