@@ -16,8 +16,8 @@ public class AutoResurrectTeamInput : MachinaState
     {
         base.OnEnter();
 
-        InitAction(out kappaToResurrectOthers);
-        InitAction(out KappaToRecruit);
+        InitAction(ref kappaToResurrectOthers);
+        InitAction(ref KappaToRecruit);
         // The first revival waits 1.2 seconds after entering or being selected, then one every 0.4
         // seconds.
         cooldown = FIRST_COOLDOWN;

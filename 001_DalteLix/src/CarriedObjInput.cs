@@ -17,7 +17,7 @@ public class CarriedObjInput : MachinaState
     public override void OnEnter() {
         base.OnEnter();
 
-        InitAction(out kappaToCarry);
+        InitAction(ref kappaToCarry);
     }
 
     public override bool OnButtonDown(InputButtons buttonType)

@@ -16,7 +16,7 @@ public class CheckLanding : MachinaState
     {
         base.OnEnter();
 
-        InitProvider(out collisionInfo);
+        InitProvider(ref collisionInfo);
 
         jumpBegan = false;
         enteredFor = 0;

@@ -12,8 +12,8 @@ public class DiveInput : MachinaState
     {
         base.OnEnter();
 
-        InitProvider(out collisionInfo);
-        InitAction(out kappaToDive, false);
+        InitProvider(ref collisionInfo);
+        InitAction(ref kappaToDive, false);
     }
 
     public override bool OnButtonDown(InputButtons buttonType)

@@ -12,8 +12,8 @@ public class FallZiplineInput : MachinaState
     public override void OnEnter() {
         base.OnEnter();
 
-        InitAction(out kZip, false);
-        InitProvider(out kCollision);
+        InitAction(ref kZip, false);
+        InitProvider(ref kCollision);
     }
 
     public override void UpdateMasta(float dt)

@@ -20,13 +20,13 @@ public class FormationInput : MachinaState
     {
         base.OnEnter();
 
-        InitAction(out kappaToStack);
-        InitAction(out kappaToRecruit);
-        InitAction(out kappaToOrchestrate);
+        InitAction(ref kappaToStack);
+        InitAction(ref kappaToRecruit);
+        InitAction(ref kappaToOrchestrate);
 
         if (parameters == null)
         {
-            InitProvider(out KappaBalancing balance);
+            InitProvider(ref KappaBalancing balance);
             parameters = balance.GetChunkOfData<DataFormations>();
         }
     }

@@ -15,8 +15,8 @@ public class GlideInput : MachinaState
     {
         base.OnEnter();
 
-        InitProvider(out collisionInfo);
-        InitAction(out kappaToGlide);
+        InitProvider(ref collisionInfo);
+        InitAction(ref kappaToGlide);
 
         jumpButtonIsDown = false;
         kappaToGlide?.ResetElaspedTime();

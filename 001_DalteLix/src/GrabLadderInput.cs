@@ -13,9 +13,9 @@ public class GrabLadderInput : MachinaState
 	{
 		base.OnEnter();
 
-		InitAction(out kappaToMove, false);
-		InitAction(out kappaToUseUmbrella, false);
-		InitAction(out kappaToClimb, false);
+		InitAction(ref kappaToMove, false);
+		InitAction(ref kappaToUseUmbrella, false);
+		InitAction(ref kappaToClimb, false);
 	}
 
 	public override void OnVerticalJoyLeft(float value)

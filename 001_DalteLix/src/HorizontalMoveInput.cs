@@ -8,7 +8,7 @@ public class HorizontalMoveInput : MachinaState
 	{
 		base.OnEnter();
 
-		InitAction(out kappaToMove);
+		InitAction(ref kappaToMove);
 	}
 
 	public override void OnDeselection()

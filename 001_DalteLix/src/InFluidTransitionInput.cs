@@ -12,8 +12,8 @@ public class InFluidTransitionInput : MachinaState
     {
         base.OnEnter();
 
-        InitProvider(out collisionInfo);
-        InitProvider<KappaSubmergenceInfo>(out submergenceInfo);
+        InitProvider(ref collisionInfo);
+        InitProvider<KappaSubmergenceInfo>(ref submergenceInfo);
     }
 
     public override void FixedUpdateMasta(float fdt)

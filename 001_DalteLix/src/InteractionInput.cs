@@ -10,7 +10,7 @@ public class InteractionInput : MachinaState
     public override void OnEnter()
     {
         base.OnEnter();
-        InitAction(out kappaToTouch);
+        InitAction(ref kappaToTouch);
     }
 
     public override bool OnButtonDown(InputButtons buttonType)

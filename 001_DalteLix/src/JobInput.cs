@@ -12,8 +12,8 @@ public class JobInput : MachinaState
     {
         base.OnEnter();
 
-        InitProvider(out collisionInfo);
-        InitAction(out kappaToWork);
+        InitProvider(ref collisionInfo);
+        InitAction(ref kappaToWork);
     }
 
     public override bool OnButtonDown(InputButtons buttonType)

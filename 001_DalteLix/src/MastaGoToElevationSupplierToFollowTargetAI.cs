@@ -29,9 +29,9 @@ public class MastaGoToElevationSupplierToFollowTargetAI : MastaAbstractGoToAI, I
     {
         base.OnEnter();
 
-        this.InitProvider(out collisionInfo);
-        this.InitProvider(out visualInfo);
-        this.InitAction(out kappaToJump);
+        this.InitProvider(ref collisionInfo);
+        this.InitProvider(ref visualInfo);
+        this.InitAction(ref kappaToJump);
 
         _transform = brainTransform;
     }

@@ -13,8 +13,8 @@ public class MastaHangedAI : MachinaState
     {
         base.OnEnter();
 
-        this.InitPublisher(out collisionEvent);
-        this.InitAction(out kappaToHang);
+        this.InitPublisher(ref collisionEvent);
+        this.InitAction(ref kappaToHang);
 
         if (collisionEvent != null)
         {

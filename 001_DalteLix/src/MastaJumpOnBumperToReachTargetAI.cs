@@ -29,8 +29,8 @@ public class MastaJumpOnBumperToReachTargetAI : MachinaState, IMastaTargeter
     {
         base.OnEnter();
 
-        this.InitProvider(out collisionInfo);
-        this.InitAction(out kappaToJump);
+        this.InitProvider(ref collisionInfo);
+        this.InitAction(ref kappaToJump);
 
         _transform = brainTransform;
 

@@ -18,8 +18,8 @@ public class MastaJumpToReachTargetAI : MachinaState
     {
         base.OnEnter();
 
-        this.InitProvider(out collisionInfo);
-        this.InitAction(out kappaToJump);
+        this.InitProvider(ref collisionInfo);
+        this.InitAction(ref kappaToJump);
 
         jumpCount = 0;
 

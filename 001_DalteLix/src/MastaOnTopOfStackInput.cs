@@ -39,21 +39,21 @@ public class MastaOnTopOfStackInput : MachinaStateComposite
 	{
 		base.OnEnter();
 
-		InitProvider(out collisionInfo);
-		InitPublisher(out collisionEvent);
+		InitProvider(ref collisionInfo);
+		InitPublisher(ref collisionEvent);
 
-		InitAction(out kappaToStack);
-		InitAction(out kappaToMove);
-		InitAction(out kappaToJump);
-		InitAction(out kappaToOrchestrate);
-		InitAction(out kappaToRecruit);
-		InitAction(out kappaToEject);
-		InitAction(out kappaToUseUmbrella);
+		InitAction(ref kappaToStack);
+		InitAction(ref kappaToMove);
+		InitAction(ref kappaToJump);
+		InitAction(ref kappaToOrchestrate);
+		InitAction(ref kappaToRecruit);
+		InitAction(ref kappaToEject);
+		InitAction(ref kappaToUseUmbrella);
 
 		// Balancing data is fetched once and kept across later entries to this state.
 		if (parameters == null)
 		{
-			InitProvider(out KappaBalancing balance);
+			InitProvider(ref KappaBalancing balance);
 			parameters = balance.GetChunkOfData<DataFormations>();
 		}
 

@@ -14,9 +14,9 @@ public class MastaOnTransitToRopeInput : MachinaState
 	{
 		base.OnEnter();
 
-		InitProvider(out collisionInfo);
-		InitAction(out kappaToJump);
-        InitAction(out kappaToHook, false);
+		InitProvider(ref collisionInfo);
+		InitAction(ref kappaToJump);
+        InitAction(ref kappaToHook, false);
 
         kappaToJump?.TryJump(0);
     }

@@ -9,7 +9,7 @@ public class MastaOnZipline : MachinaState
 
     public override void OnEnter() {
         base.OnEnter();
-        InitAction(out kZip);
+        InitAction(ref kZip);
         kZip?.attach();
     }
 

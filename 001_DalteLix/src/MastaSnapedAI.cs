@@ -15,8 +15,8 @@ public class MastaSnapedAI : MachinaState
     {
         base.OnEnter();
 
-        this.InitProvider(out collisionInfo);
-        this.InitAction(out kappaToSnap);
+        this.InitProvider(ref collisionInfo);
+        this.InitAction(ref kappaToSnap);
 
         if ( target != null )
         {

@@ -15,16 +15,16 @@ public class MastaStackedAI : MachinaState
     {
         base.OnEnter();
         
-        this.InitProvider(out collisionInfo);
-        this.InitAction(out kappaToStack);
-        this.InitAction(out kappaToMove);
-        this.InitAction(out kappaToJump);
+        this.InitProvider(ref collisionInfo);
+        this.InitAction(ref kappaToStack);
+        this.InitAction(ref kappaToMove);
+        this.InitAction(ref kappaToJump);
         
         if (parameters == null)
         {
             KappaBalancing balancing = null;
             
-            this.InitProvider(out balancing);
+            this.InitProvider(ref balancing);
             
             // Balancing data is loaded once and cached across entries.
             parameters = balancing.GetChunkOfData<DataFormations>();

@@ -15,8 +15,8 @@ public class MastaSynchronizedSnapedAI : MachinaState
     {
         base.OnEnter();
 
-        this.InitAction(out kappaToSnap);
-        this.InitAction(out kappaToSynchronize);
+        this.InitAction(ref kappaToSnap);
+        this.InitAction(ref kappaToSynchronize);
 
         if ( target != null )
         {

@@ -23,13 +23,13 @@ public class MastaTeamResurrectionInput : MachinaState
     {
         base.OnEnter();
 
-        InitAction(out kappaToMove, false);
-        InitAction(out kappaToResurrectOthers);
+        InitAction(ref kappaToMove, false);
+        InitAction(ref kappaToResurrectOthers);
 
         // Parameters and the token holder are looked up once and kept for later entries.
         if (parameters == null)
         {
-            InitProvider(out KappaBalancing balance);
+            InitProvider(ref KappaBalancing balance);
             parameters = balance.GetChunkOfData<DataMiscellaneous>();
         }
 

@@ -32,9 +32,9 @@ public class MastaThrownedAI : MachinaStateComposite
     {
         base.OnEnter();
         
-        this.InitPublisher( out collisionEvent );
-        this.InitAction( out kappaToNavigateFreely );
-        this.InitAction( out kappaToRotate );
+        this.InitPublisher( ref collisionEvent );
+        this.InitAction( ref kappaToNavigateFreely );
+        this.InitAction( ref kappaToRotate );
 
         // Thrower center offset is sampled once at entry and added to the thrower's position each
         // step.

@@ -38,19 +38,19 @@ public class MastaTransitToHangAI : MachinaStateComposite
     {
         base.OnEnter();
 
-        this.InitProvider(out collisionInfo);
-        this.InitAction(out kappaToMove);
-        this.InitAction(out kappaToHang);
-        this.InitAction(out kappaToJump);
+        this.InitProvider(ref collisionInfo);
+        this.InitAction(ref kappaToMove);
+        this.InitAction(ref kappaToHang);
+        this.InitAction(ref kappaToJump);
         // Dash is optional; the false flag allows it to be absent, and DashIfNeeded checks for
         // null.
-        this.InitAction(out kappaToDash, false);
+        this.InitAction(ref kappaToDash, false);
 
         if (parameters == null)
         {
             KappaBalancing balancing = null;
             
-            this.InitProvider(out balancing);
+            this.InitProvider(ref balancing);
             
             parameters = balancing.GetChunkOfData<DataFormations>();
         }

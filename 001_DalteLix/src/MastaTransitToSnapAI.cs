@@ -33,9 +33,9 @@ public class MastaTransitToSnapAI : MachinaStateComposite
     {
         base.OnEnter();
 
-        this.InitProvider(out collisionInfo);
-        this.InitAction(out kappaToJump);
-        this.InitAction(out kappaToMove);
+        this.InitProvider(ref collisionInfo);
+        this.InitAction(ref kappaToJump);
+        this.InitAction(ref kappaToMove);
 
         moveToTarget.target = target;
 

@@ -31,8 +31,8 @@ public class MastaTransitToStackAI : MachinaStateComposite
     {
         base.OnEnter();
 
-        this.InitProvider(out collisionInfo);
-        this.InitAction(out kappaToStack, false);
+        this.InitProvider(ref collisionInfo);
+        this.InitAction(ref kappaToStack, false);
 
         transform = brainTransform;
 

@@ -10,7 +10,7 @@ public class MastaWaitingToBeCarried : MachinaState
     public override void OnEnter() {
         base.OnEnter();
 
-        InitAction(out kappaToBeCarried);
+        InitAction(ref kappaToBeCarried);
     }
 
     public override void OnExit() {

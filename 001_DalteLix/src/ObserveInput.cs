@@ -18,8 +18,8 @@ public class ObserveInput : MachinaState
     {
         base.OnEnter();
 
-        InitProvider(out collisionInfo);
-        InitAction(out kappaToObserve);
+        InitProvider(ref collisionInfo);
+        InitAction(ref kappaToObserve);
 
         timer = 0;
         looking = false;
