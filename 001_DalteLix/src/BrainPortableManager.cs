@@ -68,7 +68,7 @@ public class BrainPortableManager : GlobalFeature
         {
             // First request for a type builds the portable once; later requests reuse the registry
             // entry.
-            brain = factory.browse(subMetaType,clear: true);
+            brain = factory.browse(subMetaType,orCreate: true);
             
             registry.Add(subMetaType, brain);
             
@@ -102,7 +102,7 @@ public class BrainPortableManager : GlobalFeature
         if(      string.IsNullOrEmpty(     subMetaType)) throw new ArgumentNullException(nameof(subMetaType));
         if (false == registry.TryGetValue( subMetaType, out BrainPortable brain))
         {
-            brain = factory.browse(subMetaType,clear: true);
+            brain = factory.browse(subMetaType,orCreate: true);
             
             registry.Add(subMetaType, brain);
             

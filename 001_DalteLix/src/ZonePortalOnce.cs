@@ -47,7 +47,7 @@ public class ZonePortalOnce : ZonePortalInvert, iTiniesSavable
             optOutDelay();
             enabled = false;
 
-            TinyFacebook.unsub<ZonePortalOnce>(this);
+            TinyFacebook.unsub(this);
         }
     }
 

@@ -1,7 +1,6 @@
 using fwp.industries.facebook;
 using UnityEngine;
 using UnityEngine.Rendering;
-using static PhotoModeController;
 
 /// <summary>
 /// Empty marker: it adds no members and groups game types apart from other IFacebook types.

@@ -1,0 +1,9 @@
+namespace fwp.industries.facebook
+{
+    /// <summary>
+    /// Marker of the objects a Facebook can register.
+    /// </summary>
+    public interface IFacebook
+    {
+    }
+}
