@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Threading;
+using Cysharp.Threading.Tasks;
 using UnityEngine;
 
 /// <summary>
@@ -48,8 +50,53 @@ public class AppearanceLimbs
 
 public class AppearanceLimbsSprites : AppearanceLimbs
 {
+    CancellationTokenSource fading;
+
     protected override Component[] fetch(Transform pivot)
     {
         return pivot.GetComponentsInChildren<SpriteRenderer>(true);
+    }
+
+    public void fadeTransparent(float duration) => fade(0f, duration);
+    public void fadeOpaque(float duration) => fade(1f, duration);
+
+    /// <summary>
+    /// A new fade stops the one running and starts from the alpha the sprites have now.
+    /// </summary>
+    void fade(float alpha, float duration)
+    {
+        fading?.Cancel();
+        fading = new CancellationTokenSource();
+        fadeTo(alpha, duration, fading.Token).Forget();
+    }
+
+    async UniTaskVoid fadeTo(float alpha, float duration, CancellationToken token)
+    {
+        List<SpriteRenderer> sprites = new List<SpriteRenderer>();
+        List<float> starts = new List<float>();
+        foreach (Component cmp in candidates)
+        {
+            SpriteRenderer sprite = cmp as SpriteRenderer;
+            if (sprite == null) continue;
+            sprites.Add(sprite);
+            starts.Add(sprite.color.a);
+        }
+
+        float time = 0f;
+        float progress = 0f;
+        while (progress < 1f)
+        {
+            if (await UniTask.Yield(token).SuppressCancellationThrow()) return;
+
+            time += Time.deltaTime;
+            progress = duration > 0f ? Mathf.Clamp01(time / duration) : 1f;
+            for (int i = 0; i < sprites.Count; i++)
+            {
+                if (sprites[i] == null) continue;
+                Color color = sprites[i].color;
+                color.a = Mathf.Lerp(starts[i], alpha, progress);
+                sprites[i].color = color;
+            }
+        }
     }
 }

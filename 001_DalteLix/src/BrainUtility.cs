@@ -50,7 +50,7 @@ public static class BrainUtility
     public static void Stop(BrainBase brain)
     {
         if (brain is null) throw new ArgumentNullException(nameof(brain));
-        IKappaToMove[] caps = brain.GetCapacitiesOfType<IKappaToMove>();
+        var caps = brain.GetCapacitiesOfType<IKappaToMove>();
         foreach (IKappaToMove kapp in caps)
         {
             kapp.Stop();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using CareEvent = VillageEvent;
 
 public class CareActivity_CleanableAftermath : CareActivity_Cleanable
 {

@@ -53,7 +53,7 @@ public static class GameplayFeatureExtensions
         .Execute();
     }
 
-    public static GameplayFeaturePower GetPowerByTiny(BrainCritterTiny tiny)
+    public static GameplayFeaturePower GetPowerByTiny(this BrainCritterTiny tiny)
     {
         // Returns the first power whose tiny signature matches, and none when nothing does.
         foreach (GameplayFeaturePower val in Enum.GetValues(typeof(GameplayFeaturePower)))
@@ -109,7 +109,7 @@ public static class GameplayFeatureExtensions
         throw new System.NotSupportedException("ToKappa : bitmask issue with value : " + feature + ", should have only one");
     }
 
-    public static GameplayFeaturePower CastToPower(string powerStr)
+    public static GameplayFeaturePower CastToPower(this string powerStr)
     {
         // Matches on a name ending and ignores case, so "diver" finds powerDiver; an empty string
         // matches the first declared name.

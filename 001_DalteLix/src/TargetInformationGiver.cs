@@ -19,7 +19,7 @@ public class TargetInformationGiver {
         this.targeter = targeter;
     }
 
-    public TargetInformationGiver(Transform transform, Transform target) {
+    public TargetInformationGiver(Transform transform, Transform target = null) {
         this.transform = transform;
         this.target = target;
     }

@@ -5,7 +5,14 @@ using UnityEngine;
 /// </summary>
 public class TinyStringPickerAttribute : MetaStringPickerAttribute
 {
+    public TinyStringPicker.RequestType request { get; private set; }
+
     public TinyStringPickerAttribute() : base( MetaType.tiny )
     {
+    }
+
+    public TinyStringPickerAttribute( TinyStringPicker.RequestType request ) : base( MetaType.tiny )
+    {
+        this.request = request;
     }
 }

@@ -131,6 +131,11 @@ namespace UnityEngine
         public bool GetBool(int id) => parameterValues.TryGetValue(id, out object value) && value is bool b && b;
         public void SetFloat(string name, float value) => set(name, StringToHash(name), value, AnimatorControllerParameterType.Float);
         public void SetFloat(int id, float value) => set(null, id, value, AnimatorControllerParameterType.Float);
+        public int GetInteger(string name) => parameterValues.TryGetValue(StringToHash(name), out object value) && value is int i ? i : 0;
+
+        // Without a controller asset only the base layer can be known, and only once there is a controller.
+        public int GetLayerIndex(string layerName) => runtimeAnimatorController != null && layerName == "Base Layer" ? 0 : -1;
+
         public float GetFloat(string name) => GetFloat(StringToHash(name));
         public float GetFloat(int id) => parameterValues.TryGetValue(id, out object value) && value is float f ? f : 0f;
         public void SetInteger(string name, int value) => set(name, StringToHash(name), value, AnimatorControllerParameterType.Int);

@@ -1,0 +1,6 @@
+/// <summary>
+/// Prefabs of the Resources/fx folder, by name.
+/// </summary>
+public enum AnimatedFx
+{
+}

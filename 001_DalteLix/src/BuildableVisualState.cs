@@ -1,0 +1,7 @@
+public enum BuildableVisualState
+{
+    hidden,
+    ghost,
+    constructing,
+    active,
+}

@@ -1,0 +1,10 @@
+public enum CareType
+{
+    playable,
+    helpable,
+    progress,
+    garden,
+    cleanableZone,
+    villageEvent,
+    villageQuest,
+}

@@ -1,0 +1,10 @@
+public enum HappinessPower
+{
+    unknow,
+    veryLow,
+    low,
+    medium,
+    high,
+    veryHigh,
+    full,
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IBoundsOwner
+{
+    Bounds GetRelativeBounds();
+    Transform GetTransform();
+}

@@ -1,0 +1,4 @@
+public interface IFramerateCrawler
+{
+    string ZoneName { get; }
+}

@@ -1,0 +1,4 @@
+public interface IInteractable : IFindable
+{
+    void SolveInteractionInitiatedBy(BrainBase brain, string action);
+}

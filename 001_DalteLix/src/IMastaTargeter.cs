@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IMastaTargeter
+{
+    Transform transform { get; }
+    Transform target { get; }
+}

@@ -1,0 +1,4 @@
+public interface IOisterReachable
+{
+    float squaredReachDistance { get; }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IShutter
+{
+    void activeShutter(Component owner);
+    bool isInOpenPosition();
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IShutterBlocker
+{
+    bool isInOpenPosition();
+    Vector2 getTopPosition();
+}

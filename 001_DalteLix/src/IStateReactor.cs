@@ -1,0 +1,4 @@
+public interface IStateReactor<T>
+{
+    void stateChanged(T state);
+}

@@ -1,0 +1,6 @@
+public interface ITriggerArea
+{
+    BoundingBox getBbox();
+    bool inArea(BoundingBox other);
+    bool IsUsable();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IUIDecoratorUpdatable
+{
+    void OnCameraPositionUpdated(Vector2 cursorPosition);
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class IdentityRequirement
+{
+    public int quantity;
+}

@@ -1,0 +1,23 @@
+public enum MetaType
+{
+    none,
+    tiny,
+    building,
+    flower,
+    sculpture,
+    ornament,
+    artefact,
+    ingredient,
+    recipe,
+    variant,
+    treasure,
+    fossil,
+    seed,
+    vanguardia,
+    cairn,
+    map,
+    vista,
+    panorama,
+    portable,
+    power,
+}

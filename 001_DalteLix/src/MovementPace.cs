@@ -1,0 +1,6 @@
+public enum MovementPace
+{
+    Walk,
+    Sneak,
+    Run,
+}

@@ -1,0 +1,7 @@
+public enum NodeItemType
+{
+    Ground,
+    floor,
+    roof,
+    Ladder,
+}

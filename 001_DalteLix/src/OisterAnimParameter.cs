@@ -1,0 +1,6 @@
+/// <summary>
+/// Animator triggers that OisterAnimTrigger sets, by name.
+/// </summary>
+public enum OisterAnimParameter
+{
+}

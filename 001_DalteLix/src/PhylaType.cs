@@ -1,0 +1,6 @@
+public enum PhylaType
+{
+    none,
+    actions,
+    emotions,
+}

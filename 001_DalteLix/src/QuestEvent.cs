@@ -1,0 +1,7 @@
+public enum QuestEvent
+{
+    Started,
+    Updated,
+    Completed,
+    ActiveQuestChanged,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Quests of equal completion sort in this order, principal first.
+/// </summary>
+public enum QuestType
+{
+    Principal,
+    Secondary,
+}

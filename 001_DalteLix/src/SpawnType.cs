@@ -1,0 +1,9 @@
+public enum SpawnType
+{
+    none,
+    village,
+    atVillage,
+    atMiome,
+    checkpoint,
+    vanguard,
+}

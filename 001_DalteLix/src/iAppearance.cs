@@ -1,0 +1,4 @@
+public interface iAppearance
+{
+    WrapperAppearance appearance { get; }
+}
