@@ -80,13 +80,6 @@ namespace Cinemachine
 
         public static CinemachineCore Instance => s_Instance ??= new CinemachineCore();
 
-        public int BrainCount => m_ActiveBrains.Count;
-
-        public CinemachineBrain GetActiveBrain(int index)
-        {
-            return m_ActiveBrains[index];
-        }
-
         public int VirtualCameraCount => m_ActiveCameras.Count;
 
         public CinemachineVirtualCameraBase GetVirtualCamera(int index)

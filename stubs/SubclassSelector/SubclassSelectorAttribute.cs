@@ -8,9 +8,25 @@ namespace MackySoft.SerializeReferenceExtensions
     public sealed class SubclassSelectorAttribute : PropertyAttribute
     {
     }
+
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct, AllowMultiple = false, Inherited = false)]
+    public sealed class AddTypeMenuAttribute : Attribute
+    {
+        public AddTypeMenuAttribute(string menuName, int order = 0)
+        {
+        }
+    }
 }
 
 [AttributeUsage(AttributeTargets.Field, AllowMultiple = false)]
 public sealed class SubclassSelectorAttribute : PropertyAttribute
 {
+}
+
+[AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct, AllowMultiple = false, Inherited = false)]
+public sealed class AddTypeMenuAttribute : Attribute
+{
+    public AddTypeMenuAttribute(string menuName, int order = 0)
+    {
+    }
 }

@@ -119,6 +119,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, Inherited = false)]
     public sealed class CreateAssetMenuAttribute : Attribute
     {
+        public string fileName { get; set; }
+
         public string menuName { get; set; }
 
         public int order { get; set; }

@@ -180,23 +180,6 @@ namespace UnityEngine.StandIn
 
         internal static bool IsAsset(Object o) => s_Assets.Contains(o);
 
-        internal static int RootIndex(Transform t)
-        {
-            int index = 0;
-            foreach (Object o in s_Objects)
-            {
-                if (o is GameObject go && !go.m_Destroyed && (object)go.m_Transform.m_Parent == null && go.m_SceneHandle == t.m_GameObject.m_SceneHandle)
-                {
-                    if ((object)go.m_Transform == t)
-                    {
-                        return index;
-                    }
-                    index++;
-                }
-            }
-            return 0;
-        }
-
         // Lifecycle
 
         internal sealed class Lifecycle

@@ -74,12 +74,5 @@ namespace UnityEngine
             return JsonConvert.DeserializeObject(json, type, s_Settings);
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (!string.IsNullOrEmpty(json) && objectToOverwrite != null)
-            {
-                JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings);
-            }
-        }
     }
 }

@@ -25,8 +25,6 @@ namespace UnityEngine
 
         public static string GetString(string key, string defaultValue) => s_Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 
-        public static bool HasKey(string key) => s_Values.ContainsKey(key);
-
         public static void DeleteKey(string key) => s_Values.Remove(key);
 
         public static void DeleteAll() => s_Values.Clear();

@@ -29,10 +29,6 @@ namespace UnityEngine.Events
             m_Calls.RemoveAll(d => d.Equals(call));
         }
 
-        public void RemoveAllListeners()
-        {
-            m_Calls.Clear();
-        }
     }
 
     [Serializable]

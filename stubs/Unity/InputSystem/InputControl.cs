@@ -55,8 +55,6 @@ namespace UnityEngine.InputSystem
     {
         public abstract TValue ReadValue();
 
-        public TValue ReadDefaultValue() => default(TValue);
-
         public override object ReadValueAsObject() => ReadValue();
     }
 

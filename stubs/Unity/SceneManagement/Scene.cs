@@ -25,8 +25,6 @@ namespace UnityEngine.SceneManagement
 
         public bool isLoaded => Data != null && Data.loaded;
 
-        public int rootCount => isLoaded ? SceneManager.Roots(m_Handle).Count : 0;
-
         public bool IsValid() => Data != null && !Data.unloaded;
 
         public GameObject[] GetRootGameObjects()

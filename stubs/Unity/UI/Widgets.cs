@@ -39,23 +39,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual bool IsInteractable()
-        {
-            if (!m_Interactable)
-            {
-                return false;
-            }
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                CanvasGroup group = t.GetComponent<CanvasGroup>();
-                if (group != null && group.enabled && !group.interactable)
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
-
         public virtual void Select()
         {
         }
@@ -81,16 +64,6 @@ namespace UnityEngine.UI
         float m_Value;
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-
-        public float minValue
-        {
-            get => m_MinValue;
-            set
-            {
-                m_MinValue = value;
-                Set(m_Value);
-            }
-        }
 
         public float maxValue
         {
@@ -171,15 +144,6 @@ namespace UnityEngine.UI
         public float horizontalNormalizedPosition { get; set; }
         public float verticalNormalizedPosition { get; set; }
 
-        public Vector2 normalizedPosition
-        {
-            get => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition);
-            set
-            {
-                horizontalNormalizedPosition = value.x;
-                verticalNormalizedPosition = value.y;
-            }
-        }
     }
 
     public abstract class LayoutGroup : UIBehaviour
