@@ -1,4 +1,5 @@
 using System;
+using Unity.Jobs;
 
 public class AboveOnlyReachFinderStrategy<T> : ReachFinderStrategy<T> where T : class, IFindable, iTiniesFacebook
 {

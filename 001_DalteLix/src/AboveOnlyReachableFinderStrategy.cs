@@ -1,4 +1,5 @@
 using System;
+using Unity.Jobs;
 
 public class AboveOnlyReachableFinderStrategy<T> : ReachableFinderStrategy<T> where T : class, IFindable, IOisterReachable, iTiniesFacebook
 {

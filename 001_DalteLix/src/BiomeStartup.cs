@@ -317,7 +317,7 @@ public class BiomeStartup : TiniesAtom, iBeeDyn
             yield return new WaitUntil(()=>CareActivitiesShowManager.Instance.IsCareReady);
         }
 
-        Fader.instance.RevealScreen(forcedFromWipe: true);
+        Fader.instance.RevealScreen(forceAtEnd: true);
         CircleFadeTransition.instance?.fadeToSelection(true);
     }
 

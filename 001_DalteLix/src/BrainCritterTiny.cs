@@ -1,3 +1,4 @@
+using System;
 using DalteLix.Singleton;
 using UnityEngine;
 
@@ -110,6 +111,24 @@ public class BrainCritterTiny : BrainFactoryCandidate
         spawnAt(coord + Vector2.up);
         coord = GetCapacityOfType<KappaCollisionInfo>().RayGroundPosition();
         spawnAt(coord);
+    }
+
+    private Action<OrderTiny> orderListeners;
+
+    /// <summary>
+    /// The callback runs once, for the next order of type T this tiny receives.
+    /// </summary>
+    public void waitForOrders<T>(Action<T> onOrder) where T : OrderTiny
+    {
+        void listener(OrderTiny order)
+        {
+            if (order is T typed)
+            {
+                orderListeners -= listener;
+                onOrder?.Invoke(typed);
+            }
+        }
+        orderListeners += listener;
     }
 
     public override string ToString()

@@ -43,7 +43,7 @@ public class BrainPortable : BrainFactoryCandidate
     #region spew
     public override string stringifyOneLiner()
     {
-        return base.stringifyOneLiner() + BrainFactoryCandidate.formatFlag(IsInPlace, "IsInPlace");
+        return base.stringifyOneLiner() + formatFlag(IsInPlace, "IsInPlace");
     }
     
     public override string stringify()

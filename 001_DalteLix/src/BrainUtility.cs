@@ -14,7 +14,7 @@ public static class BrainUtility
 	
 	
 	
-	public static void Resurrect(BrainBase brain)
+	public static void Resurrect(this BrainBase brain)
 	{
 		if (brain is null) throw new ArgumentNullException(nameof(brain));
 		
@@ -26,14 +26,14 @@ public static class BrainUtility
 	
 	
 	
-	public static bool IsAlive(BrainBase brain) => ! IsDead(brain);
+	public static bool IsAlive(this BrainBase brain) => ! IsDead(brain);
         
         
         
     /// <summary>
     /// A brain without a death capacity is never reported dead.
     /// </summary>
-    public static bool IsDead(BrainBase brain)
+    public static bool IsDead(this BrainBase brain)
     { 
         if (brain is null) throw new ArgumentNullException(nameof(brain));
         KappaToDie kpme = brain.GetConcreteCapacityOfType<KappaToDie>(); 
@@ -57,11 +57,11 @@ public static class BrainUtility
         }
     }
     
-    public static void SetPhysicsActive(BrainBase brain, bool value)
+    public static void SetPhysicsActive(this BrainBase brain, bool value)
     {
         if (brain is null) throw new ArgumentNullException(nameof(brain));
         // True restores the body's active type, false makes it static.
-        if (value == true) brain.GetConcreteCapacityOfType<KappaRigidbody2DProxy>().SetBodyTypeActive();
+        if (value == true) brain.GetConcreteCapacityOfType<KappaRigidbody2DProxy>().SetBodyTypeActive(true);
         else brain.GetConcreteCapacityOfType<KappaRigidbody2DProxy>().SetStatic();
     }
     
@@ -75,7 +75,7 @@ public static class BrainUtility
     /// Toggles selection, recruitment and checker together, then publishes the change so listeners
     /// stay in sync.
     /// </summary>
-    public static void SetPlayable(BrainBase brain, bool value)
+    public static void SetPlayable(this BrainBase brain, bool value)
     {              
         if (brain is null) throw new ArgumentNullException(nameof(brain));
         

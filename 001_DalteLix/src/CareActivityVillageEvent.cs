@@ -70,7 +70,7 @@ public abstract class CareActivityVillageEvent : CareActivityEvent
         if(lockEvent) return;
         
         // The base MakeAvailable is not called, so the minigame is not initialised here.
-        ShowVisuals(show: true);
+        ShowVisuals(value: true);
         IsRunning = true;
 
         StartVillageEventMusic();

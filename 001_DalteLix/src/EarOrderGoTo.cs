@@ -24,7 +24,7 @@ public class EarOrderGoTo : TignalEarOrderStoppable
         MastaGoToAI gotoState = controller.GetStateOfType<MastaGoToAI>();
 
         // An interrupt does not call onDone, so the order ends only on arrival.
-        gotoState.SetDestination(destination, movementPace.ToMotion(), onDone: () => onDone?.Invoke(), onInterrupt: ()=>{});
+        gotoState.SetDestination(destination, movementPace.ToMotion(), onDestinationReached: () => onDone?.Invoke(), onInterruption: ()=>{});
 
         controller.SetState(gotoState);
 

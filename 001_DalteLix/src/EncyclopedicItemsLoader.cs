@@ -21,4 +21,12 @@ public abstract partial class EncyclopedicItemsLoader<T>
         base.setupLocalDebug();
         LoadItems();
     }
+
+    private void LoadItems()
+    {
+        foreach (T item in GetRandomItems())
+        {
+            Encyclopedia.Instance.AddItem(item);
+        }
+    }
 }

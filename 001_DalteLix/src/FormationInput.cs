@@ -26,7 +26,8 @@ public class FormationInput : MachinaState
 
         if (parameters == null)
         {
-            InitProvider(ref KappaBalancing balance);
+            KappaBalancing balance = null;
+            InitProvider(ref balance);
             parameters = balance.GetChunkOfData<DataFormations>();
         }
     }

@@ -61,7 +61,7 @@ public class KappaToJump : KappaAction
         jumpStrengthFactor = value;
     }
 
-    public bool TryJump(float horizontalMotion)
+    public bool TryJump(float horizontalMotion = 0)
     {
         if (CanJump())
         {
@@ -112,7 +112,7 @@ public class KappaToJump : KappaAction
         // rising or falling.
         rigidBody.SetVerticalVelocity(0.0f);
         rigidBody.AddImpulse(jumpImpulse);
-        rigidBody.PreventVerticalVelocityDirectAffectationFor(waitPhysicsFrameCount: 7);
+        rigidBody.PreventVerticalVelocityDirectAffectationFor(frameCount: 7);
 
         IncrementJumpCount();
         ResetCooldown();

@@ -32,7 +32,7 @@ public class KappaToPositionItself : KappaAction
         // The body is made static first so physics does not fight the smoothed move.
         rigidBody.SetStatic();
         brainTransfrom.SetPosition(position.position, 10.0f, 10.0f);
-        brainTransfrom.SetRotation(position.eulerAngles.z, smooth: true);
+        brainTransfrom.SetRotation(position.eulerAngles.z, withLerp: true);
         dispatcher?.Dispatch(GameplayEvents.POSITIONED);
 
         await UniTask.WaitUntil(() => !brainTransfrom.Moving());

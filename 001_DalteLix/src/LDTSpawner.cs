@@ -344,8 +344,8 @@ public abstract class LDTSpawner : TiniesObject, ILDSpawnable, iMiomeObject, iTi
 			if (!instance.isMaterialized()) {
 				instance.materialize();
 			}
-			instance.SetPlayable();
-			instance.SetPhysicsActive();
+			instance.SetPlayable(true);
+			instance.SetPhysicsActive(true);
 		}
 	}
 

@@ -181,7 +181,7 @@ public class LanravexSpawnerTool : TiniesAtom
     /// <summary>
     /// Instantly teleport the desired Merlie to the given destination
     /// </summary>
-    public void Teleport1Merlie(BrainBase merlieToTeleport, Transform destination, TicoutOrder.Flip orientation)
+    public void Teleport1Merlie(BrainBase merlieToTeleport, Transform destination, TicoutOrder.Flip orientation = TicoutOrder.Flip.Right)
     {
         TeleportTinyToPos(merlieToTeleport, destination, resetState: false, overrideFlip: true, flip: orientation);
     }
@@ -412,7 +412,7 @@ public class LanravexSpawnerTool : TiniesAtom
     /// <param name="merlie"></param>
     /// <param name="phyla"></param>
     /// <param name="duration"></param>
-    public void ExpressPhyla(MerlieToCreate merlie, PhylaBubble phyla, float duration)
+    public void ExpressPhyla(MerlieToCreate merlie, PhylaBubble phyla, float duration = 0)
     {
         switch (merlie)
         {

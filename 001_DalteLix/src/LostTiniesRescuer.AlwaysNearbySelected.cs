@@ -8,7 +8,7 @@ using UnityEngine;
 
 /// <summary>
 /// Pulls far-away members back into the selected member's group instead of killing them; it only
-/// exists when the config says Recruit.
+/// exists when the config says Rescue.
 /// </summary>
 public class LostTiniesRescuer : TiniesObjectUpdateOptIn
 {
@@ -27,7 +27,7 @@ public class LostTiniesRescuer : TiniesObjectUpdateOptIn
     {
         base.build();
 
-        if (Game.config.lostTiniesTreatment != GameConfiguration.LostTiniesTreatment.Recruit)
+        if (Game.config.lostTiniesTreatment != GameConfiguration.LostTiniesTreatment.Rescue)
         {
             DestroyImmediate(gameObject);
             return;

@@ -53,7 +53,8 @@ public class MastaOnTopOfStackInput : MachinaStateComposite
 		// Balancing data is fetched once and kept across later entries to this state.
 		if (parameters == null)
 		{
-			InitProvider(ref KappaBalancing balance);
+			KappaBalancing balance = null;
+			InitProvider(ref balance);
 			parameters = balance.GetChunkOfData<DataFormations>();
 		}
 

@@ -29,7 +29,8 @@ public class MastaTeamResurrectionInput : MachinaState
         // Parameters and the token holder are looked up once and kept for later entries.
         if (parameters == null)
         {
-            InitProvider(ref KappaBalancing balance);
+            KappaBalancing balance = null;
+            InitProvider(ref balance);
             parameters = balance.GetChunkOfData<DataMiscellaneous>();
         }
 

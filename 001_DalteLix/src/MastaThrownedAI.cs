@@ -45,7 +45,7 @@ public class MastaThrownedAI : MachinaStateComposite
             collisionEvent.onCollisionEnter += OnCollisionEnter;
         }
 
-        kappaToNavigateFreely?.ActivateFreeNavigationMode( false );
+        kappaToNavigateFreely?.ActivateFreeNavigationMode( false, KappaToNavigateFreely.CollisionMode.Active );
         kappaToRotate?.RotateAt( 4 );
         timer = 0;
         collided = false;

@@ -36,7 +36,7 @@ public class OisterActivityCarto : OisterActivityBuilding
 		// Reveal feedback and sound play only when new discoveries were actually resolved.
 		if (GlobalCartographer.Instance.CartoSolveNewDiscoveries())
 		{
-			CommonUiMgr.instance.discoveryFeedback.callMapReveal(true);
+			CommonUiMgr.instance.discoveryFeedback.callMapReveal(true, false);
 			FmodWrapper.Wrapper.playGlobalEmitter("map_reveal");
 		}
 

@@ -25,7 +25,7 @@ public class OisterActivityCooking : OisterActivityBuilding
 	/// </summary>
 	protected override bool MustDialogNoContent()
 	{
-		if (OverlayCooking.KitchenHasFoundAll(kitchen)) { return (false); }
+		if (OverlayCooking.KitchenHasFoundAll(kitchen, false)) { return (false); }
 		return base.MustDialogNoContent();
 	}
 

@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 /// Minigame launcher that adds its signature to the encyclopedia when the game is won; once known
 /// it neither offers the minigame nor materializes.
 /// </summary>
-public class OisterArtefact : OisterMinigameLauncher, iSignaturable
+public class OisterArtefact : OisterMinigameLauncher, iSignaturable, iTiniesFactoryObject
 {
     [SerializeField] private SignatureEncyclopedia signature;
 

@@ -140,4 +140,13 @@ public abstract class OisterBase : TiniesMiomeObject
             return _logger;
         }
     }
+
+    protected void DebugLog(string message, params object[] context)
+    {
+        if (context.Length > 0)
+        {
+            message += " : " + string.Join(", ", context);
+        }
+        Debug.Log(getStamp() + message, this);
+    }
 }

@@ -84,8 +84,8 @@ public class OisterBumper
     {
         var impulse = this.impulse.GetValueFor(brain);
         var kappa = brain.GetConcreteCapacityOfType<KappaRigidbody2DProxy>();
-        var maxHeight = DalteLix.Newton.Newton.MotionMaxHeight(initialVelocity: impulse.y / kappa.GetMass(),
-                                                                 acceleration: Physics2D.gravity.y * kappa.GetDefaultGravityScale(),
+        var maxHeight = DalteLix.Newton.Newton.MotionMaxHeight(initialVerticalSpeed: impulse.y / kappa.GetMass(),
+                                                                 gravity: Physics2D.gravity.y * kappa.GetDefaultGravityScale(),
                                                                  drag: kappa.GetDrag());
 
         // Always uses the absolute impulse table, even in RelativeToOrientation mode; 2 is a fixed

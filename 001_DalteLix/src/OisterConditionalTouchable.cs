@@ -31,7 +31,7 @@ public abstract class OisterConditionalTouchable : OisterTouchable
     /// Reads _ticonds directly, so this is only meaningful after build; EvalTiconds refreshes the
     /// conditions for a brain first.
     /// </summary>
-    public bool IsTicondsOk => _ticonds.ConditionsAreSatisfied();
+    public bool IsTicondsOk => TicoUtility.ConditionsAreSatisfied(_ticonds);
 
     [Tooltip("if true : action will happens even if condition is not satisfied")]
     [SerializeField]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Audio;
 using FMODUnity;
 
-public class OisterDiggable : OisterMinable
+public class OisterDiggable : OisterMinable, iTiniesSavable
 {
     public bool v2;
 

@@ -3,7 +3,7 @@ using DalteLix.Newton;
 using fwp.save;
 using UnityEngine.U2D;
 
-public class OisterGarland : OisterOrnament
+public class OisterGarland : OisterOrnament, iTiniesSavable
 {
     /// <summary>
     /// This is the target spacing between rope particles in world units. A longer rope gets more

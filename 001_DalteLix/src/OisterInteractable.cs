@@ -146,7 +146,7 @@ public abstract class OisterInteractable : OisterFindable, IInteractable
 
         if (_input != null)
         {
-            if (_input.getSection() == InteractableInput.ui_type.none)
+            if (_input.getSection() == PadSection.none)
             {
                 Debug.LogWarning(getStamp() + " /? ISSUE, section = none ?", this);
                 return;

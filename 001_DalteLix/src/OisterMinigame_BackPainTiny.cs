@@ -26,7 +26,7 @@ public class OisterMinigame_BackPainTiny : OisterMinigameVillageQte, ISelectable
         // The bubble is shown in the spawn callback because the merlie must exist before it can
         // express.
         LanravexController.Create1Merlie(new MerlieCreatorTemplate(MerlieToCreate.A, overrideFlip:true, TicoutOrder.Flip.Left, animToPlay:"override_eyes_close"), () => {
-            LanravexController.ExpressPhyla(MerlieToCreate.A, phylas[0], delay:0f);
+            LanravexController.ExpressPhyla(MerlieToCreate.A, phylas[0], duration:0f);
         });
     }
 
@@ -35,7 +35,7 @@ public class OisterMinigame_BackPainTiny : OisterMinigameVillageQte, ISelectable
     /// </summary>
     public override void ReinitializeAnimation() {
         LanravexController.Animate1Merlie(MerlieToCreate.A, "override_eyes_close");
-        LanravexController.ExpressPhyla(MerlieToCreate.A, phylas[0], delay:0f);
+        LanravexController.ExpressPhyla(MerlieToCreate.A, phylas[0], duration:0f);
     }
 
     public virtual void FreezePhyla() {

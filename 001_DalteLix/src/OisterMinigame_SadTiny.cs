@@ -13,13 +13,13 @@ public class OisterMinigame_SadTiny : OisterMinigameVillageQte, ISelectableAbsor
         base.InitializeMiniGame(resetTime);
 
         LanravexController.Create1Merlie(new MerlieCreatorTemplate(MerlieToCreate.A, overrideFlip:true, TicoutOrder.Flip.Left, animToPlay:"override_eyes_close"), () => {
-            LanravexController.ExpressPhyla(MerlieToCreate.A, phylas[0], delay:0f);
+            LanravexController.ExpressPhyla(MerlieToCreate.A, phylas[0], duration:0f);
         });
     }
 
     public override void ReinitializeAnimation() {
         LanravexController.Animate1Merlie(MerlieToCreate.A, "override_eyes_close");
-        LanravexController.ExpressPhyla(MerlieToCreate.A, phylas[0], delay:0f);
+        LanravexController.ExpressPhyla(MerlieToCreate.A, phylas[0], duration:0f);
     }
 
     public virtual void FreezePhyla() {

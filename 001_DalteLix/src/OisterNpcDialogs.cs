@@ -142,7 +142,7 @@ public class OisterNpcDialogs : OisterConditionalTouchable
         // The callback may run later than this method returns, so true means only that a spawn was
         // requested, not that a talker exists yet.
         spawner.generate(
-            action: (brain) =>
+            onSpawned: (brain) =>
         {
             critterToTalkTo = brain;
             if (critterToTalkTo == null)
@@ -162,7 +162,7 @@ public class OisterNpcDialogs : OisterConditionalTouchable
             }
             execTicouts();
         }, 
-            tryRepatriate: allowTinySharing);
+            allowUsed: allowTinySharing);
 
         return true;       
 
@@ -300,7 +300,7 @@ public class OisterNpcDialogs : OisterConditionalTouchable
             return ;
         // Cloned so the critter gets its own instance and the serialized Phyla on the dialog is
         // left untouched.
-        kCritterExpress.Express(nextDialog.expressOnActivity.Clone(),delay:0);
+        kCritterExpress.Express(nextDialog.expressOnActivity.Clone(),duration:0);
     }
 
     protected override void OnExpressingStop()

@@ -75,7 +75,7 @@ public class OisterPanorama : OisterTouchable, ISelectableAbsorb, iTiniesSavable
     {
         // Not findable again until AfterPanorama has waited resetTimer seconds.
         SetFindable(false);
-        TinySelector.instance.queueSelection(this, play: true);
+        TinySelector.instance.queueSelection(this, true);
         FmodWrapper.Wrapper.playGlobalEmitter("panorama_discovery");
         BrainCritterTiny tiniesToAnimMove = TinySelector.instance.getCurrentTiny();
         MoveTinyToPos(tiniesToAnimMove, sitPosition);

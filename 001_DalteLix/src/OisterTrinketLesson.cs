@@ -22,7 +22,7 @@ public class OisterTrinketLesson : OisterTrinket
         {
             Debug.LogWarning("postcard for lesson : " + postcardPickup);
             // Sent only when the lesson is already known in the encyclopedia.
-            PostOffice.fetchPost(string.Empty).sendPostcard(postcardPickup,discardKnown:true);
+            PostOffice.fetchPost(string.Empty).sendPostcard(postcardPickup);
         }
     }
 }

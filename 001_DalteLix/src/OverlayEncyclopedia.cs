@@ -147,7 +147,7 @@ public class OverlayEncyclopedia : OverlayItemDisplayer
     /// Returns null when no tab is unlocked or no unlocked tab has items, so callers must handle
     /// null.
     /// </summary>
-    protected override IReadOnlyDictionary<string, (string header, string title, string description, Sprite icon)[]> GetGroupedItems()
+    protected override IReadOnlyDictionary<string, (string technicalName, string localtedName, string localizedDescription, Sprite illustration)[]> GetGroupedItems()
     {
         var availableMetasList = new List<MetaType>();
 

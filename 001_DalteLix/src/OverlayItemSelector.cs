@@ -132,7 +132,7 @@ public abstract class OverlayItemSelector : OverlayMediator {
                 // Both overloads fire on every change; a subclass can override whichever form it
                 // needs.
                 OnSelectedItemChanged(group, index);
-                OnSelectedItemChanged(grid.GetSelectedCell());
+                OnSelectedItemChanged((UIComponentItem)grid.GetSelectedCell());
             }
         }
     }

@@ -112,7 +112,7 @@ public class OverlayMapMetro : OverlayMapPivots {
         }
 
         // bonus flag
-        GlobalTeamExplo.Instance.featureTraveling.signalTravelIntention(to:arr, origin: arrivalFrom);
+        GlobalTeamExplo.Instance.featureTraveling.signalTravelIntention(to:arr, from: arrivalFrom);
 
         if (!use_vestiaire) {
             // direct travel

@@ -133,7 +133,7 @@ public class OverlayVideo : OverlaySkippable {
     protected override void solveSkipped() {
         base.solveSkipped();
 
-		VideoPlayer.doVideoSkip();
+		VideoPlayer.doVideoSkip(false);
     }
 
     IEnumerator execPile() {

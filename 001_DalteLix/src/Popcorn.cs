@@ -66,7 +66,7 @@ public class Popcorn : TiniesMiomeObject
 			director = GetComponent<PlayableDirector>();
 
 			if (director != null)
-				setDirty(force: false);
+				setDirty(alsoValidate: false);
 		}
 	} // validateSource
 

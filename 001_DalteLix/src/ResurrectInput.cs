@@ -19,7 +19,7 @@ public class ResurrectInput : MachinaState
         InitAction(ref kappaToResurrectOthers, true);
 
         if (resurrectionTokens == null)
-            resurrectionTokens = FindObjectOfType<ResurrectionTokens>();
+            resurrectionTokens = UnityEngine.Object.FindObjectOfType<ResurrectionTokens>();
 
         timer = 0.0f;
         pressed = false;

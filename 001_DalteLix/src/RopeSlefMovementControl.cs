@@ -1,5 +1,4 @@
 using UnityEngine;
-using DalteLix.Newton;
 
 /// <summary>
 /// Test driver that swings the rope's first segment sideways while the rest of the rope follows.

@@ -2,7 +2,7 @@ using System;
 
 using UnityEngine;
 
-public class SelectableVillageConstructor : SelectableToggleOverlay
+public class SelectableVillageConstructor : SelectableToggleOverlay, iTiniesFacebook
 {
 
     [SerializeField] private UIComponentControllerInputBar input_bar;

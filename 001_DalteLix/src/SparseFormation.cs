@@ -50,7 +50,7 @@ public class SparseFormation : AutoStatesAllocationFormation {
 		}
 
 		// One spot per follower, the leader excluded; the dispenser may return fewer.
-		positions = Position.FindNavigablePositionsNearBy(circus.GetLeader().transform, circus.members.Count - 1, distance: 4.6f, extent: 1.6f, extentY:1.33f);
+		positions = Position.FindNavigablePositionsNearBy(circus.GetLeader().transform, circus.members.Count - 1, xMaxDistance: 4.6f, xMinDistanceFromTarget: 1.6f);
 
 		for (int i = 0; i < positions.Count; i++) {
 			// Jitter of up to ±0.4 units on x keeps the spread from looking regular.

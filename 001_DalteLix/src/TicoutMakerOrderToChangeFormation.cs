@@ -3,7 +3,7 @@ using static TicoutOrderToChangeFormation;
 
 public class TicoutMakerOrderToChangeFormation : FsmStateTicoutOrderAction
 {
-    public Formation formation;
+    public TicoutOrderToChangeFormation.Formation formation;
 
     /// <summary>
     /// Formation comes from the enum nested in TicoutOrderToChangeFormation.

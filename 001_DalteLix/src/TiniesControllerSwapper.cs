@@ -276,7 +276,7 @@ public class TiniesControllerSwapper : TiniesObject
     /// <summary>
     /// Adding an already registered candidate, or removing an absent one, does nothing.
     /// </summary>
-    public static void subReact(iControllerSwapper candidate, bool sub)
+    public static void subReact(iControllerSwapper candidate, bool sub = true)
     {
         if (sub)
         {

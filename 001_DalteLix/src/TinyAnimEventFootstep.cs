@@ -27,12 +27,12 @@ public class TinyAnimEventFootstep : TinyAnimationEvent
     {
         // A single | evaluates both sides. With bool operands the result is the same as ||.
         if(particle_oil == null | force) {
-            // Finds the particle child whose name ends in "_oil".
-            particle_oil = brain.fetchChildElement<ParticleSystem>(nameTerminaison: "_oil");
+            // Finds the particle child whose name contains "_oil".
+            particle_oil = brain.fetchChildElement<ParticleSystem>(containName: "_oil");
         }
         if (particle_water == null | force)
         {
-            particle_water = brain.fetchChildElement<ParticleSystem>(nameTerminaison: "_water");
+            particle_water = brain.fetchChildElement<ParticleSystem>(containName: "_water");
         }
         if (particle_water != null)
         {

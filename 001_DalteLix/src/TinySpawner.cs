@@ -148,7 +148,7 @@ public class TinySpawner
             }
             else
             {
-                spawned.miome_setHandle(pivotInMiome);
+                spawned.linkMiome(pivotInMiome);
             }
 
             log("spawner.spawn-ing at : " + toSpawnPivot.name + "@" + toSpawnPivot.position, toSpawnPivot);

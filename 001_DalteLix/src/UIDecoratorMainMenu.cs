@@ -59,7 +59,7 @@ public class UIDecoratorMainMenu : UIOverlaySubscreen, IUIDecoratorUpdatable
             else if (FocusedBuildable != null)
             {
                 // value set to null but there's a current value
-                warn("null new focusable buildable but previous value: " + _focusedBuildable.name);
+                logw("null new focusable buildable but previous value: " + _focusedBuildable.name);
             }
 
             // set new value

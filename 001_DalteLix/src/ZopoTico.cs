@@ -49,7 +49,7 @@ public class ZopoTico : ZonePortalOnce
         // assigned if showEnterTiconds is on.
         if (showEnterTiconds)
         {
-            TicondVisualUtility.Display(onEnterTiconds, enterTicondsPosition.position, centered: true, delay: .3f);
+            TicondVisualUtility.Display(onEnterTiconds, enterTicondsPosition.position);
         }
 
         return false;

@@ -49,7 +49,7 @@ namespace DalteLix.UI
 
             for (int i = 0; i < children.Count; i++)
             {
-                SetChildAlongAxis(children[i], axis: 0, position: positions[i].x, size: cellSize[0]);
+                SetChildAlongAxis(children[i], axis: 0, pos: positions[i].x, size: cellSize[0]);
             }
         }
 
@@ -57,7 +57,7 @@ namespace DalteLix.UI
         {
             for (int i = 0; i < children.Count; i++)
             {
-                SetChildAlongAxis(children[i], axis: 1, position: positions[i].y, size: cellSize[1]);
+                SetChildAlongAxis(children[i], axis: 1, pos: positions[i].y, size: cellSize[1]);
             }
 
             RotateChildrenBackground();

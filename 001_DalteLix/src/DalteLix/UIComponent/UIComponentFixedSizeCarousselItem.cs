@@ -9,7 +9,7 @@ namespace DalteLix.UIComponent
         #region Inspector Fields
 
         [Header("Components")]
-        public UIComponent content;
+        public UIComponentItem content;
 
         [Header("Parameters")]
         [Min(0f)]

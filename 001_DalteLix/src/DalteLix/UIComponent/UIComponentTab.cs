@@ -12,7 +12,7 @@ namespace DalteLix.UIComponent
     public class UIComponentTab : UIComponentComposite
     {
         [Header("Components")]
-        public UIComponent content;
+        public UIComponentGrid content;
 
         [SerializeField] ClipAnimotionController appearAsNext, appearAsPrevious;
 
