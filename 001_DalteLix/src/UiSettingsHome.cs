@@ -54,7 +54,7 @@ public class UiSettingsHome : UIOverlaySubscreen
     {
         base.Init();
         // The buttons are collected in hierarchy order, which defines up and down navigation.
-        buttons = GetComponentsInChildren<HomeButton>();
+        buttons = GetComponentsInChildren<HomeButton>(true);
 
         foreground.alpha=1;
         foreforeground.alpha=1;
