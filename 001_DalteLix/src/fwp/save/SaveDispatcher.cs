@@ -13,7 +13,7 @@ namespace fwp.save
     [System.Serializable]
     public abstract class SaveDispatcher : SaveDiskEntity
     {
-        public uint SerialVersion { get; set; }
+        public uint SerialVersion { get => serial_version; set => serial_version = value; }
         [SerializeField] uint serial_version;
         [SerializeField] string build_version;
 
