@@ -1,5 +1,5 @@
 using System;
-using System.Reflection;
+using DalteLix.Host;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -27,16 +27,7 @@ namespace DalteLix.Tests
         /// </summary>
         protected static void SetField(object target, string name, object value)
         {
-            for (Type type = target.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (field != null)
-                {
-                    field.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new MissingFieldException(target.GetType().Name, name);
+            GameBoot.SetField(target, name, value);
         }
     }
 }
