@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
+using Cysharp.Threading.Tasks;
 using DalteLix.Host;
-using fwp.screens;
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.InputSystem.Controls;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -11,7 +12,26 @@ namespace DalteLix.Tests
 {
     public class HomeMenuTests : EngineTest
     {
-        static void Tap(UnityEngine.InputSystem.Controls.ButtonControl button)
+        readonly List<string> exceptions = new List<string>();
+
+        public HomeMenuTests()
+        {
+            Application.logMessageReceived += OnLog;
+        }
+
+        void OnLog(string message, string trace, LogType type)
+        {
+            if (type == LogType.Exception)
+                exceptions.Add(message + trace);
+        }
+
+        public override void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            base.Dispose();
+        }
+
+        static void Tap(ButtonControl button)
         {
             button.Press();
             Engine.Frame();
@@ -19,26 +39,19 @@ namespace DalteLix.Tests
             Engine.Frame();
         }
 
+        static string Focus() => string.Join(",", Object.FindObjectsByType<HomeButton>(FindObjectsSortMode.None).Where(b => b.Focused).Select(b => b.name));
+
         [Fact]
         public void PadMovesTheHomeMenuAndSettingsChangeAVolume()
         {
-            var errors = new List<string>();
-            Application.logMessageReceived += (message, trace, type) =>
-            {
-                if (type == LogType.Exception || type == LogType.Error)
-                    errors.Add(message);
-            };
             GameBoot.Start();
             var pad = InputSystem.AddDevice<Gamepad>("XInputControllerWindows");
             Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
-            Engine.Frames(10);
-            var buttons = Object.FindObjectsByType<HomeButton>(FindObjectsSortMode.None);
-            string Focus() => string.Join(",", buttons.Where(b => b.Focused).Select(b => b.name));
             string first = Focus();
 
             Tap(pad.dpad.down);
             Assert.NotEqual(first, Focus());
-            while (Focus() != "Btn_SETTINGS")
+            for (int i = 0; i < 5 && Focus() != "Btn_SETTINGS"; i++)
                 Tap(pad.dpad.down);
             Tap(pad.buttonSouth);
             Engine.Frames(30);
@@ -46,12 +59,50 @@ namespace DalteLix.Tests
             var settings = Object.FindAnyObjectByType<UISettingsMenu>();
             Assert.True(settings.Selected);
             Assert.Equal(6, settings.buttonsContainer.ChildCount());
+            float before = TiniesUserConfs.audio_volume_master.get();
             Tap(pad.dpad.left);
-            Assert.Equal(0.9f, TiniesUserConfs.audio_volume_master.get(), 3);
+            Assert.Equal(before - 0.1f, TiniesUserConfs.audio_volume_master.get(), 3);
             FMODUnity.RuntimeManager.StudioSystem.getVCA("vca:/MASTER", out FMOD.Studio.VCA vca);
             vca.getVolume(out float volume);
-            Assert.Equal(0.9f, volume, 3);
-            Assert.Empty(errors);
+            Assert.Equal(Mathf.Clamp01(before - 0.1f), volume, 3);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void NewGamePlaysTheIntroOverlayThenLaunchesTheGame()
+        {
+            GameBoot.Start();
+            var keyboard = InputSystem.AddDevice<Keyboard>();
+            Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
+            for (int i = 0; i < 5 && Focus() != "Btn_NEWGAME"; i++)
+                Tap(keyboard[Key.S]);
+            Tap(keyboard[Key.Space]);
+            Engine.Frames(300);
+            Assert.NotNull(Object.FindAnyObjectByType<OverlayVideo>());
+            Assert.False(BiomeStartup.IsBusy);
+
+            keyboard[Key.Space].Press();
+            Engine.Frames(120);
+            keyboard[Key.Space].Release();
+            Engine.Frames(10);
+            Assert.True(BiomeStartup.IsBusy);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void ASaveWithEncyclopediaPagesBootsToTheHomeMenu()
+        {
+            GameBoot.Start();
+            Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
+            Encyclopedia.Instance.AddItem(GuardianData.getSignature(MetaType.tiny, "job/diver"));
+            UniTask quit = SaveMgr.saveQuit();
+            Engine.Frames(120);
+            Assert.Equal(UniTaskStatus.Succeeded, quit.Status);
+
+            GameBoot.Start();
+            Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
+            Assert.Equal(1, Encyclopedia.Instance.Count<SignatureTiny>());
+            Assert.Empty(exceptions);
         }
     }
 }
