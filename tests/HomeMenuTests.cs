@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Cysharp.Threading.Tasks;
 using DalteLix.Host;
@@ -39,6 +40,13 @@ namespace DalteLix.Tests
             Engine.Frame();
         }
 
+        static void DeleteSaves()
+        {
+            string folder = Application.persistentDataPath + "/saves/";
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
+
         static string Focus() => string.Join(",", Object.FindObjectsByType<HomeButton>(FindObjectsSortMode.None).Where(b => b.Focused).Select(b => b.name));
 
         [Fact]
@@ -65,12 +73,21 @@ namespace DalteLix.Tests
             FMODUnity.RuntimeManager.StudioSystem.getVCA("vca:/MASTER", out FMOD.Studio.VCA vca);
             vca.getVolume(out float volume);
             Assert.Equal(Mathf.Clamp01(before - 0.1f), volume, 3);
+
+            Tap(pad.buttonEast);
+            Assert.True(CommonUiMgr.instance.settingsConfirmWindow.isVisible());
+            Tap(pad.buttonSouth);
+            Engine.Frames(30);
+            Assert.False(settings.Selected);
+            Assert.Equal("Btn_SETTINGS", Focus());
+            Assert.Equal(before - 0.1f, TiniesUserConfs.audio_volume_master.get(), 3);
             Assert.Empty(exceptions);
         }
 
         [Fact]
         public void NewGamePlaysTheIntroOverlayThenLaunchesTheGame()
         {
+            DeleteSaves();
             GameBoot.Start();
             var keyboard = InputSystem.AddDevice<Keyboard>();
             Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
@@ -92,6 +109,7 @@ namespace DalteLix.Tests
         [Fact]
         public void ASaveWithEncyclopediaPagesBootsToTheHomeMenu()
         {
+            DeleteSaves();
             GameBoot.Start();
             Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
             Encyclopedia.Instance.AddItem(GuardianData.getSignature(MetaType.tiny, "job/diver"));
