@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Animator: no state machine runs; parameters and the state played are kept and reported back.
+// Stand-in for UnityEngine's Animator: parameters and the state played are kept and reported back; a state's time advances each frame and a state of the controller that has an exit moves on when its time ends.
 using System.Collections.Generic;
 using System.Text;
 
@@ -33,8 +33,15 @@ namespace UnityEngine
         public AnimatorControllerParameterType type { get; set; }
     }
 
+    // The controller asset is made in the editor: a host or test adds its states (name, length, the state its exit goes to).
     public class RuntimeAnimatorController : Object
     {
+        internal readonly Dictionary<int, (string name, float length, string exit)> states = new Dictionary<int, (string, float, string)>();
+
+        public void AddState(string name, float length, string exit = null)
+        {
+            states[Animator.StringToHash(name)] = (name, length, exit);
+        }
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
@@ -161,7 +168,7 @@ namespace UnityEngine
                 shortNameHash = same ? current.shortNameHash : stateNameHash,
                 fullPathHash = same ? current.fullPathHash : stateNameHash,
                 normalizedTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime,
-                length = 1f
+                length = runtimeAnimatorController != null && runtimeAnimatorController.states.TryGetValue(same ? current.shortNameHash : stateNameHash, out var state) ? state.length : 1f
             };
         }
 
@@ -177,7 +184,14 @@ namespace UnityEngine
                 AnimatorStateInfo info = states[layer];
                 info.normalizedTime += deltaTime * speed / info.length;
                 states[layer] = info;
+                if (info.normalizedTime >= 1f && runtimeAnimatorController != null && runtimeAnimatorController.states.TryGetValue(info.shortNameHash, out var state) && state.exit != null)
+                    Play(state.exit, layer);
             }
+        }
+
+        private void Update()
+        {
+            Update(Time.deltaTime);
         }
     }
 

@@ -35,7 +35,11 @@ namespace UnityEngine
 
     public static class Debug
     {
+#if DEVELOPMENT_BUILD
+        public static bool isDebugBuild => true;
+#else
         public static bool isDebugBuild => false;
+#endif
 
         public static Logger unityLogger { get; private set; } = new Logger();
 
