@@ -59,6 +59,7 @@ namespace UnityEngine.StandIn
             Coroutines.Run(Coroutines.Wait.NextFrame);
             s_Context.Pump();
             RunPhase(Phase.LateUpdate);
+            RunGUI();
             s_InEndOfFrame = true;
             try
             {
@@ -427,6 +428,27 @@ namespace UnityEngine.StandIn
                 if (m != null)
                 {
                     Invoke(m, c, c);
+                }
+            }
+        }
+
+        static readonly Dictionary<Type, MethodInfo> s_OnGUI = new Dictionary<Type, MethodInfo>();
+
+        // OnGUI of the running behaviours, after LateUpdate, as Unity's GUI repaint.
+        static void RunGUI()
+        {
+            foreach (Object o in s_Objects.ToArray())
+            {
+                if (o is MonoBehaviour mb && Runs(mb))
+                {
+                    if (!s_OnGUI.TryGetValue(mb.GetType(), out MethodInfo m))
+                    {
+                        s_OnGUI[mb.GetType()] = m = FindMessage(mb.GetType(), "OnGUI");
+                    }
+                    if (m != null)
+                    {
+                        Invoke(m, mb, mb);
+                    }
                 }
             }
         }

@@ -1,9 +1,23 @@
-// Stand-in for UnityEngine's immediate-mode GUI: there is no renderer, so nothing is drawn and no control is ever clicked or dragged.
+// Stand-in for UnityEngine's immediate-mode GUI: there is no renderer, so nothing is drawn; a button a host or test presses by its label is clicked the next time one is drawn with that label, and no other control is clicked or dragged.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public static class GUI
     {
+        static readonly List<string> s_Pressed = new List<string>();
+
+        static GUI()
+        {
+            StandIn.Engine.Resetting += s_Pressed.Clear;
+        }
+
         public static GUISkin skin { get; set; } = new GUISkin();
+
+        public static void Press(string label)
+        {
+            s_Pressed.Add(label);
+        }
 
         public static void Label(Rect position, string text)
         {
@@ -15,7 +29,7 @@ namespace UnityEngine
 
         public static bool Button(Rect position, string text)
         {
-            return false;
+            return s_Pressed.Remove(text);
         }
 
         public static void DrawTexture(Rect position, Texture image)
