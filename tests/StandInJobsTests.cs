@@ -104,5 +104,46 @@ namespace DalteLix.Tests
             SaveMgr.runtimeBoot();
             Assert.False(SaveViewEvents.PostFsms.hasPostcard("door_opened"));
         }
+
+        [Fact]
+        public void ChangedVolumeIsBackAfterTheProgramStartsAgain()
+        {
+            Boot();
+            float before = TiniesUserConfs.audio_volume_master.get();
+            float changed = before == 0.25f ? 0.5f : 0.25f;
+            TiniesUserConfs.audio_volume_master.set(changed);
+            Application.Quit();
+
+            Boot();
+            Assert.Equal(changed, new TonfAudioVolume(SdStatics.VCA.MASTER).get());
+            TiniesUserConfs.audio_volume_master.set(before);
+            PlayerPrefs.Save();
+        }
+
+        [Fact]
+        public void AchievementWhoseConditionsHoldIsUnlockedAfterASave()
+        {
+            Boot();
+            // The achievements' objects and database as the boot scene and its assets hold them.
+            var achievement = ScriptableObject.CreateInstance<TachievementCheck>();
+            achievement.identity.UID = "ACH_DOOR";
+            achievement.ticonds = new DalteLix.Tico.Ticond[] { new TicondPostcard { postOfficeUid = "fsms", postcardUid = "door_opened" } };
+            var database = ScriptableObject.CreateInstance<DataAchievements>();
+            database.achievements.Add(achievement);
+            var tinies = new GameObject("achievements");
+            tinies.SetActive(false);
+            SetField(tinies.AddComponent<TiniesAchievements>(), "database", database);
+            SetField(tinies.GetComponent<TiniesAchievements>(), "allUnlocked", new System.Collections.Generic.List<DataAchievement>());
+            tinies.AddComponent<SteamTiniesAchievements>();
+            tinies.SetActive(true);
+            Engine.Frames(5);
+
+            SaveViewEvents.PostFsms.sendPostcard("door_opened");
+            SaveMgr.saveDebug();
+            Engine.Frames(90);
+
+            Assert.True(Steamworks.SteamUserStats.GetAchievement("ACH_DOOR", out bool achieved) && achieved);
+            Assert.True(SteamTiniesAchievements.Instance.isUnlock(achievement));
+        }
     }
 }

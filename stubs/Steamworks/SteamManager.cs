@@ -1,7 +1,7 @@
-// Stand-in for the Steamworks.NET sample SteamManager: Steam is never initialized here.
+// Stand-in for the Steamworks.NET sample SteamManager: the stand-in Steam client counts as running.
 using UnityEngine;
 
 public class SteamManager : MonoBehaviour
 {
-    public static bool Initialized => false;
+    public static bool Initialized => true;
 }

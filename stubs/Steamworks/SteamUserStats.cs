@@ -1,27 +1,40 @@
-// Stand-in for Steamworks.NET's SteamUserStats: no Steam client here, so every call fails and nothing is stored.
+// Stand-in for Steamworks.NET's SteamUserStats: the stand-in client keeps the achievements in memory for the run.
+using System.Collections.Generic;
+using UnityEngine.StandIn;
+
 namespace Steamworks
 {
     public static class SteamUserStats
     {
+        static readonly HashSet<string> s_Achieved = new HashSet<string>();
+
+        static SteamUserStats()
+        {
+            Engine.Resetting += s_Achieved.Clear;
+        }
+
         public static bool ResetAllStats(bool bAchievementsToo)
         {
-            return false;
+            if (bAchievementsToo)
+                s_Achieved.Clear();
+            return true;
         }
 
         public static bool GetAchievement(string pchName, out bool pbAchieved)
         {
-            pbAchieved = false;
-            return false;
+            pbAchieved = s_Achieved.Contains(pchName);
+            return true;
         }
 
         public static bool SetAchievement(string pchName)
         {
-            return false;
+            s_Achieved.Add(pchName);
+            return true;
         }
 
         public static bool StoreStats()
         {
-            return false;
+            return true;
         }
     }
 }

@@ -101,6 +101,7 @@ namespace UnityEngine
         public static void Quit()
         {
             s_QuitRequested = true;
+            PlayerPrefs.Save();
         }
 
         public static void OpenURL(string url)

@@ -123,11 +123,11 @@ namespace UnityEngine.StandIn
             SceneManagement.SceneManager.Reset();
             Input.Reset();
             Time.Reset();
-            PlayerPrefs.DeleteAll();
+            PlayerPrefs.Reset();
             Resources.Reset();
             Screen.Reset();
             Application.Reset();
-            Random.InitState(0);
+            Random.Reset();
             InputSystem.InputSystem.ResetDevices();
             Resetting?.Invoke();
         }

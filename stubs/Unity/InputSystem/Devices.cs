@@ -1,4 +1,4 @@
-// Stand-in for the Input System's Keyboard, Mouse, Gamepad and Touchscreen: no device exists until a test or the host adds one with InputSystem.AddDevice; their controls carry Unity's names.
+// Stand-in for the Input System's Keyboard, Mouse, Gamepad and Touchscreen: no device exists until a test or the host adds one with InputSystem.AddDevice; their controls carry Unity's names, and a keyboard's key display names follow the layout set on it (QWERTY until then).
 using System;
 using System.Collections.Generic;
 using UnityEngine.InputSystem.Controls;
@@ -24,6 +24,24 @@ namespace UnityEngine.InputSystem
         }
 
         public static Keyboard current { get; internal set; }
+
+        // The characters the keys of a French AZERTY layout print where they differ from QWERTY.
+        static readonly Dictionary<Key, string> s_Azerty = new Dictionary<Key, string>
+        {
+            { Key.Q, "A" }, { Key.W, "Z" }, { Key.A, "Q" }, { Key.Z, "W" }, { Key.Semicolon, "M" }, { Key.M, "," },
+            { Key.Comma, ";" }, { Key.Period, ":" }, { Key.Slash, "!" },
+            { Key.Digit1, "&" }, { Key.Digit2, "é" }, { Key.Digit3, "\"" }, { Key.Digit4, "'" }, { Key.Digit5, "(" },
+            { Key.Digit6, "-" }, { Key.Digit7, "è" }, { Key.Digit8, "_" }, { Key.Digit9, "ç" }, { Key.Digit0, "à" }
+        };
+
+        // The OS keyboard layout, set by a host or test: "QWERTY" or "AZERTY".
+        public void SetLayout(string layout)
+        {
+            foreach (KeyControl key in m_Keys)
+            {
+                key.displayName = layout == "AZERTY" && s_Azerty.TryGetValue(key.keyCode, out string shown) ? shown : KeyDisplayName(key.keyCode);
+            }
+        }
 
         public KeyControl this[Key key]
         {

@@ -1,11 +1,13 @@
-// Stand-in for UnityEngine's Random: a seeded, repeatable generator, written from the game's callers.
+// Stand-in for UnityEngine's Random: a generator seeded differently at each start (InitState fixes it), written from the game's callers.
 using System;
 
 namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random s_Generator = new System.Random(0);
+        static System.Random s_Generator = new System.Random();
+
+        internal static void Reset() => s_Generator = new System.Random();
 
         public static void InitState(int seed)
         {
