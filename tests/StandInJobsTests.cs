@@ -132,8 +132,9 @@ namespace DalteLix.Tests
             database.achievements.Add(achievement);
             var tinies = new GameObject("achievements");
             tinies.SetActive(false);
-            SetField(tinies.AddComponent<TiniesAchievements>(), "database", database);
-            SetField(tinies.GetComponent<TiniesAchievements>(), "allUnlocked", new System.Collections.Generic.List<DataAchievement>());
+            var achievements = tinies.AddComponent<TiniesAchievements>();
+            SetField(achievements, "database", database);
+            SetField(achievements, "allUnlocked", new System.Collections.Generic.List<DataAchievement>());
             tinies.AddComponent<SteamTiniesAchievements>();
             tinies.SetActive(true);
             Engine.Frames(5);
