@@ -26,6 +26,8 @@ public class SaveInjector : TiniesObject
       {
         cat.apply();
       }
+      SaveMgr.SaveActive.SerialVersion = injectSerialVersion;
+      SaveMgr.SaveActive.trySave();
     }
   }
 }

@@ -217,7 +217,7 @@ namespace fwp.save
             {
                 pathFileExt = "copy";
             }
-            else
+            else if (!string.IsNullOrEmpty(Path.GetDirectoryName(pathFileExt)))
             {
                 path = Path.GetFullPath(pathFileExt);
                 path = path.Replace(fileName, string.Empty);
