@@ -78,42 +78,12 @@ public class TiniesInputMap : TiniesObject
     }
 
     /// <summary>
-    /// Adds keyboard alternatives beside the gamepad bindings of the generated mapping. Every line
-    /// appends, so running this twice on the same controls would duplicate each key.
+    /// Adds the keyboard keys of the Rebinder (shipped defaults, then the user's file) beside the
+    /// gamepad bindings of the generated mapping.
     /// </summary>
     private void setupRebind()
     {
-        controls.critter.buttonStart.AddBinding("<Keyboard>/escape");
-        controls.critter.buttonBack.AddBinding("<Keyboard>/tab");
-        controls.critter.buttonNorth.AddBinding("<Keyboard>/#(V)");
-        controls.critter.buttonEast.AddBinding("<Keyboard>/#(X)");
-        controls.critter.buttonSouth.AddBinding("<Keyboard>/space");
-        controls.critter.buttonWest.AddBinding("<Keyboard>/#(C)");
-        {
-            // On AZERTY layouts the physical key positions differ, so Z and Q stand in for W and A
-            // to keep the same hand position. The left trigger swaps from Q to A to match.
-            controls.critter.dPadNorth.AddBinding(RebindHelper.IsAzerty ? "<Keyboard>/#(Z)" : "<Keyboard>/#(W)");
-            controls.critter.dPadEast.AddBinding("<Keyboard>/#(D)");
-            // Unlike the other keys this one is written in lowercase; the rest of the bindings use
-            // uppercase names.
-            controls.critter.dPadSouth.AddBinding("<Keyboard>/#(s)");
-            controls.critter.dPadWest.AddBinding(RebindHelper.IsAzerty ? "<Keyboard>/#(Q)" : "<Keyboard>/#(A)");
-        }
-        {
-            controls.critter.joyLeft
-                .AddCompositeBinding("2DVector")
-                .With("Up", "<Keyboard>/upArrow")
-                .With("Down", "<Keyboard>/downArrow")
-                .With("Left", "<Keyboard>/leftArrow")
-                .With("Right", "<Keyboard>/rightArrow");
-            // Substitute with your other keys for the movement you want
-
-
-            controls.critter.triggerL.AddBinding(RebindHelper.IsAzerty ? "<Keyboard>/#(A)" : "<Keyboard>/#(Q)");
-            controls.critter.triggerR.AddBinding("<Keyboard>/#(E)");
-            controls.critter.bumperL.AddBinding("<Keyboard>/#(T)");
-            controls.critter.bumperR.AddBinding("<Keyboard>/#(R)");
-        }
+        rebinder = new Rebinder(controls.critter);
     }
 
     void setupShoulders()
