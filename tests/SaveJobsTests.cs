@@ -66,11 +66,13 @@ namespace DalteLix.Tests
         {
             StartGame();
             string bare = Folder + "copy (1).save";
+            string stray = Path.Combine(Directory.GetCurrentDirectory(), "copy (1).save");
             File.Delete(bare);
+            File.Delete(stray);
 
             Assert.True(SaveMgr.SaveActive.duplicate("copy (1)"));
             Assert.True(File.Exists(bare));
-            Assert.False(File.Exists(Path.Combine(Directory.GetCurrentDirectory(), "copy (1).save")));
+            Assert.False(File.Exists(stray));
 
             string other = Application.persistentDataPath + "/elsewhere/";
             Directory.CreateDirectory(other);
