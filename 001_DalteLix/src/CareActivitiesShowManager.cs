@@ -302,6 +302,7 @@ public class CareActivitiesShowManager : TiniesVillageObject, iTiniesSavable, fw
         if (IsNewCycle())
         {
             lastRegisteredCycle = currentCycle;
+            save.lastRegisteredCycle = currentCycle;
             SaveMgr.SaveRuntime?.setDirty();
         }
 
@@ -397,6 +398,12 @@ public class CareActivitiesShowManager : TiniesVillageObject, iTiniesSavable, fw
     public override iTinyBlob createBlob()
     {
         return new VillageActivitySaveData(this);
+    }
+
+    public override void deserialize(iSaveBlob blob)
+    {
+        base.deserialize(blob);
+        lastRegisteredCycle = save.lastRegisteredCycle;
     }
 
 

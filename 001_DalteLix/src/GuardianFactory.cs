@@ -65,7 +65,7 @@ public class GuardianFactory:TiniesObject
             return;
         }
 
-        // If extraction is still async, preexist is null here, so a given onReady logs and returns
+        // If nothing was extracted, preexist is null here, so a given onReady logs and returns
         // without firing, and the tid stays in stack.
         TiniesObject to = preexist as TiniesObject;
         if (onReady != null && to == null)

@@ -48,11 +48,10 @@ namespace fwp.industries
         }
 
         /// <summary>
-        /// Same as extract, handed over on a later frame.
+        /// Same as extract, handed over at once.
         /// </summary>
         public async UniTask extractAsync(string uid, Action<T> onPresence)
         {
-            await UniTask.Yield();
             onPresence?.Invoke(extract(uid));
         }
 

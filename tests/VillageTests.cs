@@ -1,0 +1,139 @@
+using DalteLix.Host;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace DalteLix.Tests
+{
+    public class VillageTests : EngineTest
+    {
+        static void NewSave()
+        {
+            SaveMgr.unloadRuntime();
+            if (System.IO.Directory.Exists(Application.persistentDataPath + "/saves/"))
+                System.IO.Directory.Delete(Application.persistentDataPath + "/saves/", true);
+        }
+
+        static T Lay<T>(string name, System.Action<T> setup = null) where T : Component
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            T component = go.AddComponent<T>();
+            setup?.Invoke(component);
+            go.SetActive(true);
+            return component;
+        }
+
+        [Fact]
+        public void BuildingIsBuiltOnTheFirstRequest()
+        {
+            NewSave();
+            GameBoot.Start();
+            Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
+            SetField(CommonUiMgr.instance.hints, "hints", new UiHintPrompt[0]);
+
+            var hut = ScriptableObject.CreateInstance<SignatureBuilding>();
+            SetField(hut, "identity", new TinyIdentity { meta = MetaType.building, sub = "hut" });
+            var prefab = new GameObject("hut");
+            prefab.SetActive(false);
+            var building = prefab.AddComponent<OisterBuilding>();
+            building.signature = hut;
+            SetField(building, "bbox", prefab.AddComponent<BoundingBoxBounds>());
+            SetField(building, "tintables", new System.Collections.Generic.List<SpriteRenderer>());
+            Resources.Register("buildable/building/hut", prefab);
+
+            Lay<GuardianFactory>("guardian.factory");
+            var slot = Lay<ConstructionPresetPosition>("slot.hut", s => s.building = hut);
+            var presets = Lay<ConstructionPresets>("presets", p => SetField(p, "presets", new[] { slot }));
+            var constructor = Lay<SelectableVillageConstructor>("constructor", c =>
+            {
+                var bar = new GameObject("input.bar");
+                bar.transform.SetParent(c.transform, false);
+                SetField(c, "input_bar", bar.AddComponent<UIComponentControllerInputBar>());
+            });
+            var manager = Lay<TiniesConstructionManager>("construction", m =>
+            {
+                m.selectConstructor = constructor;
+                m.presets = presets;
+                m.dataBasicMovement = ScriptableObject.CreateInstance<DataBasicMovement>();
+            });
+            Engine.Frames(5);
+
+            OisterBuildable built = null;
+            manager.BuildBySignature(hut, false, b => built = b);
+            Engine.Frames(10);
+
+            Assert.NotNull(built);
+            Assert.Equal("building_hut", built.name);
+            Assert.True(hut.IsConstructed);
+            Assert.Same(built, manager.lastConstructedBuilding);
+        }
+        static T Controller<T>(GameObject parent) where T : CareActivityController
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            go.transform.SetParent(parent.transform, false);
+            T controller = go.AddComponent<T>();
+            SetField(controller, "cares", new System.Collections.Generic.List<VillageCareObject>());
+            SetField(controller, "activCaresIndex", new System.Collections.Generic.List<int>());
+            SetField(controller, "activCares", new System.Collections.Generic.List<VillageCareObject>());
+            SetField(controller, "completedCares", new System.Collections.Generic.List<VillageCareObject>());
+            go.SetActive(true);
+            return controller;
+        }
+
+        static CareActivitiesShowManager LayVillage()
+        {
+            GameBoot.Start();
+            Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
+            SetField(CommonUiMgr.instance.hints, "hints", new UiHintPrompt[0]);
+            GlobalVillageFeatures.Instance.featsVillage.unlock(GameplayFeatureVillage.villageCare);
+            var lanterns = ScriptableObject.CreateInstance<DataLanternUnlocks>();
+            lanterns.unlockSteps = new DataLanternUnlocks.UnlockStep[0];
+            var guardian = Object.FindAnyObjectByType<GuardianData>();
+            SetField(guardian, "lanternUnlocks", lanterns);
+            guardian.landlords = ScriptableObject.CreateInstance<LifletSignatures>();
+            SetField(guardian.landlords, "buffPages", new DataSignature[0]);
+
+            var presets = Lay<ConstructionPresets>("presets", p => SetField(p, "presets", new ConstructionPresetPosition[0]));
+            Lay<TiniesConstructionManager>("construction", m =>
+            {
+                m.presets = presets;
+                m.dataBasicMovement = ScriptableObject.CreateInstance<DataBasicMovement>();
+            });
+            var tiny = new GameObject("tiny");
+            TinySelector.instance.queueSelection(tiny.AddComponent<BrainCritterTiny>(), false);
+            tiny.SetActive(false);
+            var care = Lay<CareActivitiesShowManager>("care", c =>
+            {
+                c.serial.instanceSuffix = "care";
+                SetField(c, "playablesController", Controller<PlayableController>(c.gameObject));
+                SetField(c, "helpablesController", Controller<HelpableController>(c.gameObject));
+                SetField(c, "progressController", Controller<OisifController>(c.gameObject));
+                SetField(c, "gardensController", Controller<GardenController>(c.gameObject));
+                SetField(c, "cleanablesController", Controller<CleanableController>(c.gameObject));
+                SetField(c, "villageQuestsController", Controller<VillageQuestsController>(c.gameObject));
+            });
+            Engine.Frames(30);
+            return care;
+        }
+
+        [Fact]
+        public void CareCycleIsBackAfterAReload()
+        {
+            NewSave();
+            var care = LayVillage();
+            Assert.True(care.IsCareReady);
+            GlobalVillageFeatures.Instance.villageTimeCycle = 3;
+            care.onVillageNarrativeTunnelEnded(CareActivitiesShowManager.VillageNarrativeTunnel.NO_PRISON);
+            var quit = SaveMgr.saveQuit();
+            Engine.Frames(180);
+            Assert.Equal(Cysharp.Threading.Tasks.UniTaskStatus.Succeeded, quit.Status);
+
+            SaveMgr.unloadRuntime();
+            care = LayVillage();
+            var field = typeof(CareActivitiesShowManager).GetField("lastRegisteredCycle", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            Assert.Equal(3u, field.GetValue(care));
+        }
+    }
+}
