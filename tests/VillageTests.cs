@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.IO;
 using DalteLix.Host;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -10,8 +12,32 @@ namespace DalteLix.Tests
         static void NewSave()
         {
             SaveMgr.unloadRuntime();
-            if (System.IO.Directory.Exists(Application.persistentDataPath + "/saves/"))
-                System.IO.Directory.Delete(Application.persistentDataPath + "/saves/", true);
+            if (Directory.Exists(Application.persistentDataPath + "/saves/"))
+                Directory.Delete(Application.persistentDataPath + "/saves/", true);
+        }
+
+        static void StartGame()
+        {
+            GameBoot.Start();
+            Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
+            SetField(CommonUiMgr.instance.hints, "hints", new UiHintPrompt[0]);
+        }
+
+        static TiniesConstructionManager Construction(params ConstructionPresetPosition[] slots)
+        {
+            var presets = Lay<ConstructionPresets>("presets", p => SetField(p, "presets", slots));
+            var constructor = Lay<SelectableVillageConstructor>("constructor", c =>
+            {
+                var bar = new GameObject("input.bar");
+                bar.transform.SetParent(c.transform, false);
+                SetField(c, "input_bar", bar.AddComponent<UIComponentControllerInputBar>());
+            });
+            return Lay<TiniesConstructionManager>("construction", m =>
+            {
+                m.selectConstructor = constructor;
+                m.presets = presets;
+                m.dataBasicMovement = ScriptableObject.CreateInstance<DataBasicMovement>();
+            });
         }
 
         static T Lay<T>(string name, System.Action<T> setup = null) where T : Component
@@ -28,10 +54,7 @@ namespace DalteLix.Tests
         public void BuildingIsBuiltOnTheFirstRequest()
         {
             NewSave();
-            GameBoot.Start();
-            Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
-            SetField(CommonUiMgr.instance.hints, "hints", new UiHintPrompt[0]);
-
+            StartGame();
             var hut = ScriptableObject.CreateInstance<SignatureBuilding>();
             SetField(hut, "identity", new TinyIdentity { meta = MetaType.building, sub = "hut" });
             var prefab = new GameObject("hut");
@@ -39,24 +62,11 @@ namespace DalteLix.Tests
             var building = prefab.AddComponent<OisterBuilding>();
             building.signature = hut;
             SetField(building, "bbox", prefab.AddComponent<BoundingBoxBounds>());
-            SetField(building, "tintables", new System.Collections.Generic.List<SpriteRenderer>());
+            SetField(building, "tintables", new List<SpriteRenderer>());
             Resources.Register("buildable/building/hut", prefab);
 
             Lay<GuardianFactory>("guardian.factory");
-            var slot = Lay<ConstructionPresetPosition>("slot.hut", s => s.building = hut);
-            var presets = Lay<ConstructionPresets>("presets", p => SetField(p, "presets", new[] { slot }));
-            var constructor = Lay<SelectableVillageConstructor>("constructor", c =>
-            {
-                var bar = new GameObject("input.bar");
-                bar.transform.SetParent(c.transform, false);
-                SetField(c, "input_bar", bar.AddComponent<UIComponentControllerInputBar>());
-            });
-            var manager = Lay<TiniesConstructionManager>("construction", m =>
-            {
-                m.selectConstructor = constructor;
-                m.presets = presets;
-                m.dataBasicMovement = ScriptableObject.CreateInstance<DataBasicMovement>();
-            });
+            var manager = Construction(Lay<ConstructionPresetPosition>("slot.hut", s => s.building = hut));
             Engine.Frames(5);
 
             OisterBuildable built = null;
@@ -68,25 +78,24 @@ namespace DalteLix.Tests
             Assert.True(hut.IsConstructed);
             Assert.Same(built, manager.lastConstructedBuilding);
         }
+
         static T Controller<T>(GameObject parent) where T : CareActivityController
         {
             var go = new GameObject(typeof(T).Name);
             go.SetActive(false);
             go.transform.SetParent(parent.transform, false);
             T controller = go.AddComponent<T>();
-            SetField(controller, "cares", new System.Collections.Generic.List<VillageCareObject>());
-            SetField(controller, "activCaresIndex", new System.Collections.Generic.List<int>());
-            SetField(controller, "activCares", new System.Collections.Generic.List<VillageCareObject>());
-            SetField(controller, "completedCares", new System.Collections.Generic.List<VillageCareObject>());
+            SetField(controller, "cares", new List<VillageCareObject>());
+            SetField(controller, "activCaresIndex", new List<int>());
+            SetField(controller, "activCares", new List<VillageCareObject>());
+            SetField(controller, "completedCares", new List<VillageCareObject>());
             go.SetActive(true);
             return controller;
         }
 
         static CareActivitiesShowManager LayVillage()
         {
-            GameBoot.Start();
-            Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
-            SetField(CommonUiMgr.instance.hints, "hints", new UiHintPrompt[0]);
+            StartGame();
             GlobalVillageFeatures.Instance.featsVillage.unlock(GameplayFeatureVillage.villageCare);
             var lanterns = ScriptableObject.CreateInstance<DataLanternUnlocks>();
             lanterns.unlockSteps = new DataLanternUnlocks.UnlockStep[0];
@@ -95,12 +104,7 @@ namespace DalteLix.Tests
             guardian.landlords = ScriptableObject.CreateInstance<LifletSignatures>();
             SetField(guardian.landlords, "buffPages", new DataSignature[0]);
 
-            var presets = Lay<ConstructionPresets>("presets", p => SetField(p, "presets", new ConstructionPresetPosition[0]));
-            Lay<TiniesConstructionManager>("construction", m =>
-            {
-                m.presets = presets;
-                m.dataBasicMovement = ScriptableObject.CreateInstance<DataBasicMovement>();
-            });
+            Construction();
             var tiny = new GameObject("tiny");
             TinySelector.instance.queueSelection(tiny.AddComponent<BrainCritterTiny>(), false);
             tiny.SetActive(false);
