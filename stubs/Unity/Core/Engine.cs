@@ -398,6 +398,7 @@ namespace UnityEngine.StandIn
                 Time.s_InFixedStep = true;
                 try
                 {
+                    PhysicsWorld.Step();
                     RunPhase(Phase.FixedUpdate);
                     Coroutines.Run(Coroutines.Wait.FixedUpdate);
                 }

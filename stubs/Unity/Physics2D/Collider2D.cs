@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's 2D colliders: no physics world; a collider's world bounds, point tests and closest points come from its shape and transform.
+// Stand-in for UnityEngine's 2D colliders: a collider's world bounds, shape, point tests and closest points come from its shape, offset and transform; the stand-in's physics step and queries use them.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -41,7 +41,7 @@ namespace UnityEngine
             }
         }
 
-        private List<Vector2[]> worldOutlines()
+        internal List<Vector2[]> worldOutlines()
         {
             Matrix4x4 m = transform.localToWorldMatrix;
             List<Vector2[]> list = new List<Vector2[]>();
@@ -53,6 +53,17 @@ namespace UnityEngine
                 list.Add(world);
             }
             return list;
+        }
+
+        // The open line of a shape without area (an edge), in world space.
+        internal Vector2[] worldLine()
+        {
+            Vector2[] points = shapePoints;
+            Matrix4x4 m = transform.localToWorldMatrix;
+            Vector2[] world = new Vector2[points.Length];
+            for (int i = 0; i < points.Length; i++)
+                world[i] = m.MultiplyPoint(points[i] + offset);
+            return world;
         }
 
         // Even-odd rule over all outlines, as Unity treats polygon paths.
@@ -82,14 +93,7 @@ namespace UnityEngine
             List<Vector2[]> lines = worldOutlines();
             bool closed = lines.Count > 0;
             if (!closed)
-            {
-                Vector2[] points = shapePoints;
-                Matrix4x4 m = transform.localToWorldMatrix;
-                Vector2[] world = new Vector2[points.Length];
-                for (int i = 0; i < points.Length; i++)
-                    world[i] = m.MultiplyPoint(points[i] + offset);
-                lines.Add(world);
-            }
+                lines.Add(worldLine());
             Vector2 best = position;
             float bestSqr = float.PositiveInfinity;
             foreach (Vector2[] line in lines)

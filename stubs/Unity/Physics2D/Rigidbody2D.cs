@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Rigidbody2D, TargetJoint2D and PhysicsMaterial2D: no simulation; bodies keep the values set on them, forces change the velocity.
+// Stand-in for UnityEngine's Rigidbody2D, TargetJoint2D and PhysicsMaterial2D: bodies keep the values set on them, forces change the velocity, the stand-in's physics step (UnityEngine.StandIn.PhysicsWorld) moves them.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -57,7 +57,7 @@ namespace UnityEngine
             linearVelocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
         }
 
-        public bool IsTouchingLayers(int layerMask = -1) => false;
+        public bool IsTouchingLayers(int layerMask = -1) => StandIn.PhysicsWorld.IsTouching(this, layerMask);
 
         private List<Collider2D> attachedColliders()
         {
