@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace DalteLix.Tests
+{
+    public class CreatureJobsTests : EngineTest
+    {
+        [Fact]
+        public void TinyLandsWalksThroughAConnectorJumpsAndLandsAgain()
+        {
+            var pad = TinyLayout.Level("job/cook");
+            var logs = new List<string>();
+            Application.logMessageReceived += (condition, stack, type) => logs.Add(condition);
+            var connector = new GameObject("connector");
+            connector.SetActive(false);
+            connector.transform.position = new Vector2(4f, 1f);
+            connector.AddComponent<BoxCollider2D>().isTrigger = true;
+            connector.AddComponent<RegionConnectorTrigger>();
+            connector.SetActive(true);
+            var tiny = TinyLayout.Tiny("job/cook", new Vector2(0f, 3f));
+            var collision = tiny.GetCapacityOfType<KappaCollisionInfo>();
+            var jump = tiny.GetCapacityOfType<KappaToJump>();
+            Engine.Frames(60);
+            Assert.True(collision.IsGrounded());
+            Assert.True(tiny.controller.IsAtState<MastaOnGroundInput>());
+            Assert.Equal(0f, tiny.transform.position.y, 3);
+
+            TinySelector.instance.setControllableSelection(tiny);
+            pad.leftStick.Set(Vector2.right);
+            Engine.Frames(60);
+            pad.leftStick.Set(Vector2.zero);
+            Engine.Frames(5);
+            Assert.InRange(tiny.transform.position.x, 6f, 9f);
+            Assert.Contains(logs, l => l.Contains("CONNECTOR") && l.Contains("ENTER"));
+
+            pad.buttonSouth.Press();
+            pad.buttonSouth.Release();
+            Engine.Frames(20);
+            pad.buttonSouth.Press();
+            pad.buttonSouth.Release();
+            Engine.Frames(5);
+            Assert.True(tiny.controller.IsAtState<MastaOnMidairInput>());
+            Assert.False(collision.IsGrounded());
+            Assert.False(jump.CanJump());
+            Assert.True(tiny.transform.position.y > 3f);
+
+            Engine.Frames(150);
+            Assert.True(collision.IsGrounded());
+            Assert.True(tiny.controller.IsAtState<MastaOnGroundInput>());
+            Assert.True(jump.CanJump());
+            Assert.Equal(0f, tiny.transform.position.y, 3);
+        }
+
+        [Fact]
+        public void GoToOrderReachesItsTargetAndCallsBack()
+        {
+            TinyLayout.Level("job/cook");
+            var tiny = TinyLayout.Tiny("job/cook", new Vector2(0f, 0.1f));
+            Engine.Frames(30);
+            var target = new GameObject("target").transform;
+            target.position = new Vector2(5f, 0f);
+            bool done = false;
+            new TicoutOrderToGoTo { brainToOrder = BrainSelector.ByReference(tiny), destination = target }.Execute(() => done = true);
+            for (int i = 0; i < 600 && !done; i++)
+            {
+                Engine.Frame();
+            }
+            Assert.True(done);
+            Assert.InRange(tiny.transform.position.x, 4f, 6f);
+        }
+    }
+}

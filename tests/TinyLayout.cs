@@ -1,0 +1,134 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.StandIn;
+
+namespace DalteLix.Tests
+{
+    /// <summary>
+    /// Lays out a tiny as its prefab would be (rigidbody, "Body" collider, its kappas), and a floor,
+    /// with only the fields the code reads set before the objects wake.
+    /// </summary>
+    public static class TinyLayout
+    {
+        public const int GroundLayer = 8;
+        public const int TinyLayer = 20;
+
+        /// <summary>
+        /// Boots the game to its home menu, leaves the menu, and lays out a level: the tinies' book,
+        /// the input objects and a floor whose top is at y = 0. Returns the player's gamepad.
+        /// </summary>
+        public static Gamepad Level(params string[] jobs)
+        {
+            DalteLix.Host.GameBoot.Start();
+            DalteLix.Host.GameBoot.RunUntilHomeMenu(2000);
+            Object.FindAnyObjectByType<ScreenHomeMenu>().close();
+            Engine.Frames(60);
+            Library(jobs);
+            InputMap();
+            Floor(new Vector2(0f, -0.5f), new Vector2(60f, 1f));
+            return InputSystem.AddDevice<Gamepad>("XInputControllerWindows");
+        }
+
+        public static BoxCollider2D Floor(Vector2 center, Vector2 size)
+        {
+            var go = new GameObject("Floor");
+            go.layer = GroundLayer;
+            go.transform.position = center;
+            go.AddComponent<BoxCollider2D>().size = size;
+            return go.GetComponent<BoxCollider2D>();
+        }
+
+        /// <summary>
+        /// The signature library's book of tinies: the power tinies and the jobs named.
+        /// </summary>
+        public static void Library(params string[] jobs)
+        {
+            var pages = new System.Collections.Generic.List<SignatureEncyclopedia>();
+            foreach (string job in new[] { "job/diver", "job/grappler", "job/miner", "job/umbrella" }.Concat(jobs))
+            {
+                var signature = ScriptableObject.CreateInstance<SignatureTiny>();
+                signature.overrideJob(job);
+                pages.Add(signature);
+            }
+            var book = ScriptableObject.CreateInstance<BookEncyclopedia>();
+            book.bookOfMetas = MetaType.tiny;
+            GameBoot(book, "buffPages", pages.ToArray());
+            var library = ScriptableObject.CreateInstance<SignatureLibrary>();
+            library.books = new BookEncyclopedia[] { book };
+            GuardianData.Instance.library = library;
+        }
+
+        /// <summary>
+        /// The input objects of a level: the controller swapper and the input map.
+        /// </summary>
+        public static void InputMap()
+        {
+            var icons = ScriptableObject.CreateInstance<DataControllerIconsGamepad>();
+            var go = new GameObject("inputs");
+            go.SetActive(false);
+            go.AddComponent<TiniesControllerSwapper>().controllers = new[]
+            {
+                new TiniesControllerSwapper.Controller { platform = TiniesControllerSwapper.Platform.none, controller = icons },
+                new TiniesControllerSwapper.Controller { platform = TiniesControllerSwapper.Platform.xbox, controller = icons }
+            };
+            go.AddComponent<TiniesInputMap>();
+            go.SetActive(true);
+        }
+
+        public static BrainCritterTiny Tiny(string job, Vector2 position)
+        {
+            var root = new GameObject("tiny_" + job);
+            root.SetActive(false);
+            root.layer = TinyLayer;
+            root.transform.position = position;
+            var body = root.AddComponent<Rigidbody2D>();
+            body.gravityScale = 3f;
+            var collider = new GameObject("Body");
+            collider.layer = TinyLayer;
+            collider.transform.SetParent(root.transform, false);
+            var box = collider.AddComponent<BoxCollider2D>();
+            box.size = new Vector2(0.6f, 1f);
+            box.offset = new Vector2(0f, 0.5f);
+
+            var brain = root.AddComponent<BrainCritterTiny>();
+            GameBoot(brain, "_signature", SignatureTiny.GetDataBySub(job));
+            GameBoot(brain, "preexist", true);
+
+            var masks = ScriptableObject.CreateInstance<DataDetection>();
+            masks.l_whatIsGround = 1 << GroundLayer;
+            masks.l_whatIsCeiling = 1 << GroundLayer;
+            var kappas = new GameObject("Kappas");
+            kappas.transform.SetParent(root.transform, false);
+            GameBoot(kappas.AddComponent<KappaCollisionInfo>(), "rigidBody2D", body);
+            GameBoot(kappas.GetComponent<KappaCollisionInfo>(), "masks", masks);
+            var proxy = kappas.AddComponent<KappaRigidbody2DProxy>();
+            GameBoot(proxy, "rigidBody2D", body);
+            GameBoot(proxy, "frictionMaterial", new PhysicsMaterial2D());
+            GameBoot(proxy, "frictionlessMaterial", new PhysicsMaterial2D());
+            var formations = ScriptableObject.CreateInstance<DataFormations>();
+            GameBoot(formations, "_colors", new[] { Color.red, Color.green, Color.blue });
+            var balancing = kappas.AddComponent<KappaBalancing>();
+            GameBoot(balancing, "data", new System.Collections.Generic.List<DataBalancing>
+            {
+                ScriptableObject.CreateInstance<DataBasicMovement>(),
+                formations
+            });
+            GameBoot(balancing, "additionalData", new System.Collections.Generic.List<DataBalancing>());
+            kappas.AddComponent<KappaGroundEventPublisher>();
+            kappas.AddComponent<KappaMotionModifiersProxy>();
+            kappas.AddComponent<KappaToMove>();
+            kappas.AddComponent<KappaToJump>();
+            GameBoot(kappas.AddComponent<KappaEventDispatcher>(), "modules", new EventDispatcherModule[0]);
+            kappas.AddComponent<KappaFeedbacksProxy>();
+            kappas.AddComponent<KappaEmitterBridge>();
+            kappas.AddComponent<KappaCircusProxy>();
+            kappas.AddComponent<KappaToRecruit>();
+            kappas.AddComponent<KappaToOrchestrate>();
+            root.SetActive(true);
+            return brain;
+        }
+
+        static void GameBoot(object target, string field, object value) => DalteLix.Host.GameBoot.SetField(target, field, value);
+    }
+}
