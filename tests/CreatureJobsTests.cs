@@ -54,6 +54,24 @@ namespace DalteLix.Tests
         }
 
         [Fact]
+        public void DpadEastRecruitsTheNearestIdleTiny()
+        {
+            var pad = TinyLayout.Level("job/cook", "job/sage");
+            var leader = TinyLayout.Tiny("job/cook", new Vector2(0f, 0.1f));
+            var idle = TinyLayout.Tiny("job/sage", new Vector2(1.5f, 0.1f));
+            Engine.Frames(30);
+            new TicoutUnlockRecruitment().Execute();
+            TinySelector.instance.setControllableSelection(leader);
+
+            pad.dpad.right.Press();
+            Engine.Frame();
+            pad.dpad.right.Release();
+            Engine.Frames(60);
+            Assert.True(leader.GetCapacityOfType<KappaToRecruit>().IsLeader());
+            Assert.True(leader.GetCapacityOfType<KappaCircusProxy>().Contains(idle));
+        }
+
+        [Fact]
         public void GoToOrderReachesItsTargetAndCallsBack()
         {
             TinyLayout.Level("job/cook");

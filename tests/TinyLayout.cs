@@ -123,6 +123,7 @@ namespace DalteLix.Tests
             kappas.AddComponent<KappaFeedbacksProxy>();
             kappas.AddComponent<KappaEmitterBridge>();
             kappas.AddComponent<KappaCircusProxy>();
+            kappas.AddComponent<KappaPathInfo>();
             kappas.AddComponent<KappaToRecruit>();
             kappas.AddComponent<KappaToOrchestrate>();
             root.SetActive(true);
