@@ -34,6 +34,7 @@ namespace DalteLix.Tests
             Engine.Frames(5);
             Assert.InRange(tiny.transform.position.x, 6f, 9f);
             Assert.Contains(logs, l => l.Contains("CONNECTOR") && l.Contains("ENTER"));
+            Assert.Contains(logs, l => l.Contains("EXIT"));
 
             pad.buttonSouth.Press();
             pad.buttonSouth.Release();

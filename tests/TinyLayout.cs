@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -44,7 +45,7 @@ namespace DalteLix.Tests
         /// </summary>
         public static void Library(params string[] jobs)
         {
-            var pages = new System.Collections.Generic.List<SignatureEncyclopedia>();
+            var pages = new List<SignatureEncyclopedia>();
             foreach (string job in new[] { "job/diver", "job/grappler", "job/miner", "job/umbrella" }.Concat(jobs))
             {
                 var signature = ScriptableObject.CreateInstance<SignatureTiny>();
@@ -53,7 +54,7 @@ namespace DalteLix.Tests
             }
             var book = ScriptableObject.CreateInstance<BookEncyclopedia>();
             book.bookOfMetas = MetaType.tiny;
-            GameBoot(book, "buffPages", pages.ToArray());
+            SetField(book, "buffPages", pages.ToArray());
             var library = ScriptableObject.CreateInstance<SignatureLibrary>();
             library.books = new BookEncyclopedia[] { book };
             GuardianData.Instance.library = library;
@@ -76,6 +77,11 @@ namespace DalteLix.Tests
             go.SetActive(true);
         }
 
+        /// <summary>
+        /// A tiny of the job named, in the scene (preexisting), its feet at the position: a dynamic
+        /// body, the "Body" collider on its own child, and the kappas that move, jump, sense the
+        /// ground and lead a group.
+        /// </summary>
         public static BrainCritterTiny Tiny(string job, Vector2 position)
         {
             var root = new GameObject("tiny_" + job);
@@ -92,34 +98,34 @@ namespace DalteLix.Tests
             box.offset = new Vector2(0f, 0.5f);
 
             var brain = root.AddComponent<BrainCritterTiny>();
-            GameBoot(brain, "_signature", SignatureTiny.GetDataBySub(job));
-            GameBoot(brain, "preexist", true);
+            SetField(brain, "_signature", SignatureTiny.GetDataBySub(job));
+            SetField(brain, "preexist", true);
 
             var masks = ScriptableObject.CreateInstance<DataDetection>();
             masks.l_whatIsGround = 1 << GroundLayer;
             masks.l_whatIsCeiling = 1 << GroundLayer;
             var kappas = new GameObject("Kappas");
             kappas.transform.SetParent(root.transform, false);
-            GameBoot(kappas.AddComponent<KappaCollisionInfo>(), "rigidBody2D", body);
-            GameBoot(kappas.GetComponent<KappaCollisionInfo>(), "masks", masks);
+            SetField(kappas.AddComponent<KappaCollisionInfo>(), "rigidBody2D", body);
+            SetField(kappas.GetComponent<KappaCollisionInfo>(), "masks", masks);
             var proxy = kappas.AddComponent<KappaRigidbody2DProxy>();
-            GameBoot(proxy, "rigidBody2D", body);
-            GameBoot(proxy, "frictionMaterial", new PhysicsMaterial2D());
-            GameBoot(proxy, "frictionlessMaterial", new PhysicsMaterial2D());
+            SetField(proxy, "rigidBody2D", body);
+            SetField(proxy, "frictionMaterial", new PhysicsMaterial2D());
+            SetField(proxy, "frictionlessMaterial", new PhysicsMaterial2D());
             var formations = ScriptableObject.CreateInstance<DataFormations>();
-            GameBoot(formations, "_colors", new[] { Color.red, Color.green, Color.blue });
+            SetField(formations, "_colors", new[] { Color.red, Color.green, Color.blue });
             var balancing = kappas.AddComponent<KappaBalancing>();
-            GameBoot(balancing, "data", new System.Collections.Generic.List<DataBalancing>
+            SetField(balancing, "data", new List<DataBalancing>
             {
                 ScriptableObject.CreateInstance<DataBasicMovement>(),
                 formations
             });
-            GameBoot(balancing, "additionalData", new System.Collections.Generic.List<DataBalancing>());
+            SetField(balancing, "additionalData", new List<DataBalancing>());
             kappas.AddComponent<KappaGroundEventPublisher>();
             kappas.AddComponent<KappaMotionModifiersProxy>();
             kappas.AddComponent<KappaToMove>();
             kappas.AddComponent<KappaToJump>();
-            GameBoot(kappas.AddComponent<KappaEventDispatcher>(), "modules", new EventDispatcherModule[0]);
+            SetField(kappas.AddComponent<KappaEventDispatcher>(), "modules", new EventDispatcherModule[0]);
             kappas.AddComponent<KappaFeedbacksProxy>();
             kappas.AddComponent<KappaEmitterBridge>();
             kappas.AddComponent<KappaCircusProxy>();
@@ -130,6 +136,6 @@ namespace DalteLix.Tests
             return brain;
         }
 
-        static void GameBoot(object target, string field, object value) => DalteLix.Host.GameBoot.SetField(target, field, value);
+        static void SetField(object target, string field, object value) => DalteLix.Host.GameBoot.SetField(target, field, value);
     }
 }

@@ -65,22 +65,22 @@ namespace UnityEngine
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -5)
         {
             RaycastHit2D[] results = new RaycastHit2D[1];
-            return Cast(origin, direction, distance, layerMask, true, results, (Collider2D c, Vector2 d, out RaycastHit2D hit) => StandIn.PhysicsWorld.Raycast(c, origin, d, distance, out hit)) > 0 ? results[0] : default;
+            return Cast(direction, layerMask, true, results, (Collider2D c, Vector2 d, out RaycastHit2D hit) => StandIn.PhysicsWorld.Raycast(c, origin, d, distance, out hit)) > 0 ? results[0] : default;
         }
 
         public static int Raycast(Vector2 origin, Vector2 direction, ContactFilter2D contactFilter, RaycastHit2D[] results, float distance = float.PositiveInfinity)
         {
-            return Cast(origin, direction, distance, contactFilter.useLayerMask ? contactFilter.layerMask.value : -1, contactFilter.useTriggers, results, (Collider2D c, Vector2 d, out RaycastHit2D hit) => StandIn.PhysicsWorld.Raycast(c, origin, d, distance, out hit));
+            return Cast(direction, contactFilter.useLayerMask ? contactFilter.layerMask.value : -1, contactFilter.useTriggers, results, (Collider2D c, Vector2 d, out RaycastHit2D hit) => StandIn.PhysicsWorld.Raycast(c, origin, d, distance, out hit));
         }
 
         public static int BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, ContactFilter2D contactFilter, RaycastHit2D[] results, float distance = float.PositiveInfinity)
         {
-            return Cast(origin, direction, distance, contactFilter.useLayerMask ? contactFilter.layerMask.value : -1, contactFilter.useTriggers, results, (Collider2D c, Vector2 d, out RaycastHit2D hit) => StandIn.PhysicsWorld.BoxCast(c, origin, size, angle, d, distance, out hit));
+            return Cast(direction, contactFilter.useLayerMask ? contactFilter.layerMask.value : -1, contactFilter.useTriggers, results, (Collider2D c, Vector2 d, out RaycastHit2D hit) => StandIn.PhysicsWorld.BoxCast(c, origin, size, angle, d, distance, out hit));
         }
 
         delegate bool ShapeCast(Collider2D collider, Vector2 direction, out RaycastHit2D hit);
 
-        static int Cast(Vector2 origin, Vector2 direction, float distance, int layerMask, bool useTriggers, RaycastHit2D[] results, ShapeCast cast)
+        static int Cast(Vector2 direction, int layerMask, bool useTriggers, RaycastHit2D[] results, ShapeCast cast)
         {
             if (direction.sqrMagnitude == 0f)
                 return 0;
