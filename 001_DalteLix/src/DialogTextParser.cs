@@ -93,7 +93,7 @@ public static class DialogTextParser
 				}else{
 					source=source.Remove(end, 1);
 					source=source.Insert(end, close);
-					cur=(end+close.Length+1);
+					cur=(end+close.Length);
 				}
 			}
 		}

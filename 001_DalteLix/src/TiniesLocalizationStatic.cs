@@ -10,9 +10,7 @@ public class TiniesLocalizationStatic : TiniesEnablable, iLanguageChangeReact {
     [SerializeField] TextMeshProUGUI txt;
     protected string Content {
         get {
-            // The names are inverted: parsed off uses the parsed extraction and parsed on the
-            // plain one.
-            if (!parsed) {
+            if (parsed) {
                 return TiniesLocalizationQuery.extractParsed(localization_uid);
             }
             return TiniesLocalizationQuery.extractLocalization(localization_uid);
