@@ -16,5 +16,6 @@ public class TicoutActivateOverlay : Ticout
 	public override void Execute (Action onDone)
 	{
 		TiniesOverlay.openOverlay (overlayToActivate);
+		onDone?.Invoke ();
 	}
 }

@@ -13,13 +13,16 @@ public class TicoutCallDiscovery : Ticout {
         // The identity takes priority whenever its meta type is set, and then the item is ignored.
         if (!identityToDisplay.isMeta(MetaType.none)) {
             CommonUiMgr.instance.discoveryFeedback.callIngredient(identityToDisplay);
+            onDone?.Invoke();
             return;
         }
 
         if (itemToDisplay != null) {
             CommonUiMgr.instance.discoveryFeedback.callEncyclopedia(itemToDisplay);
+            onDone?.Invoke();
             return;
         }
 
+        onDone?.Invoke();
     }
 }

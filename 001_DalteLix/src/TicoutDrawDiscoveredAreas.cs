@@ -9,5 +9,6 @@ public class TicoutDrawDiscoveredAreas : Ticout
 {
     public override void Execute(Action onDone) {
         GlobalCartographer.Instance.CartoSolveNewDiscoveries();
+        onDone?.Invoke();
     }
 }

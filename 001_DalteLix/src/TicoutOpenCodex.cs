@@ -13,7 +13,7 @@ public class TicoutOpenCodex : Ticout
 
 	override public void Execute(Action onDone)
 	{
-		TiniesOverlay.openOverlay<OverlayEncyclopedia>(TiniesOverlays.codex,cml);
+		TiniesOverlay.openOverlay<OverlayEncyclopedia>(TiniesOverlays.codex,(ovl)=>{ cml(ovl); onDone?.Invoke(); });
 	}
 
 	/// <summary>

@@ -11,5 +11,6 @@ public class TicoutOpenOverlay : Ticout
 	public override void Execute (Action onDone)
 	{
 		TiniesOverlay.openOverlay (overlay);
+		onDone?.Invoke ();
 	}
 }

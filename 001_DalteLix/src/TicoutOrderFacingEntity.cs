@@ -25,6 +25,6 @@ public class TicoutOrderFacingEntity : TicoutOrder
         yield return null;
         brain.injectMovement(Vector2.zero);
 
-        onDone.Invoke();
+        onDone?.Invoke();
     }
 }

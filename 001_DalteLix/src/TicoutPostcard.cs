@@ -13,8 +13,10 @@ public class TicoutPostcard : Ticout {
         var po = PostOffice.fetchMiomePost(postOfficeUid);
         if ( po == null ) {
             Debug.LogError("no PO # "+postOfficeUid);
+            onDone?.Invoke();
             return;
         }
         po.sendPostcard(postcardUid);
+        onDone?.Invoke();
     }
 }

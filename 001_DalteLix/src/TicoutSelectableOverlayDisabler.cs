@@ -21,5 +21,6 @@ public class TicoutSelectableOverlayDisabler : Ticout {
         }
         // With disable set, the toggle is switched off.
         targetOverlayToggle.SetActive(!disable);
+        onDone?.Invoke();
     }
 }

@@ -20,8 +20,7 @@ public class TicoutSetPopcornLinkage : Ticout
         Popcorn pop = Popcorn.GetPopcornFromFacebook(popcornName);
         if (pop == null)
         {
-            // onDone is invoked without a null check here, unlike most steps.
-            onDone.Invoke();
+            onDone?.Invoke();
             return;
         }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using DalteLix.Tico;
 
 /// <summary>
-/// Swaps the Starlight profile; this step never invokes onDone.
+/// Swaps the Starlight profile.
 /// </summary>
 [System.Serializable]
 public class TicoutStarlightProfilSwap : Ticout 
@@ -11,5 +11,6 @@ public class TicoutStarlightProfilSwap : Ticout
 	public override void Execute(System.Action onDone) 
 	{
 		Starlight.mgr.swapProfil(profil);
+		onDone?.Invoke();
 	}
 }

@@ -11,11 +11,11 @@ public class TicoutStartDialog : Ticout
 
     public override void Execute(System.Action onDone) 
 	{
-		// An empty uid skips the dialog; onDone is invoked without a null check.
+		// An empty uid skips the dialog.
 		if (string.IsNullOrEmpty(dialogUid))
 		{
 			TiniesCoreLogs.logInte($"Y A PAS DE DIALOG, empty dialog uid for ticout dialog : skipping");
-			onDone.Invoke();
+			onDone?.Invoke();
 			return;
 		}
 		

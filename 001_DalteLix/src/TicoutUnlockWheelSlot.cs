@@ -19,6 +19,7 @@ public class TicoutUnlockWheelSlot : Ticout
         if (unlockIncrement && unlockTotal >= 0)
         {
             Debug.LogError("can't use both");
+            onDone?.Invoke();
             return;
         }
 
@@ -31,5 +32,6 @@ public class TicoutUnlockWheelSlot : Ticout
         {
             GlobalTeamExplo.Instance.featureWheel.setSlotCount(unlockTotal);
         }
+        onDone?.Invoke();
     }
 }

@@ -11,5 +11,6 @@ public class TicoutVanguardiaActivator : Ticout
     {
         Debug.Log("ticout.vanga.activate : " + avp.stringify(), avp);
         avp.SetActivate();
+        onDone?.Invoke();
     }
 }

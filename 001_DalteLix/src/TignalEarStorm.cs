@@ -11,11 +11,12 @@ public class TignalEarStorm : TignalEar
     {
         StormEffect stormEffect = UnityEngine.Object.FindAnyObjectByType<StormEffect>();
 
-        // With no StormEffect, returns before the thunder and without calling onDone.
-        if (stormEffect == null) return;
+        // With no StormEffect, completes before the thunder.
+        if (stormEffect == null) { onDone?.Invoke(); return; }
 
         stormEffect.StartLightning();
 
         Wrapper.playGlobalEmitter("thunder");
+        onDone?.Invoke();
     }
 }

@@ -1,0 +1,41 @@
+using System.IO;
+using Cysharp.Threading.Tasks;
+using DalteLix.Tico;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace DalteLix.Tests
+{
+    public class TicoTests : EngineTest
+    {
+        [Fact]
+        public void OutcomesReportDone()
+        {
+            string folder = Application.persistentDataPath + "/saves/";
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+            SaveMgr.runtimeBoot();
+            Engine.Frames(200);
+
+            UniTask sent = new TicoutPostcard { postOfficeUid = "PO&fsms", postcardUid = "tico_sent" }.ExecuteAsync();
+            UniTask both = new TicoutUnlockWheelSlot { unlockIncrement = true, unlockTotal = 2 }.ExecuteAsync();
+            Engine.Frame();
+
+            Assert.Equal(UniTaskStatus.Succeeded, sent.Status);
+            Assert.True(SaveViewEvents.PostFsms.hasPostcard("tico_sent"));
+            Assert.Equal(UniTaskStatus.Succeeded, both.Status);
+
+            // Run fire-and-forget, an outcome gets no callback.
+            TicoUtility.ExecuteAll(new Ticout[] { new TicoutStartDialog() });
+
+            // The PlayMaker wrapper finishes its state once the overlay is asked for.
+            var fsm = new GameObject("fsm").AddComponent<PlayMakerFSM>();
+            fsm.Fsm.AddState("open", new TicoutMakerOpenOverlay { overlay = TiniesOverlays.credits });
+            fsm.Fsm.AddState("done");
+            fsm.Fsm.AddTransition("open", "FINISHED", "done");
+            Engine.Frames(2);
+            Assert.Equal("done", fsm.Fsm.ActiveStateName);
+        }
+    }
+}
