@@ -7,6 +7,6 @@ public class MakerSequencerSet : MakerSequencer
 
 	protected override void ExecMaker()
 	{
-		Sequencer.setMark(marker);
+		Sequencer.setMarker(marker);
 	}
 }
