@@ -17,6 +17,7 @@ public class DebugTiniesEvents: DebugLayer
     protected override void setup()
     {
         base.setup();
+        instance = this;
         mods.Add(
             new ModuleUnlockKeys(this, new()
             {

@@ -59,11 +59,9 @@ namespace DalteLix.Debug
         {
             Log(LogLevel.Error, message, context, callingMethod);
         }
-    /// <summary>
-    /// The body is empty, so nothing is output even when the calls are compiled in.
-    /// </summary>
     private void Log(LogLevel level, string message, Object context, string callingMethod)
         {
+            Winston.Log(level, channel, message, context ?? this.context, callingMethod);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace DalteLix.Debug
 
         static readonly Dictionary<string, string> colors = new Dictionary<string, string>();
 
-        [Conditional("UNITY_EDITOR"), Conditional(WINSTON)]
+        [Conditional("UNITY_EDITOR"), Conditional("DEVELOPMENT_BUILD"), Conditional(WINSTON)]
         public static void Log(LogLevel level, string channel, string message, Object context = null, [CallerMemberName] string callingMethod = "")
         {
             // A lower enum value means more severe. A message is dropped when its level is above
