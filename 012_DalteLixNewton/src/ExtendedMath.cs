@@ -10,10 +10,10 @@ namespace DalteLix.Newton {
             int d2 = ComputeOrientation(s1.Item1, s1.Item2, s2.Item2);
             int d3 = ComputeOrientation(s2.Item1, s2.Item2, s1.Item1);
             int d4 = ComputeOrientation(s2.Item1, s2.Item2, s1.Item2);
-            // Only a strict crossing counts: any zero orientation, as when an endpoint touches the
-            // other segment or all four points are colinear, makes the pair equal on one side and
-            // returns false.
-            return (d1 != d2 && d3 != d4);
+            // Only a strict crossing counts: each segment has its ends on both sides of the other, so
+            // any zero orientation, as when an endpoint touches the other segment or all four points
+            // are colinear, returns false.
+            return (d1 * d2 < 0 && d3 * d4 < 0);
         }
 
         // Check orientation of the triplet.
