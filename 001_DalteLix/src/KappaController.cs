@@ -134,6 +134,16 @@ public class KappaController : KappaBase, ISelectable, ISelectableJoy, ISelectab
         ForceJoyAndTriggerRefresh();
     }
 
+    /// <summary>
+    /// Exits and enters the current state again, so that its states fetch the brain's kappas anew.
+    /// </summary>
+    public void ReenterState() {
+        state?.OnExit();
+        DeactivateKappaActions();
+        state?.OnEnter();
+        ForceJoyAndTriggerRefresh();
+    }
+
     public T GetStateOfType<T>() where T : MachinaState, new() {
         Type type = typeof(T);
         // One instance per state type is cached, so state fields persist across repeated entries.

@@ -37,6 +37,7 @@ public class TicoutUpgradeKappa : Ticout
         // same object.
         RemoveOutdatedKappaFor(target, out kappaSlot);
         CreateAndAddKappaTo(target, nextKappa, kappaSlot);
+        target.controller?.ReenterState();
 
         onDone?.Invoke();
     }
@@ -53,8 +54,9 @@ public class TicoutUpgradeKappa : Ticout
 
         brain.Remove(capacity);
         go = capacity.gameObject;
-        // Destroys only the component; the GameObject stays to host the replacement.
-        GameObject.Destroy(capacity);
+        // Destroys only the component, at once so that the states entered again fetch the new one;
+        // the GameObject stays to host the replacement.
+        GameObject.DestroyImmediate(capacity);
     }
 
     private void CreateAndAddKappaTo(BrainBase brain, Type kappaType, GameObject goKapTarget)
