@@ -31,8 +31,7 @@ namespace DalteLix.Tests
         }
 
         /// <summary>
-        /// The logger's calls are compiled in here (this file defines DEVELOPMENT_BUILD); what it
-        /// hands to Winston is printed when the game is built as a development build.
+        /// This file is compiled as the game's own files are in a development build, with the logger's calls in.
         /// </summary>
         [Fact]
         public void ChannelLoggerPrintsThroughWinston()
@@ -48,15 +47,8 @@ namespace DalteLix.Tests
                 logger.LogInfo("subscribed");
                 logger.LogDebug("below the level");
 
-                if (UnityEngine.Debug.isDebugBuild)
-                {
-                    string line = Assert.Single(lines);
-                    Assert.Contains(">PUBSUB</color>] subscribed", line);
-                }
-                else
-                {
-                    Assert.Empty(lines);
-                }
+                string line = Assert.Single(lines);
+                Assert.Contains(">PUBSUB</color>] subscribed", line);
             }
             finally
             {
