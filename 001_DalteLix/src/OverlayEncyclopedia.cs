@@ -35,7 +35,7 @@ public class OverlayEncyclopedia : OverlayItemDisplayer
 
     /// <summary>
     /// Returns false, leaving the tab selector unchanged, when the tab is unsupported or locked;
-    /// otherwise refreshes progress then primes the tab.
+    /// otherwise refreshes progress then moves to the tab.
     /// </summary>
     public bool openCodex(MetaType openTabType)
     {
@@ -55,7 +55,7 @@ public class OverlayEncyclopedia : OverlayItemDisplayer
         }
 
         FetchProgressCounts();
-        tabSelector.primeTab( CodexTabs.GetHeaderMatchingIndex(openTabType.ToString()) );
+        tabSelector.MoveSpecific( CodexTabs.GetHeaderMatchingIndex(openTabType.ToString()) );
         return true;
     }
 
