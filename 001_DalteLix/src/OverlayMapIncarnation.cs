@@ -34,6 +34,13 @@ public class OverlayMapIncarnation : OverlayMapPivots {
     }
 
     protected override bool onDestinationValidation(PivotsData pivot) {
+        LDTSpawnerIncarnation inca = getDestination((pivot as MapPivotMetro).vanguardiaSignature.arrival);
+        if (inca == null) {
+            Debug.LogWarning("no incarnation destination for pivot : " + pivot, this);
+            return false;
+        }
+
+        StartCoroutine(spawnAsync(inca));
         return true;
     }
 
