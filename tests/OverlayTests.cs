@@ -64,6 +64,8 @@ namespace DalteLix.Tests
         {
             GameBoot.Start();
             Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, "no home menu; waiting on: " + GameBoot.Waiting());
+            ScreensManager.getScreen<ScreenHomeMenu>(string.Empty).close();
+            Engine.Frames(60);
         }
 
         /// <summary>
@@ -173,6 +175,7 @@ namespace DalteLix.Tests
         {
             Boot();
             LayOutCodex();
+            Engine.Frames(60);
 
             new TicoutOpenCodex { tabToFocus = MetaType.ingredient }.Execute(null);
             var codex = RunUntilOpened();

@@ -34,6 +34,11 @@ public class OverlayEncyclopedia : OverlayItemDisplayer
     };
 
     /// <summary>
+    /// Asked before opening, the tab is moved to once the tabs are fed.
+    /// </summary>
+    private MetaType? queuedTab;
+
+    /// <summary>
     /// Returns false, leaving the tab selector unchanged, when the tab is unsupported or locked;
     /// otherwise refreshes progress then moves to the tab.
     /// </summary>
@@ -55,8 +60,24 @@ public class OverlayEncyclopedia : OverlayItemDisplayer
         }
 
         FetchProgressCounts();
+        if (!tabSelector.HasMultipleTabs)
+        {
+            queuedTab = openTabType;
+            return true;
+        }
         tabSelector.MoveSpecific( CodexTabs.GetHeaderMatchingIndex(openTabType.ToString()) );
         return true;
+    }
+
+    protected override void reactBeforeOpening()
+    {
+        base.reactBeforeOpening();
+
+        if (queuedTab.HasValue)
+        {
+            tabSelector.MoveSpecific( CodexTabs.GetHeaderMatchingIndex(queuedTab.Value.ToString()) );
+            queuedTab = null;
+        }
     }
 
     private bool IsAllowed(MetaType meta)

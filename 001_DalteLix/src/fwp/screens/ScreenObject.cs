@@ -8,8 +8,7 @@ namespace fwp.screens
 {
     /// <summary>
     /// A screen is the object of a scene named screen-name or overlay-name.
-    /// Opening : reactBeforeOpening (the screen builds its content), onOpening, execOpening,
-    /// reactAfterOpening, onOpened.
+    /// Opening : reactBeforeOpening, execOpening, reactAfterOpening.
     /// Closing : reactBeforeClosing, execClosing, reactAfterClosing, then its scene is unloaded.
     /// </summary>
     public class ScreenObject : MonoBehaviour
@@ -23,7 +22,6 @@ namespace fwp.screens
 
         public ScreenCanvas canvas { get; private set; }
 
-        public event Action<ScreenObject> onOpening;
         public event Action<ScreenObject> onOpened;
         public event Action<ScreenObject> onClosed;
 
@@ -244,7 +242,6 @@ namespace fwp.screens
 
             setVisibility(true);
             reactBeforeOpening();
-            onOpening?.Invoke(this);
             yield return execOpening();
 
             state = ScreenState.opened;

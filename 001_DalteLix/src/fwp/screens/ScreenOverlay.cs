@@ -19,7 +19,7 @@ namespace fwp.screens
         }
 
         /// <summary>
-        /// onLoaded is called once the overlay has built its content, before it has opened
+        /// onLoaded is called once the overlay is present, before it opens
         /// </summary>
         public static ScreenWrapper openOverlay(string overlayName, Action<ScreenObject> onLoaded)
         {

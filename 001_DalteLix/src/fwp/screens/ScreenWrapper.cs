@@ -3,9 +3,7 @@ using System;
 namespace fwp.screens
 {
     /// <summary>
-    /// One call to open a screen : loads it if needed, then opens it. onLoaded comes once the screen
-    /// has built its content in reactBeforeOpening, before reactAfterOpening, so it may choose what
-    /// the screen selects when it has opened.
+    /// One call to open a screen : loads it if needed, then opens it.
     /// </summary>
     public class ScreenWrapper
     {
@@ -32,23 +30,16 @@ namespace fwp.screens
             }
 
             screen = loaded;
+            onLoaded?.Invoke(screen);
 
             if (screen.isOpened())
             {
-                onLoaded?.Invoke(screen);
                 onOpened?.Invoke(screen);
                 return;
             }
 
-            screen.onOpening += solveOpening;
             screen.onOpened += solveOpened;
             screen.open();
-        }
-
-        void solveOpening(ScreenObject opening)
-        {
-            opening.onOpening -= solveOpening;
-            onLoaded?.Invoke(opening);
         }
 
         void solveOpened(ScreenObject opened)
