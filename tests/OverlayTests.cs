@@ -170,6 +170,116 @@ namespace DalteLix.Tests
             Assert.Equal("Desert", codex.item.uiName.GetContent());
         }
 
+        /// <summary>
+        /// The incarnation map's scene with its two pivots, one whose arrival has an incarnation
+        /// spawner and one whose arrival has none; the map starts on the pivot named.
+        /// </summary>
+        static void LayOutIncarnation(string start)
+        {
+            SceneManager.SetSceneSetup("Assets/Scenes/Overlays/overlay-mapIncarnation.unity", scene => {
+                var root = Root("overlay-mapIncarnation");
+                var canvas = Child<Canvas>(root, "canvas").gameObject;
+                var pivots = new PivotsData[2];
+                string[] names = { "spot", "nowhere" };
+                for (int i = 0; i < 2; i++)
+                {
+                    var pivot = Child<MapPivotMetro>(canvas, names[i]);
+                    pivot.others = new PivotsData[0];
+                    pivot.vanguardiaSignature = (SignatureVanguardia)GuardianData.Library.getSignature(MetaType.vanguardia, names[i]);
+                    SetField(pivot, "lines", new MapMetroLine[0]);
+                    pivots[i] = pivot;
+                }
+                var map = root.AddComponent<OverlayMapIncarnation>();
+                SetField(map, "pivots", pivots);
+                map.startPivot = pivots[start == names[0] ? 0 : 1];
+                SetField(map, "cursor", Child<Image>(canvas, "cursor").gameObject);
+                var verb = ScriptableObject.CreateInstance<DataActionVerb>();
+                var input = new InteractableInputCouple();
+                SetField(input, "button", InputButtons.PAD_SOUTH);
+                SetField(verb, "input", input);
+                map.input_valid = Child<UIComponentControllerInput>(canvas, "valid");
+                map.input_valid.averb = new ActionVerb { verb = verb };
+                root.SetActive(true);
+            });
+        }
+
+        [Fact]
+        public void IncarnationMapSpawnsAtTheChosenDestination()
+        {
+            Boot();
+            var active = Sign<SignatureTiny>(MetaType.tiny, "active");
+            active.ui = new SignatureUi { icons = new Sprite[1] };
+            var destinations = new SignatureVanguardia[2];
+            string[] names = { "spot", "nowhere" };
+            for (int i = 0; i < 2; i++)
+            {
+                destinations[i] = Sign<SignatureVanguardia>(MetaType.vanguardia, names[i]);
+                destinations[i].arrival = new InfoConnectorArrival().setup("forest_a", "forest_a/inca_" + names[i]);
+            }
+            var library = ScriptableObject.CreateInstance<SignatureLibrary>();
+            var tinies = new System.Collections.Generic.List<SignatureEncyclopedia> { active };
+            foreach (GameplayFeaturePower power in System.Enum.GetValues(typeof(GameplayFeaturePower)))
+                if (power != GameplayFeaturePower.none)
+                    tinies.Add(Sign<SignatureTiny>(MetaType.tiny, power.ToTinyIdentity()));
+            library.books = new[] { Book(MetaType.tiny, tinies.ToArray()), Book(MetaType.vanguardia, destinations) };
+            GuardianData.Instance.library = library;
+            Encyclopedia.Instance.AddItem(destinations[0]);
+            Encyclopedia.Instance.AddItem(destinations[1]);
+
+            var prefab = Root("active");
+            var brain = prefab.AddComponent<BrainCritterTiny>();
+            SetField(brain, "_signature", active);
+            SetField(brain, "_bbox", prefab.AddComponent<BoundingBoxBounds>());
+            var proxy = Child<KappaRigidbody2DProxy>(prefab, "rigid");
+            var body = proxy.gameObject.AddComponent<Rigidbody2D>();
+            SetField(proxy, "rigidBody2D", body);
+            var collision = proxy.gameObject.AddComponent<KappaCollisionInfo>();
+            SetField(collision, "rigidBody2D", body);
+            SetField(collision, "masks", ScriptableObject.CreateInstance<DataDetection>());
+            Child<BoxCollider2D>(proxy.gameObject, "body");
+            var balancing = proxy.gameObject.AddComponent<KappaBalancing>();
+            SetField(balancing, "data", new System.Collections.Generic.List<DataBalancing> {
+                ScriptableObject.CreateInstance<DataBasicMovement>(), ScriptableObject.CreateInstance<DataFormations>() });
+            SetField(balancing, "additionalData", new System.Collections.Generic.List<DataBalancing>());
+            Resources.Register("tiny/active", Engine.MakePrefab(prefab));
+            var spawner = Root("inca_spot");
+            spawner.AddComponent<LDTSpawnerIncarnation>();
+            spawner.transform.position = new Vector3(40, 8, 0);
+            spawner.SetActive(true);
+            Engine.Frames(60);
+
+            foreach (string start in new[] { "nowhere", "spot" })
+            {
+                LayOutIncarnation(start);
+                TiniesOverlay.openOverlay(TiniesOverlays.mapIncarnation);
+                OverlayMapIncarnation map = null;
+                for (int frame = 0; frame < 600 && (map == null || !map.isOpened()); frame++)
+                {
+                    Engine.Frame();
+                    map = ScreensManager.getScreen<OverlayMapIncarnation>(string.Empty);
+                }
+                Engine.Frames(60);
+                Assert.Same(map, TinySelector.instance.getCurrentSelection());
+
+                map.onButton(InputButtons.PAD_SOUTH, false);
+                Engine.Frames(120);
+                var tiny = TinySelector.instance.getCurrentControllable() as BrainCritterTiny;
+                if (start == "nowhere")
+                {
+                    Assert.Null(tiny);
+                    Assert.True(map.isOpened());
+                    map.close();
+                    Engine.Frames(60);
+                }
+                else
+                {
+                    Assert.NotNull(tiny);
+                    Assert.Equal(40, tiny.transform.position.x, 2f);
+                    Assert.True(map == null || map.isClosed());
+                }
+            }
+        }
+
         [Fact]
         public void CodexOpensOnTheTabItIsAskedFor()
         {

@@ -40,6 +40,8 @@ public class OverlayMapIncarnation : OverlayMapPivots {
             return false;
         }
 
+        // Selecting the spawned tiny releases the valid button to this map, which must not validate again.
+        setInteractable(false);
         StartCoroutine(spawnAsync(inca));
         return true;
     }
