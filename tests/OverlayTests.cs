@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using DalteLix.Animotion;
 using DalteLix.Host;
 using DalteLix.UIComponent;
@@ -42,19 +43,37 @@ namespace DalteLix.Tests
             var card = Child<UIComponentItem>(parent, name);
             card.uiName = Text(card.gameObject, "name");
             card.uiDescription = Text(card.gameObject, "description");
+            card.uiIcon = Child<UIComponentImage>(card.gameObject, "icon");
+            card.uiIcon.image = card.uiIcon.gameObject.AddComponent<Image>();
             return card;
+        }
+
+        static UIComponentGrid Grid(GameObject parent, string name)
+        {
+            var grid = Child<UIComponentGrid>(parent, name);
+            grid.gridLayoutGroup = grid.gameObject.AddComponent<GridLayoutGroup>();
+            grid.gridLayoutGroup.constraintCount = 3;
+            return grid;
+        }
+
+        static T Subscreen<T>(GameObject parent, string name) where T : UIOverlaySubscreen
+        {
+            var sub = Child<T>(parent, name);
+            sub.gameObject.AddComponent<CanvasGroup>();
+            return sub;
         }
 
         static T Sign<T>(MetaType meta, string sub) where T : SignatureEncyclopedia
         {
             var sign = ScriptableObject.CreateInstance<T>();
             SetField(sign, "identity", new TinyIdentity { meta = meta, sub = sub });
+            sign.ui = new SignatureUi { icons = new Sprite[1] };
             return sign;
         }
 
-        static BookEncyclopedia Book(MetaType meta, params SignatureEncyclopedia[] pages)
+        static T Book<T>(MetaType meta, params SignatureEncyclopedia[] pages) where T : BookEncyclopedia
         {
-            var book = ScriptableObject.CreateInstance<BookEncyclopedia>();
+            var book = ScriptableObject.CreateInstance<T>();
             book.bookOfMetas = meta;
             SetField(book, "buffPages", pages);
             return book;
@@ -81,7 +100,6 @@ namespace DalteLix.Tests
             var codexArtefact = Sign<SignatureBuilding>(MetaType.building, "codex_artefact");
             var codexIngredient = Sign<SignatureBuilding>(MetaType.building, "codex_ingredient");
             var artefact = Sign<SignatureArtefact>(MetaType.artefact, "vase");
-            artefact.ui = new SignatureUi();
             SetField(artefact.ui, "displayName", "biome_ruins");
             var ingredients = new SignatureIngredients[2];
             string[] names = { "biome_desert", "biome_swamp" };
@@ -93,8 +111,8 @@ namespace DalteLix.Tests
             }
             var library = ScriptableObject.CreateInstance<SignatureLibrary>();
             library.books = new[] {
-                Book(MetaType.building, codexArtefact, codexIngredient), Book(MetaType.artefact, artefact),
-                Book(MetaType.ingredient, ingredients), Book(MetaType.recipe), Book(MetaType.flower), Book(MetaType.sculpture) };
+                Book<BookEncyclopedia>(MetaType.building, codexArtefact, codexIngredient), Book<BookEncyclopedia>(MetaType.artefact, artefact),
+                Book<BookEncyclopedia>(MetaType.ingredient, ingredients), Book<BookEncyclopedia>(MetaType.recipe), Book<BookEncyclopedia>(MetaType.flower), Book<BookEncyclopedia>(MetaType.sculpture) };
             GuardianData.Instance.library = library;
             foreach (SignatureEncyclopedia sign in new SignatureEncyclopedia[] { codexArtefact, codexIngredient, artefact, ingredients[0], ingredients[1] })
                 Encyclopedia.Instance.AddItem(sign);
@@ -113,9 +131,7 @@ namespace DalteLix.Tests
 
                 var tabPrefab = Root("tab");
                 var tab = tabPrefab.AddComponent<UIComponentTab>();
-                tab.content = Child<UIComponentGrid>(tabPrefab, "grid");
-                tab.content.gridLayoutGroup = tab.content.gameObject.AddComponent<GridLayoutGroup>();
-                tab.content.gridLayoutGroup.constraintCount = 4;
+                tab.content = Grid(tabPrefab, "grid");
                 foreach (string clip in new[] { "appearAsNext", "appearAsPrevious" })
                 {
                     var controller = tabPrefab.AddComponent<ClipAnimotionController>();
@@ -145,16 +161,16 @@ namespace DalteLix.Tests
             });
         }
 
-        static OverlayEncyclopedia RunUntilOpened()
+        static T RunUntilOpened<T>() where T : ScreenObject
         {
             for (int frame = 0; frame < 600; frame++)
             {
                 Engine.Frame();
-                var codex = ScreensManager.getScreen<OverlayEncyclopedia>(string.Empty);
-                if (codex != null && codex.isOpened())
+                var screen = ScreensManager.getScreen<T>(string.Empty);
+                if (screen != null && screen.isOpened())
                 {
-                    Engine.Frames(30);
-                    return codex;
+                    Engine.Frames(60);
+                    return screen;
                 }
             }
             return null;
@@ -203,12 +219,13 @@ namespace DalteLix.Tests
             });
         }
 
-        [Fact]
-        public void IncarnationMapSpawnsAtTheChosenDestination()
+        /// <summary>
+        /// Two known destinations, one with an incarnation spawner in the world, and the tiny that
+        /// spawners make, with the capacities a spawned tiny uses.
+        /// </summary>
+        static void LayOutDestinations()
         {
-            Boot();
             var active = Sign<SignatureTiny>(MetaType.tiny, "active");
-            active.ui = new SignatureUi { icons = new Sprite[1] };
             var destinations = new SignatureVanguardia[2];
             string[] names = { "spot", "nowhere" };
             for (int i = 0; i < 2; i++)
@@ -217,11 +234,11 @@ namespace DalteLix.Tests
                 destinations[i].arrival = new InfoConnectorArrival().setup("forest_a", "forest_a/inca_" + names[i]);
             }
             var library = ScriptableObject.CreateInstance<SignatureLibrary>();
-            var tinies = new System.Collections.Generic.List<SignatureEncyclopedia> { active };
+            var tinies = new List<SignatureEncyclopedia> { active };
             foreach (GameplayFeaturePower power in System.Enum.GetValues(typeof(GameplayFeaturePower)))
                 if (power != GameplayFeaturePower.none)
                     tinies.Add(Sign<SignatureTiny>(MetaType.tiny, power.ToTinyIdentity()));
-            library.books = new[] { Book(MetaType.tiny, tinies.ToArray()), Book(MetaType.vanguardia, destinations) };
+            library.books = new[] { Book<BookEncyclopedia>(MetaType.tiny, tinies.ToArray()), Book<BookEncyclopedia>(MetaType.vanguardia, destinations) };
             GuardianData.Instance.library = library;
             Encyclopedia.Instance.AddItem(destinations[0]);
             Encyclopedia.Instance.AddItem(destinations[1]);
@@ -238,27 +255,28 @@ namespace DalteLix.Tests
             SetField(collision, "masks", ScriptableObject.CreateInstance<DataDetection>());
             Child<BoxCollider2D>(proxy.gameObject, "body");
             var balancing = proxy.gameObject.AddComponent<KappaBalancing>();
-            SetField(balancing, "data", new System.Collections.Generic.List<DataBalancing> {
+            SetField(balancing, "data", new List<DataBalancing> {
                 ScriptableObject.CreateInstance<DataBasicMovement>(), ScriptableObject.CreateInstance<DataFormations>() });
-            SetField(balancing, "additionalData", new System.Collections.Generic.List<DataBalancing>());
+            SetField(balancing, "additionalData", new List<DataBalancing>());
             Resources.Register("tiny/active", Engine.MakePrefab(prefab));
             var spawner = Root("inca_spot");
             spawner.AddComponent<LDTSpawnerIncarnation>();
             spawner.transform.position = new Vector3(40, 8, 0);
             spawner.SetActive(true);
+        }
+
+        [Fact]
+        public void IncarnationMapSpawnsAtTheChosenDestination()
+        {
+            Boot();
+            LayOutDestinations();
             Engine.Frames(60);
 
             foreach (string start in new[] { "nowhere", "spot" })
             {
                 LayOutIncarnation(start);
                 TiniesOverlay.openOverlay(TiniesOverlays.mapIncarnation);
-                OverlayMapIncarnation map = null;
-                for (int frame = 0; frame < 600 && (map == null || !map.isOpened()); frame++)
-                {
-                    Engine.Frame();
-                    map = ScreensManager.getScreen<OverlayMapIncarnation>(string.Empty);
-                }
-                Engine.Frames(60);
+                var map = RunUntilOpened<OverlayMapIncarnation>();
                 Assert.Same(map, TinySelector.instance.getCurrentSelection());
 
                 map.onButton(InputButtons.PAD_SOUTH, false);
@@ -288,17 +306,110 @@ namespace DalteLix.Tests
             Engine.Frames(60);
 
             new TicoutOpenCodex { tabToFocus = MetaType.ingredient }.Execute(null);
-            var codex = RunUntilOpened();
+            var codex = RunUntilOpened<OverlayEncyclopedia>();
             AssertOnIngredients(codex);
 
             codex.close();
             Engine.Frames(30);
             TiniesOverlay.openOverlay(TiniesOverlays.codex);
-            codex = RunUntilOpened();
+            codex = RunUntilOpened<OverlayEncyclopedia>();
             Assert.Equal("artefact", codex.tabSelector.GetCurrentTabName());
             Assert.True(codex.openCodex(MetaType.ingredient));
             Engine.Frames(30);
             AssertOnIngredients(codex);
+        }
+
+        static void LayOutCooking()
+        {
+            SceneManager.SetSceneSetup("Assets/Scenes/Overlays/overlay-cooking.unity", scene => {
+                var root = Root("overlay-cooking");
+                var canvas = Child<Canvas>(root, "canvas").gameObject;
+                var cooking = root.AddComponent<OverlayCooking>();
+
+                cooking.uiRecipies = Subscreen<UIRecipeSelection>(canvas, "recipes");
+                cooking.uiRecipies.tinyGrid = Grid(cooking.uiRecipies.gameObject, "tinies");
+                cooking.uiRecipies.gridItemPrefab = Card(Engine.MakePrefab(Root("tiny.cell")), "cell");
+                cooking.uiRecipies.recipeDescription = Text(cooking.uiRecipies.gameObject, "recipe");
+
+                var ingredients = cooking.uiIngredients = Subscreen<UIIngredientSelection>(canvas, "ingredients");
+                ingredients.ingredientsGrid = Grid(ingredients.gameObject, "grid");
+                ingredients.ingredientGridFrame = Child<UIComponentImage>(ingredients.gameObject, "frame");
+                var cell = Card(Engine.MakePrefab(Root("ingredient.cell")), "cell");
+                ingredients.gridCellPrefabs = new[] { cell, cell, cell, cell };
+                ingredients.noIngredientLabel = Child<UIComponentImage>(ingredients.gameObject, "none");
+                ingredients.slotsContainer = Grid(canvas, "slots");
+                ingredients.slots = new[] { Card(canvas, "slot0"), Card(canvas, "slot1"), Card(canvas, "slot2") };
+                ingredients.ingredientDescription = Card(ingredients.gameObject, "description");
+                ingredients.ingredientName = Card(ingredients.gameObject, "name");
+                ingredients.ingredientFrameLabelText = Child<TextMeshProUGUI>(ingredients.gameObject, "category");
+
+                cooking.uiKitchens = Subscreen<UIKitchenSelection>(canvas, "kitchens");
+                cooking.resultMsg = Text(canvas, "result");
+                cooking.heartFeedback = Child<Animator>(canvas, "heart");
+                SetField(cooking, "failImage", Child<UIComponentImage>(canvas, "fail"));
+                root.SetActive(true);
+            });
+        }
+
+        /// <summary>
+        /// A tiny whose recipe takes three known ingredients; the first kitchen lays all three in its
+        /// slots, the second only two.
+        /// </summary>
+        static SignatureKitchen[] Kitchens()
+        {
+            var ingredients = new SignatureIngredients[3];
+            for (int i = 0; i < 3; i++)
+            {
+                ingredients[i] = Sign<SignatureIngredients>(MetaType.ingredient, "ingredient" + i);
+                ingredients[i].uiCodex = new SignatureUiCodex();
+                SetField(ingredients[i], "_type", (IngredientType)i);
+            }
+            var kitchens = new SignatureKitchen[2];
+            var tinies = new SignatureTiny[2];
+            var recipes = new SignatureRecipe[2];
+            for (int i = 0; i < 2; i++)
+            {
+                kitchens[i] = Sign<SignatureKitchen>(MetaType.building, "kitchen" + i);
+                SetField(kitchens[i], "_lockedIngredients", i == 0 ? ingredients : new[] { ingredients[0], ingredients[1] });
+                recipes[i] = Sign<SignatureRecipe>(MetaType.recipe, "recipe" + i);
+                recipes[i].ingredients = ingredients;
+                recipes[i].kitchen = kitchens[i];
+                tinies[i] = Sign<SignatureTiny>(MetaType.tiny, "tiny" + i);
+                SetField(tinies[i], "_recipe", recipes[i]);
+            }
+            var library = ScriptableObject.CreateInstance<SignatureLibrary>();
+            library.books = new BookEncyclopedia[] {
+                Book<BookEncyclopedia>(MetaType.ingredient, ingredients), Book<BookEncyclopedia>(MetaType.building, kitchens),
+                Book<BookRecipes>(MetaType.recipe, recipes), Book<BookEncyclopedia>(MetaType.tiny, tinies) };
+            GuardianData.Instance.library = library;
+            foreach (SignatureEncyclopedia sign in new SignatureEncyclopedia[] { ingredients[0], ingredients[1], ingredients[2], tinies[0], tinies[1] })
+                Encyclopedia.Instance.AddItem(sign);
+            return kitchens;
+        }
+
+        [Fact]
+        public void CookingSaysWhetherTheRecipeWorked()
+        {
+            Boot();
+            LayOutCooking();
+            SignatureKitchen[] kitchens = Kitchens();
+
+            string[] expected = { "New heart piece!", "The recipe failed..." };
+            for (int i = 0; i < 2; i++)
+            {
+                new TicoutOpenCookingOverlay { kitchen = kitchens[i] }.Execute(null);
+                var cooking = RunUntilOpened<OverlayCooking>();
+                Assert.NotNull(cooking);
+
+                cooking.Notify(cooking.uiIngredients, OverlayCooking.cooking_recipe_completed);
+                Engine.Frames(10);
+                Assert.Equal(expected[i], cooking.resultMsg.GetContent());
+                Assert.Equal(i == 0, Encyclopedia.Instance.Contains(GuardianData.Library.getSignature(MetaType.recipe, "recipe" + i)));
+
+                Engine.Frames(300);
+                cooking.close();
+                Engine.Frames(30);
+            }
         }
     }
 }
