@@ -19,7 +19,8 @@ namespace fwp.screens
         }
 
         /// <summary>
-        /// onLoaded is called once the overlay is present, before it opens
+        /// onLoaded is called once the overlay is present, before it opens : the overlay has not
+        /// built its content yet (reactBeforeOpening), so it may set what that content is made from
         /// </summary>
         public static ScreenWrapper openOverlay(string overlayName, Action<ScreenObject> onLoaded)
         {
