@@ -34,6 +34,15 @@ public class OverlayMapIncarnation : OverlayMapPivots {
     }
 
     protected override bool onDestinationValidation(PivotsData pivot) {
+        LDTSpawnerIncarnation inca = getDestination((pivot as MapPivotMetro).vanguardiaSignature.arrival);
+        if (inca == null) {
+            Debug.LogWarning("no incarnation destination for pivot : " + pivot, this);
+            return false;
+        }
+
+        // Selecting the spawned tiny releases the valid button to this map, which must not validate again.
+        setInteractable(false);
+        StartCoroutine(spawnAsync(inca));
         return true;
     }
 
