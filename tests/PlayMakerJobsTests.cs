@@ -1,0 +1,48 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace DalteLix.Tests
+{
+    public class PlayMakerJobsTests : EngineTest
+    {
+        [Fact]
+        public void AWaitHoldsUntilAPostcardIsSentThenAListenerMovesOnIt()
+        {
+            string folder = Application.persistentDataPath + "/saves/";
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+            SaveMgr.runtimeBoot();
+            Engine.Frames(120);
+
+            var waiter = new GameObject("waiter").AddComponent<PlayMakerFSM>();
+            waiter.Fsm.AddState("wait", new MakerWaitForPostcard { postcard = "gate.open" });
+            waiter.Fsm.AddState("through");
+            waiter.Fsm.AddTransition("wait", "FINISHED", "through");
+
+            var listener = new GameObject("listener").AddComponent<PlayMakerFSM>();
+            listener.Fsm.AddState("closed");
+            listener.Fsm.AddState("open");
+            listener.Fsm.AddTransition("closed", "gate.open", "open");
+
+            var sender = new GameObject("sender").AddComponent<PlayMakerFSM>();
+            sender.Fsm.AddState("idle");
+            sender.Fsm.AddState("send", new SendPostcard { miomeUid = "globals", eventName = "gate.open", deliverEventToMailbox = true });
+            sender.Fsm.AddTransition("idle", "GO", "send");
+
+            Engine.Frames(30);
+            Assert.Equal("wait", waiter.Fsm.ActiveStateName);
+            Assert.Equal("closed", listener.Fsm.ActiveStateName);
+
+            // As gameplay starts, the post office gathers the scene's FSMs.
+            PostOffice.mailboxes.refreshCandidates();
+            sender.SendEvent("GO");
+            Assert.Equal("open", listener.Fsm.ActiveStateName);
+
+            Engine.Frame();
+            Assert.Equal("through", waiter.Fsm.ActiveStateName);
+            Assert.True(PostOffice.fetchPost("globals").hasPostcard("gate.open"));
+        }
+    }
+}
