@@ -58,6 +58,29 @@ namespace DalteLix.Tests
         }
 
         [Fact]
+        public void NewGameClearsTheSavePlaysTheIntroThenLaunchesAtTheNewGameArrival()
+        {
+            var pad = BootToHome();
+            SaveViewEvents.PostGlobals.sendPostcard("bridge.built");
+            DataAnimatic intro = Home.animatic_intro;
+
+            Choose(pad, "Btn_NEWGAME");
+            Engine.Frames(300);
+            Assert.False(SaveViewEvents.PostGlobals.hasPostcard("bridge.built"));
+            var video = Object.FindAnyObjectByType<OverlayVideo>();
+            Assert.True(video.isOpened());
+            Assert.False(BiomeStartup.IsBusy);
+
+            pad.buttonSouth.Press();
+            Engine.Frames(120);
+            pad.buttonSouth.Release();
+            Engine.Frames(60);
+            Assert.True(intro.IsPlayed);
+            Assert.True(BiomeStartup.IsBusy);
+            Assert.Contains(logs, l => l.Contains("launch.game @ village_common arrival:arr_start"));
+        }
+
+        [Fact]
         public void ExitQuitsAndAnUnknownMenuEventLeavesTheMenuOpen()
         {
             var pad = BootToHome();
