@@ -1,5 +1,5 @@
-using System.Collections.Generic;
-using fwp.buzz;
+using System.Linq;
+using DalteLix.Host;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.StandIn;
@@ -9,85 +9,42 @@ namespace DalteLix.Tests
 {
     public class SelectionTests : EngineTest
     {
-        class Pressable : ISelectableControllable, ISelectableButton
-        {
-            public readonly List<string> got = new List<string>();
-
-            public void onSelected() => got.Add("selected");
-            public void onUnselected() => got.Add("unselected");
-            public bool IsSelectable() => true;
-            public bool canTransfertSelection() => true;
-
-            public bool onButton(InputButtons type, bool status)
-            {
-                got.Add(type + ":" + status);
-                return true;
-            }
-        }
-
-        class Absorber : ISelectableAbsorb
-        {
-            public void onSelected() { }
-            public void onUnselected() { }
-            public bool IsSelectable() => true;
-            public bool isAbsorb() => true;
-        }
-
-        class Bee : iBee
-        {
-            public string stringifyBeeState() => "test";
-        }
-
-        static T Boot<T>(System.Action<T> setup = null) where T : Component
-        {
-            var go = new GameObject(typeof(T).Name);
-            go.SetActive(false);
-            T component = go.AddComponent<T>();
-            setup?.Invoke(component);
-            go.SetActive(true);
-            return component;
-        }
-
         [Fact]
-        public void GamepadButtonReachesTheSelectionUnlessBuzzLocks()
+        public void GamepadButtonReachesTheHomeMenuUnlessBuzzLocks()
         {
-            new TiniesBuzz();
-            TiniesInput.subs = null;
-            TiniesInput.boot();
+            GameBoot.Start();
             var pad = InputSystem.AddDevice<Gamepad>("XInputControllerWindows");
-            var icons = ScriptableObject.CreateInstance<DataControllerIconsGamepad>();
-            Boot<TiniesControllerSwapper>(s => s.controllers = new[]
-            {
-                new TiniesControllerSwapper.Controller { platform = TiniesControllerSwapper.Platform.none, controller = icons },
-                new TiniesControllerSwapper.Controller { platform = TiniesControllerSwapper.Platform.xbox, controller = icons }
-            });
-            Boot<TiniesInputMap>();
-            var selector = Boot<TinySelector>();
-            Engine.Frames(5);
+            Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
+            Engine.Frames(10);
+            var home = fwp.screens.ScreensManager.getScreen<ScreenHomeMenu>(string.Empty);
+            Assert.Same(home, TinySelector.instance.getCurrentSelection());
+            var buttons = Object.FindObjectsByType<HomeButton>(FindObjectsSortMode.None);
+            string Focus() => buttons.Single(b => b.Focused).name;
+            string first = Focus();
 
-            var target = new Pressable();
-            selector.queueSelection(target);
-            Assert.Same(target, selector.getCurrentSelection());
-            target.got.Clear();
+            pad.dpad.down.Press();
+            pad.dpad.down.Release();
+            string second = Focus();
+            Assert.NotEqual(first, second);
 
-            pad.buttonSouth.Press();
-            pad.buttonSouth.Release();
-            Assert.Equal(new[] { "PAD_SOUTH:True", "PAD_SOUTH:False" }, target.got);
+            bool wished = false;
+            Application.logMessageReceived += (message, trace, type) => wished |= message == "WISHLIST !";
+            pad.buttonNorth.Press();
+            pad.buttonNorth.Release();
+            Assert.True(wished);
             Assert.Same(pad, TiniesInputMap.instance.LastDeviceUsed);
 
-            var bee = new Bee();
-            Buzz.instance.sub(bee);
-            pad.buttonEast.Press();
-            Assert.Equal(2, target.got.Count);
+            // A biome startup holds the buzz: input is dropped until it is gone.
+            BiomeStartup startup = BiomeStartup.fetchStartup();
+            pad.dpad.down.Press();
+            pad.dpad.down.Release();
+            Assert.Equal(second, Focus());
 
-            Buzz.instance.unsub(bee);
-            pad.buttonEast.Release();
-            Assert.Equal("PAD_EAST:False", target.got[2]);
-
-            // An absorbing selection keeps the input from the controllables.
-            selector.queueSelection(new Absorber(), false);
-            pad.buttonWest.Press();
-            Assert.Equal(3, target.got.Count);
+            Object.Destroy(startup.gameObject);
+            Engine.Frame();
+            pad.dpad.down.Press();
+            pad.dpad.down.Release();
+            Assert.NotEqual(second, Focus());
         }
     }
 }
