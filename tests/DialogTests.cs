@@ -1,0 +1,73 @@
+using DalteLix.Host;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace DalteLix.Tests
+{
+    public class DialogTests : EngineTest
+    {
+        static void Tap(Gamepad pad)
+        {
+            pad.buttonSouth.Press();
+            Engine.Frame();
+            pad.buttonSouth.Release();
+            Engine.Frame();
+        }
+
+        [Fact]
+        public void ADialogPlaysLineByLineOnTheVerbAndIsMarkedPlayed()
+        {
+            GameBoot.Start();
+            var exceptions = new System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (message, trace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            var pad = InputSystem.AddDevice<Gamepad>("XInputControllerWindows");
+            var ui = GameBoot.Root("ui.dialog");
+            ui.transform.SetParent(CommonUiMgr.instance.transform, false);
+            var view = ui.AddComponent<UiDialog>();
+            ui.AddComponent<Canvas>();
+            view.dialogText = GameBoot.Child<TMPro.TextMeshProUGUI>(ui, "text");
+            view.dialogBackground = GameBoot.Child<UnityEngine.UI.Image>(ui, "background");
+            view.biomeBackgrounds = ScriptableObject.CreateInstance<DialogUiBackgrounds>();
+            SetField(view.biomeBackgrounds, "bkgs_img", new Sprite[4]);
+            view.skipButton = GameBoot.Hint(ui, "skip", GameBoot.Verb("valid", InputButtons.PAD_SOUTH));
+            CommonUiMgr.instance.dialog = view;
+            ui.SetActive(true);
+            var rig = GameBoot.Root("camera.rig");
+            SetField(rig.AddComponent<CameraResourcesLocator>(), "_dialogVCam", GameBoot.Child<Cinemachine.CinemachineVirtualCamera>(rig, "vcam.dialog"));
+            rig.SetActive(true);
+            Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
+
+            SignatureTiny.GetDataBySub("job/diver").ui = new SignatureUi();
+            var greeting = ScriptableObject.CreateInstance<DataTiniesDialog>();
+            greeting.name = "elder_greeting";
+            greeting.lines = new[] { new DataTiniesDialogLine("village_levelup") { talker = "job/diver" }, new DataTiniesDialogLine("biome_forest") { talker = "job/diver" } };
+            Resources.Register("dialogs/elder_greeting", greeting);
+
+            bool done = false;
+            TiniesDialogMgr.Instance.callDialogByUid("elder_greeting", DataDialogParameters.Default, () => done = true);
+            Assert.True(TiniesDialogMgr.Instance.isDialogPlayed("elder_greeting"));
+            Engine.Frames(6);
+            Assert.Equal("The village grows!", view.dialogText.text);
+            Assert.InRange(view.dialogText.maxVisibleCharacters, 1, 5);
+
+            Tap(pad);
+            Assert.Equal("The village grows!".Length, view.dialogText.maxVisibleCharacters);
+            Tap(pad);
+            Assert.Equal("Forest", view.dialogText.text);
+            Engine.Frames(30);
+            Assert.Equal(6, view.dialogText.maxVisibleCharacters);
+            Assert.False(done);
+            Tap(pad);
+            Assert.False(TiniesDialogMgr.Instance.IsAnyDialogLive);
+            Engine.Frames(70);
+            Assert.True(done);
+
+            bool unknown = false;
+            TiniesDialogMgr.Instance.callDialogByUid("no_such_dialog", DataDialogParameters.Default, () => unknown = true);
+            Assert.True(unknown);
+            Assert.Empty(exceptions);
+        }
+    }
+}
