@@ -20,7 +20,7 @@ namespace DalteLix.Tests
                 var canvas = GameBoot.Child<Canvas>(root, "canvas").gameObject;
                 first = GameBoot.Child<SlideAnimated>(canvas, "logo.studio");
                 first.group = first.gameObject.AddComponent<CanvasGroup>();
-                SetField(first, "timeBeforeSkip", 1f);
+                SetField(first, "timeBeforeSkip", 2f);
                 second = GameBoot.Child<SlideAnimated>(canvas, "logo.engine");
                 second.group = second.gameObject.AddComponent<CanvasGroup>();
                 var splashs = root.AddComponent<Splashscreens>();
@@ -36,13 +36,13 @@ namespace DalteLix.Tests
             Assert.Equal(0, second.group.alpha);
 
             // Refused during the first slide's no-skip time, taken after it.
-            Engine.Frames(10);
+            Engine.Frames(60);
             pad.buttonSouth.Press();
             Engine.Frame();
             pad.buttonSouth.Release();
             Engine.Frames(2);
             Assert.Equal(1, first.group.alpha);
-            Engine.Frames(60);
+            Engine.Frames(70);
             pad.buttonSouth.Press();
             Engine.Frame();
             pad.buttonSouth.Release();
