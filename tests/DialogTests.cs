@@ -52,6 +52,13 @@ namespace DalteLix.Tests
             Assert.Equal("The village grows!", view.dialogText.text);
             Assert.InRange(view.dialogText.maxVisibleCharacters, 1, 5);
 
+            // The dialog absorbs the pad: the home menu beneath keeps its focus.
+            var continueButton = System.Array.Find(Object.FindObjectsByType<HomeButton>(FindObjectsSortMode.None), b => b.name == "Btn_CONTINUE");
+            Assert.True(continueButton.Focused);
+            pad.dpad.down.Press();
+            pad.dpad.down.Release();
+            Assert.True(continueButton.Focused);
+
             Tap(pad);
             Assert.Equal("The village grows!".Length, view.dialogText.maxVisibleCharacters);
             Tap(pad);
