@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using DalteLix.Host;
+using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -8,13 +10,15 @@ using Xunit;
 namespace DalteLix.Tests
 {
     /// <summary>
-    /// Each test starts from a clean stand-in engine.
+    /// Each test starts from a clean stand-in engine, as a first run: nothing saved yet.
     /// </summary>
     public abstract class EngineTest : IDisposable
     {
         protected EngineTest()
         {
             Engine.Reset();
+            if (Directory.Exists(Application.persistentDataPath))
+                Directory.Delete(Application.persistentDataPath, true);
         }
 
         public virtual void Dispose()
