@@ -40,13 +40,6 @@ namespace DalteLix.Tests
             Engine.Frame();
         }
 
-        static void DeleteSaves()
-        {
-            string folder = Application.persistentDataPath + "/saves/";
-            if (Directory.Exists(folder))
-                Directory.Delete(folder, true);
-        }
-
         static string Focus() => string.Join(",", Object.FindObjectsByType<HomeButton>(FindObjectsSortMode.None).Where(b => b.Focused).Select(b => b.name));
 
         [Fact]
@@ -87,7 +80,6 @@ namespace DalteLix.Tests
         [Fact]
         public void NewGamePlaysTheIntroOverlayThenLaunchesTheGame()
         {
-            DeleteSaves();
             GameBoot.Start();
             var keyboard = InputSystem.AddDevice<Keyboard>();
             Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
@@ -109,7 +101,6 @@ namespace DalteLix.Tests
         [Fact]
         public void ASaveWithEncyclopediaPagesBootsToTheHomeMenu()
         {
-            DeleteSaves();
             GameBoot.Start();
             Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
             Encyclopedia.Instance.AddItem(GuardianData.getSignature(MetaType.tiny, "job/diver"));

@@ -12,8 +12,6 @@ namespace DalteLix.Tests
         static string FreshSave()
         {
             string folder = Application.persistentDataPath + "/saves/";
-            if (Directory.Exists(folder))
-                Directory.Delete(folder, true);
             SaveMgr.runtimeBoot();
             Engine.Frames(120);
             return folder + "save.save";

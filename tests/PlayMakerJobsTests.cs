@@ -10,9 +10,6 @@ namespace DalteLix.Tests
         [Fact]
         public void AWaitHoldsUntilAPostcardIsSentThenAListenerMovesOnIt()
         {
-            string folder = Application.persistentDataPath + "/saves/";
-            if (Directory.Exists(folder))
-                Directory.Delete(folder, true);
             SaveMgr.runtimeBoot();
             Engine.Frames(120);
 

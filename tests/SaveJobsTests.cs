@@ -39,8 +39,6 @@ namespace DalteLix.Tests
         [Fact]
         public void OldSaveGetsItsCatalogsOnceAcrossTwoStarts()
         {
-            if (Directory.Exists(Folder))
-                Directory.Delete(Folder, true);
             StartGame();
             SaveMgr.SaveActive.SerialVersion = 10;
             Assert.True(SaveMgr.SaveActive.trySave());

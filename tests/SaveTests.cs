@@ -12,9 +12,6 @@ namespace DalteLix.Tests
         public void PostcardSurvivesASaveAndAReload()
         {
             string folder = Application.persistentDataPath + "/saves/";
-            if (Directory.Exists(folder))
-                Directory.Delete(folder, true);
-
             SaveMgr.runtimeBoot();
             TiniesSaveDispatcher created = SaveMgr.SaveRuntime;
             Assert.NotNull(created);

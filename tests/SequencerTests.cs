@@ -42,9 +42,6 @@ namespace DalteLix.Tests
         [Fact]
         public void MarkerSetIsReadBackAfterASave()
         {
-            string folder = Application.persistentDataPath + "/saves/";
-            if (Directory.Exists(folder))
-                Directory.Delete(folder, true);
             SaveMgr.runtimeBoot();
 
             PlayMakerFSM fsm = Sequence("met.elder", true, out FsmSequencer sequencer);

@@ -12,9 +12,6 @@ namespace DalteLix.Tests
         [Fact]
         public void OutcomesReportDone()
         {
-            string folder = Application.persistentDataPath + "/saves/";
-            if (Directory.Exists(folder))
-                Directory.Delete(folder, true);
             SaveMgr.runtimeBoot();
             Engine.Frames(200);
 
