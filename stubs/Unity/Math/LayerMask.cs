@@ -3,7 +3,16 @@ namespace UnityEngine
 {
     public struct LayerMask
     {
-        static readonly string[] s_LayerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        static readonly string[] s_LayerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
+            "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
+
+        /// <summary>
+        /// Names a user layer (8 to 31), as the project's tag and layer settings do.
+        /// </summary>
+        public static void SetLayerName(int layer, string name)
+        {
+            s_LayerNames[layer] = name;
+        }
 
         int m_Mask;
 

@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace DalteLix.Tests
+{
+    public class CreatureWorldTests : EngineTest
+    {
+        public override void Dispose()
+        {
+            base.Dispose();
+            SaveMgr.unloadRuntime();
+            if (System.IO.Directory.Exists(Application.persistentDataPath + "/saves/"))
+                System.IO.Directory.Delete(Application.persistentDataPath + "/saves/", true);
+        }
+
+        /// <summary>
+        /// A tiny of the prefab, with the kappas and balancing data a job needs beside the walking ones.
+        /// </summary>
+        static BrainCritterTiny Tiny(Vector2 position, DataBalancing data, params System.Type[] kappas)
+        {
+            var tiny = TinyLayout.Tiny("job/cook", position);
+            var balancing = tiny.GetComponentInChildren<KappaBalancing>();
+            var extra = (List<DataBalancing>)typeof(KappaBalancing).GetField("additionalData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(balancing);
+            if (data != null)
+                extra.Add(data);
+            Engine.Frames(30);
+            foreach (System.Type kappa in kappas)
+                tiny.Add((KappaBase)balancing.gameObject.AddComponent(kappa));
+            return tiny;
+        }
+
+        [Fact]
+        public void KilledTinyLeavesTheSelectionAndTheRitualSpendsTokensToResurrect()
+        {
+            var pad = TinyLayout.Level("job/cook");
+            LayerMask.SetLayerName(TinyLayout.GroundLayer, "Ground");
+            var level = new GameObject("level");
+            level.SetActive(false);
+            level.AddComponent<AutoSelectionSwitcher>();
+            var tokens = level.AddComponent<ResurrectionTokens>();
+            level.SetActive(true);
+            var dying = Tiny(new Vector2(0f, 0.1f), null, typeof(KappaToDie));
+            var healer = Tiny(new Vector2(2f, 0.1f), ScriptableObject.CreateInstance<DataMiscellaneous>(), typeof(KappaToDie), typeof(KappaToResurrectOthers));
+            dying.SetPlayable(true);
+            healer.SetPlayable(true);
+            TinySelector.instance.setControllableSelection(dying);
+            Assert.Equal(1, tokens.tokens);
+
+            BrainUtility.Kill(dying);
+            Assert.True(dying.IsDead());
+            Assert.False(dying.IsSelectable());
+            Engine.Frames(70);
+            Assert.Same(healer, TinySelector.instance.getCurrentTiny());
+
+            dying.Resurrect();
+            Engine.Frame();
+            Assert.True(dying.IsAlive());
+
+            GlobalGameplayFeatures.Instance.featsExplo.unlock(GameplayFeatureExplo.revive);
+            var alive = new List<bool>();
+            for (int ritual = 0; ritual < 2; ritual++)
+            {
+                BrainUtility.Kill(dying);
+                Engine.Frames(70);
+                pad.rightShoulder.Press();
+                Engine.Frames(100);
+                pad.rightShoulder.Release();
+                Engine.Frames(10);
+                alive.Add(dying.IsAlive());
+            }
+            Assert.Equal(new[] { true, false }, alive);
+            Assert.Equal(0, tokens.tokens);
+        }
+    }
+}
