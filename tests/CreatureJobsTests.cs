@@ -34,6 +34,7 @@ namespace DalteLix.Tests
             Engine.Frames(5);
             Assert.InRange(tiny.transform.position.x, 6f, 9f);
             Assert.Contains(logs, l => l.Contains("CONNECTOR") && l.Contains("ENTER"));
+            Assert.Contains(logs, l => l.Contains("EXIT"));
 
             pad.buttonSouth.Press();
             pad.buttonSouth.Release();
@@ -51,6 +52,24 @@ namespace DalteLix.Tests
             Assert.True(tiny.controller.IsAtState<MastaOnGroundInput>());
             Assert.True(jump.CanJump());
             Assert.Equal(0f, tiny.transform.position.y, 3);
+        }
+
+        [Fact]
+        public void DpadEastRecruitsTheNearestIdleTiny()
+        {
+            var pad = TinyLayout.Level("job/cook", "job/sage");
+            var leader = TinyLayout.Tiny("job/cook", new Vector2(0f, 0.1f));
+            var idle = TinyLayout.Tiny("job/sage", new Vector2(1.5f, 0.1f));
+            Engine.Frames(30);
+            new TicoutUnlockRecruitment().Execute();
+            TinySelector.instance.setControllableSelection(leader);
+
+            pad.dpad.right.Press();
+            Engine.Frame();
+            pad.dpad.right.Release();
+            Engine.Frames(60);
+            Assert.True(leader.GetCapacityOfType<KappaToRecruit>().IsLeader());
+            Assert.True(leader.GetCapacityOfType<KappaCircusProxy>().Contains(idle));
         }
 
         [Fact]
