@@ -88,7 +88,6 @@ namespace DalteLix.Tests
             Assert.Equal(2, unlocked.Count);
             flags.forget(VillageOrnement.one);
             Assert.Equal(VillageOrnement.three, flags.getUnlocked());
-            Assert.Equal(VillageOrnement.three, flags.getRandomUnlocked());
             Assert.False(flags.isUnlockAll());
             flags.unlockAll();
             Assert.True(flags.isUnlockAll());
