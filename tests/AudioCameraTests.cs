@@ -79,6 +79,53 @@ namespace DalteLix.Tests
             Assert.Equal("biome_states : phase_2", wrapper.fmBiomePhases.stringify());
         }
 
+        static T Zone<T>(GameObject handler, string name, float left, float right) where T : Component
+        {
+            var zone = new GameObject(name);
+            zone.transform.SetParent(handler.transform, false);
+            var poly = zone.AddComponent<PolygonCollider2D>();
+            poly.points = new[] { new Vector2(left, -2), new Vector2(right, -2), new Vector2(right, 4), new Vector2(left, 4) };
+            poly.isTrigger = true;
+            return zone.AddComponent<T>();
+        }
+
+        [Fact]
+        public void MusicAndAmbienceZonesFollowTheSelectedTiny()
+        {
+            var pad = TinyLayout.Level("job/cook");
+            var tiny = TinyLayout.Tiny("job/cook", new Vector2(0f, 0.1f));
+            Engine.Frames(30);
+            TinySelector.instance.setControllableSelection(tiny);
+            new GameObject("music-global-event").AddComponent<StudioEventEmitter>();
+            var wrapper = FmodWrapper.Wrapper;
+            wrapper.refresh();
+            wrapper.Biomes.onEnterBiome(SdStatics.FMODBiome.forest);
+
+            var music = new GameObject("music.zones");
+            music.SetActive(false);
+            music.AddComponent<SDMusicZonesHandler>();
+            Zone<SDMusicZone>(music, "forest.deep", 4, 8).musicParams = new FmodWrapper.MusicParams { biomeName = SdStatics.FMODBiome.forest, biomeState = SdStatics.FMODBiomeState.phase_3 };
+            music.GetComponent<SDMusicZonesHandler>().zones = music.GetComponentsInChildren<PolygonCollider2D>(true);
+            music.SetActive(true);
+            var ambience = new GameObject("ambience.zones");
+            ambience.SetActive(false);
+            ambience.AddComponent<SDAmbianceZonesHandler>();
+            Zone<Transform>(ambience, "inside_trunk", 4, 8);
+            ambience.GetComponent<SDAmbianceZonesHandler>().zones = ambience.GetComponentsInChildren<PolygonCollider2D>(true);
+            ambience.SetActive(true);
+            Engine.Frames(30);
+            Assert.Equal("biome_states : intro", wrapper.fmBiomePhases.stringify());
+
+            pad.leftStick.Set(Vector2.right);
+            Engine.Frames(55);
+            pad.leftStick.Set(Vector2.zero);
+            Engine.Frames(10);
+            Assert.InRange(tiny.transform.position.x, 4f, 8f);
+            Assert.Equal("biome_states : phase_3", wrapper.fmBiomePhases.stringify());
+            Assert.Equal(1f, Global("biome_change_by_foot"));
+            Assert.Equal("AmbienceType : inside_trunk", wrapper.ambience.stringify());
+        }
+
         [Fact]
         public void ZoomHourSunTintAndStormFlashSetTheCameraAndLights()
         {
