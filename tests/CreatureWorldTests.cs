@@ -26,6 +26,10 @@ namespace DalteLix.Tests
             var extra = (List<DataBalancing>)typeof(KappaBalancing).GetField("additionalData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(balancing);
             if (data != null)
                 extra.Add(data);
+            var bbox = new GameObject("bbox").AddComponent<BoundingBoxBounds>();
+            bbox.transform.SetParent(tiny.transform, false);
+            bbox.bbLocal = new Bounds(new Vector3(0f, 0.5f), new Vector3(0.6f, 1f));
+            SetField(tiny, "_bbox", bbox);
             Engine.Frames(30);
             foreach (System.Type kappa in kappas)
                 tiny.Add((KappaBase)balancing.gameObject.AddComponent(kappa));
@@ -73,6 +77,52 @@ namespace DalteLix.Tests
             }
             Assert.Equal(new[] { true, false }, alive);
             Assert.Equal(0, tokens.tokens);
+        }
+
+        static T Area<T>(string name, float left, float right) where T : OisterBase
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            var box = new GameObject("bbox").AddComponent<BoundingBoxBounds>();
+            box.transform.SetParent(go.transform, false);
+            box.transform.position = new Vector2((left + right) / 2f, 1f);
+            box.bbLocal = new Bounds(Vector3.zero, new Vector3(right - left, 2f));
+            T area = go.AddComponent<T>();
+            SetField(area, "_bbox", box);
+            return area;
+        }
+
+        [Fact]
+        public void DeathTimerKillsTheTinyInsideAndDirtZonesDirtyAndWash()
+        {
+            var pad = TinyLayout.Level("job/cook");
+            var timer = Area<OisterDeathTimer>("drown", 3f, 6f);
+            timer.timeBeforeDie = 2.5f;
+            timer.gameObject.SetActive(true);
+            var mud = Area<OisterSetDirty>("petrol", -6f, -3f);
+            mud.liquidType = OisterSetDirty.FluidType.petrol;
+            mud.gameObject.SetActive(true);
+            var water = Area<OisterSetDirty>("water", -12f, -9f);
+            water.liquidType = OisterSetDirty.FluidType.water;
+            water.gameObject.SetActive(true);
+            var inside = Tiny(new Vector2(4.5f, 0.1f), null, typeof(KappaToDie));
+            var walker = Tiny(new Vector2(0f, 0.1f), null, typeof(KappaToDie), typeof(KappaDirtyPetrol));
+
+            Engine.Frames(40);
+            Assert.True(inside.IsAlive());
+            Engine.Frames(80);
+            Assert.True(inside.IsDead());
+
+            TinySelector.instance.setControllableSelection(walker);
+            pad.leftStick.Set(Vector2.left);
+            Engine.Frames(45);
+            Assert.True(walker.GetConcreteCapacityOfType<KappaDirtyPetrol>().IsDirty());
+            Engine.Frames(60);
+            pad.leftStick.Set(Vector2.zero);
+            Engine.Frames(5);
+            Assert.True(walker.transform.position.x < -9f);
+            Assert.False(walker.GetConcreteCapacityOfType<KappaDirtyPetrol>().IsDirty());
+            Assert.True(walker.IsAlive());
         }
     }
 }
