@@ -124,5 +124,43 @@ namespace DalteLix.Tests
             Assert.False(walker.GetConcreteCapacityOfType<KappaDirtyPetrol>().IsDirty());
             Assert.True(walker.IsAlive());
         }
+
+        [Fact]
+        public void TinyCrossingPortalsRaisesInAndOutAndAOneShotPortalOnce()
+        {
+            var pad = TinyLayout.Level("job/cook");
+            var crossed = new List<string>();
+            ZonePortalOnce Portal(string name, float x, bool oneShot)
+            {
+                var go = new GameObject(name);
+                go.SetActive(false);
+                go.transform.position = new Vector2(x, 1f);
+                go.transform.localScale = new Vector3(1f, 3f, 1f);
+                var portal = go.AddComponent<ZonePortalOnce>();
+                SetField(portal, "oneShot", oneShot);
+                portal.onCross += (zone, crosser, inside) => crossed.Add(zone.name + (inside ? ":in" : ":out"));
+                go.SetActive(true);
+                return portal;
+            }
+            var gate = Portal("gate", 2f, false);
+            var once = Portal("once", 4f, true);
+            var tiny = Tiny(new Vector2(0f, 0.1f), null, typeof(KappaNavigator));
+            TinySelector.instance.setControllableSelection(tiny);
+            Engine.Frames(30);
+
+            for (int trip = 0; trip < 2; trip++)
+            {
+                pad.leftStick.Set(Vector2.right);
+                Engine.Frames(45);
+                pad.leftStick.Set(Vector2.left);
+                Engine.Frames(45);
+            }
+            pad.leftStick.Set(Vector2.zero);
+            Engine.Frames(5);
+
+            Assert.Equal(new[] { "gate:in", "once:in", "gate:out", "gate:in", "gate:out" }, crossed);
+            Assert.True(once.isOnceCrossed());
+            Assert.False(gate.isOnceCrossed());
+        }
     }
 }
