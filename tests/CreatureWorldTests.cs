@@ -30,9 +30,9 @@ namespace DalteLix.Tests
             bbox.transform.SetParent(tiny.transform, false);
             bbox.bbLocal = new Bounds(new Vector3(0f, 0.5f), new Vector3(0.6f, 1f));
             SetField(tiny, "_bbox", bbox);
-            Engine.Frames(30);
             foreach (System.Type kappa in kappas)
                 tiny.Add((KappaBase)balancing.gameObject.AddComponent(kappa));
+            Engine.Frames(30);
             return tiny;
         }
 
@@ -79,7 +79,7 @@ namespace DalteLix.Tests
             Assert.Equal(0, tokens.tokens);
         }
 
-        static T Area<T>(string name, float left, float right) where T : OisterBase
+        static T Area<T>(string name, float left, float right, string field = "_bbox") where T : OisterBase
         {
             var go = new GameObject(name);
             go.SetActive(false);
@@ -88,7 +88,7 @@ namespace DalteLix.Tests
             box.transform.position = new Vector2((left + right) / 2f, 1f);
             box.bbLocal = new Bounds(Vector3.zero, new Vector3(right - left, 2f));
             T area = go.AddComponent<T>();
-            SetField(area, "_bbox", box);
+            SetField(area, field, box);
             return area;
         }
 
@@ -161,6 +161,49 @@ namespace DalteLix.Tests
             Assert.Equal(new[] { "gate:in", "once:in", "gate:out", "gate:in", "gate:out" }, crossed);
             Assert.True(once.isOnceCrossed());
             Assert.False(gate.isOnceCrossed());
+        }
+
+        [Fact]
+        public void FoundTrinketShowsItsPromptAndItsVerbPicksItUpIntoTheEncyclopedia()
+        {
+            var pad = TinyLayout.Level("job/cook");
+            var shell = ScriptableObject.CreateInstance<SignatureTreasure>();
+            SetField(shell, "identity", new TinyIdentity { meta = MetaType.treasure, sub = "shell" });
+            shell.ui = new SignatureUi { icons = new Sprite[0] };
+            var input = new InteractableInput();
+            SetField(input, "averbs", new[] { new ActionVerb { verb = DalteLix.Host.GameBoot.Verb("pickup", InputButtons.PAD_WEST) } });
+            var trinket = Area<OisterTrinket>("trinket", 3.5f, 4.5f, "bbox");
+            SetField(trinket, "signature", shell);
+            SetField(trinket, "interaction", input);
+            trinket.gameObject.SetActive(true);
+            var tiny = Tiny(new Vector2(0f, 0.1f), null, typeof(KappaTouchablesFinder), typeof(KappaToTouch));
+            TinySelector.instance.setControllableSelection(tiny);
+            var prompt = CommonUiMgr.instance.contextActionMgr;
+            Engine.Frames(10);
+            Assert.False(prompt.isVisible());
+
+            pad.leftStick.Set(Vector2.right);
+            Engine.Frames(35);
+            pad.leftStick.Set(Vector2.zero);
+            Engine.Frames(10);
+            Assert.True(prompt.isVisible());
+            pad.leftStick.Set(Vector2.left);
+            Engine.Frames(35);
+            pad.leftStick.Set(Vector2.zero);
+            Engine.Frames(10);
+            Assert.False(prompt.isVisible());
+            pad.leftStick.Set(Vector2.right);
+            Engine.Frames(35);
+            pad.leftStick.Set(Vector2.zero);
+            Engine.Frames(10);
+
+            pad.buttonWest.Press();
+            pad.buttonWest.Release();
+            Engine.Frames(10);
+            Assert.True(SaveViewEncyclopedia.IsUnlocked(shell));
+            Assert.True(trinket.IsPickedUp());
+            Assert.True(SaveViewEvents.PostGlobals.hasPostcard("+treasure.shell"));
+            Assert.False(prompt.isVisible());
         }
     }
 }

@@ -232,7 +232,7 @@ public abstract class OisterDiscoverable : OisterTouchable, iTiniesSavable, iTin
         // New discovery pops the discover feedback; otherwise the trinket feedback.
         popFeedback(wasAlreadyKnown == sure ? false : true);
 
-        TiniesAchievements.Instance.checkAll();
+        TiniesAchievements.Instance?.checkAll();
 
         // #1 - post event to save 
         string uid = GetSubpartUID();
