@@ -205,5 +205,46 @@ namespace DalteLix.Tests
             Assert.True(SaveViewEvents.PostGlobals.hasPostcard("+treasure.shell"));
             Assert.False(prompt.isVisible());
         }
+
+        [Fact]
+        public void DoorOpenedByItsVerbIsOpenAgainAfterASaveAndAReload()
+        {
+            var pad = TinyLayout.Level("job/cook");
+            OisterDoor Door()
+            {
+                var input = new InteractableInput();
+                SetField(input, "averbs", new[] { new ActionVerb { verb = DalteLix.Host.GameBoot.Verb("open", InputButtons.PAD_WEST) } });
+                var door = Area<OisterDoor>("door", 3.5f, 4.5f, "bbox");
+                door.serial = new MiomeSignature { instanceSuffix = "door-1" };
+                door.blockers = new Collider2D[] { door.gameObject.AddComponent<BoxCollider2D>() };
+                door.blockers[0].isTrigger = true;
+                SetField(door, "interaction", input);
+                door.gameObject.SetActive(true);
+                return door;
+            }
+            var first = Door();
+            var tiny = Tiny(new Vector2(0f, 0.1f), null, typeof(KappaTouchablesFinder), typeof(KappaToTouch));
+            TinySelector.instance.setControllableSelection(tiny);
+            Assert.True(first.blockers[0].enabled);
+            pad.leftStick.Set(Vector2.right);
+            Engine.Frames(35);
+            pad.leftStick.Set(Vector2.zero);
+            Engine.Frames(10);
+            pad.buttonWest.Press();
+            pad.buttonWest.Release();
+            Engine.Frames(5);
+            Assert.False(first.blockers[0].enabled);
+
+            var quit = SaveMgr.saveQuit();
+            Engine.Frames(150);
+            Assert.Equal(Cysharp.Threading.Tasks.UniTaskStatus.Succeeded, quit.Status);
+            Object.Destroy(first.gameObject);
+            SaveMgr.unloadRuntime();
+            SaveMgr.runtimeBoot();
+            Engine.Frame();
+            var again = Door();
+            Engine.Frames(30);
+            Assert.False(again.blockers[0].enabled);
+        }
     }
 }

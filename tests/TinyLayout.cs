@@ -26,7 +26,8 @@ namespace DalteLix.Tests
             Object.FindAnyObjectByType<ScreenHomeMenu>().close();
             Engine.Frames(60);
             Library(jobs);
-            InputMap();
+            if (TiniesInputMap.instance == null)
+                InputMap();
             Floor(new Vector2(0f, -0.5f), new Vector2(60f, 1f));
             return InputSystem.AddDevice<Gamepad>("XInputControllerWindows");
         }
