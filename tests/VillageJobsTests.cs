@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using DalteLix.Host;
+using UnityEngine.StandIn;
 using UnityEngine;
 using Xunit;
 
@@ -50,6 +52,57 @@ namespace DalteLix.Tests
             Assert.Equal(3u, GlobalVillageFeatures.Instance.lanternCount);
             Assert.Equal(6u, SaveViewEvents.CountOisif());
             Assert.False(availability.IsSatisfied());
+        }
+
+        [Fact]
+        public void QteMinigameLaunchedOnceIsWonByItsQteAndStoppedByAFailure()
+        {
+            var pad = TinyLayout.Level("job/cook");
+            var tiny = TinyLayout.Tiny("job/cook", new Vector2(0f, 0.1f));
+            Engine.Frames(30);
+            TinySelector.instance.setControllableSelection(tiny);
+
+            var root = new GameObject("minigame");
+            root.SetActive(false);
+            var qte = new GameObject("qte");
+            qte.transform.SetParent(root.transform, false);
+            var press = qte.AddComponent<ButtonPressQTE>();
+            SetField(press, "invariantModules", new List<QTEModule>());
+            SetField(press, "specificModules", new List<QTEModule>());
+            SetField(press, "_button", InputButtons.PAD_SOUTH);
+            var spot = new GameObject("start").transform;
+            spot.SetParent(root.transform, false);
+            spot.position = new Vector2(2f, 0f);
+            var tool = root.AddComponent<LanravexSpawnerTool>();
+            tool.BrainGetter = new BrainSelector { selector = BrainSelector.SelectorType.Selected };
+            var game = root.AddComponent<OisterMinigame_QteExample>();
+            SetField(game, "lanravexControler", tool);
+            SetField(game, "playerStartActPos", spot);
+            SetField(game, "qteController", press);
+            var events = new List<string>();
+            game.onGameLaunch += () => events.Add("launch");
+            game.onGameStop += () => events.Add("stop");
+            game.onGameWon += () => events.Add("won");
+            root.SetActive(true);
+            Engine.Frames(30);
+
+            game.LaunchGame();
+            game.LaunchGame();
+            Engine.Frames(90);
+            Assert.True(game.GameIsInProgress());
+            pad.buttonSouth.Press();
+            pad.buttonSouth.Release();
+            Engine.Frames(5);
+            Assert.False(game.GameIsInProgress());
+            Assert.InRange(tiny.transform.position.x, 1.5f, 2.5f);
+
+            game.LaunchGame();
+            Engine.Frames(90);
+            pad.buttonEast.Press();
+            pad.buttonEast.Release();
+            Engine.Frames(5);
+            Assert.False(game.GameIsInProgress());
+            Assert.Equal(new[] { "launch", "stop", "won", "launch", "stop" }, events);
         }
     }
 }
