@@ -104,5 +104,52 @@ namespace DalteLix.Tests
             Assert.False(game.GameIsInProgress());
             Assert.Equal(new[] { "launch", "stop", "won", "launch", "stop" }, events);
         }
+
+        [Fact]
+        public void HappinessGainsFillTheBarCarryOverAndTheLevelIsSaved()
+        {
+            TinyLayout.Level("job/cook");
+            var tiny = TinyLayout.Tiny("job/cook", new Vector2(0f, 0.1f));
+            Engine.Frames(30);
+            TinySelector.instance.setControllableSelection(tiny);
+            SaveViewEvents.unlockCare();
+            var construction = new GameObject("construction");
+            construction.SetActive(false);
+            construction.AddComponent<TiniesConstructionManager>().dataBasicMovement = ScriptableObject.CreateInstance<DataBasicMovement>();
+            construction.SetActive(true);
+            VillageHappiness Happiness()
+            {
+                var go = new GameObject("happiness");
+                go.SetActive(false);
+                var happiness = go.AddComponent<VillageHappiness>();
+                happiness.serial = new MiomeSignature { instanceSuffix = "happiness" };
+                go.SetActive(true);
+                Engine.Frames(30);
+                return happiness;
+            }
+            var first = Happiness();
+            Assert.Same(first, VillageHappiness.Instance);
+            Assert.Equal(1, first.CurrentHappinessLvl);
+
+            first.IncHappinessBar(3f, Vector3.zero, false);
+            Assert.Equal(3f, first.CurrentHappinessBar);
+            first.IncHappinessBar(0f, Vector3.zero, false);
+            first.IncHappinessBar(-2f, Vector3.zero, false);
+            Assert.Equal(3f, first.CurrentHappinessBar);
+            first.IncHappinessBar(4f, Vector3.zero, false);
+            Assert.Equal(2, first.CurrentHappinessLvl);
+            Assert.Equal(2f, first.CurrentHappinessBar);
+
+            var quit = SaveMgr.saveQuit();
+            Engine.Frames(150);
+            Assert.Equal(Cysharp.Threading.Tasks.UniTaskStatus.Succeeded, quit.Status);
+            Object.Destroy(first.gameObject);
+            SaveMgr.unloadRuntime();
+            SaveMgr.runtimeBoot();
+            Engine.Frame();
+            var again = Happiness();
+            Assert.Equal(2, again.CurrentHappinessLvl);
+            Assert.Equal(2f, again.CurrentHappinessBar);
+        }
     }
 }
