@@ -1,4 +1,5 @@
 using DalteLix.Host;
+using DalteLix.Map;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
@@ -8,6 +9,14 @@ namespace DalteLix.Tests
 {
     public class WorldJobsTests : EngineTest
     {
+        public override void Dispose()
+        {
+            base.Dispose();
+            SaveMgr.unloadRuntime();
+            if (System.IO.Directory.Exists(Application.persistentDataPath + "/saves/"))
+                System.IO.Directory.Delete(Application.persistentDataPath + "/saves/", true);
+        }
+
         [Fact]
         public void RegionStreamingLoadsAndUnloadsABiomesLayerScenes()
         {
@@ -32,6 +41,73 @@ namespace DalteLix.Tests
             Engine.Frames(5);
             Assert.False(SceneManager.GetSceneByName("forest_a_gr").isLoaded);
             Assert.Null(GameObject.Find("forest_a_bg.content"));
+        }
+
+        static MapLayerGeometry Layer(GameObject map, string name, string area)
+        {
+            var layer = GameBoot.Child<MapLayerGeometry>(map, name);
+            var materials = new MapLayerGeometry.BiomeMaterial { notRevealed = new Material((Shader)null), revealed = new Material((Shader)null) };
+            layer.materialsBiomes = new MapLayerGeometry.BiomeMaterial[System.Enum.GetValues(typeof(MapStatics.MapBiome)).Length];
+            for (int i = 0; i < layer.materialsBiomes.Length; i++)
+                layer.materialsBiomes[i] = materials;
+            layer.materialsWater = materials;
+            SetField(layer, "fogMaterial", new Material((Shader)null));
+            SetField(layer, "fogProperty", "_Fog");
+            var zone = new GameObject(area);
+            zone.transform.SetParent(layer.transform, false);
+            GameBoot.Child<MeshRenderer>(zone, "ground");
+            zone.SetActive(false);
+            return layer;
+        }
+
+        [Fact]
+        public void WalkingRevealsFogWhichSurvivesASaveAndAreasAndBiomesShow()
+        {
+            var pad = TinyLayout.Level("job/cook");
+            var tiny = TinyLayout.Tiny("job/cook", new Vector2(0f, 0.1f));
+            Engine.Frames(30);
+            var root = GameBoot.Root("map");
+            var map = root.AddComponent<DalteLix.Map.Map>();
+            map.mapSize = new Vector2(100f, 100f);
+            map.worldToMapMatrixColumn1 = new Vector4(1, 0, 0, 0);
+            map.worldToMapMatrixColumn2 = new Vector4(0, 1, 0, 0);
+            map.worldToMapMatrixColumn3 = new Vector4(0, 0, 1, 0);
+            map.worldToMapMatrixColumn4 = new Vector4(0, 0, 0, 1);
+            var geometry = Layer(root, "map.geometry", "forest_a");
+            SetField(geometry, "fog", GameBoot.Child<FogTexture>(root, "fog"));
+            var biomes = Layer(root, "map.biomes", "forest");
+            SetField(map, "layers", new MapLayer[] { geometry, biomes });
+            SetField(root.AddComponent<MapUpdater>(), "baseLayer", geometry);
+            var serialization = root.AddComponent<MapSerialization>();
+            root.SetActive(true);
+            Engine.Frames(30);
+            TinySelector.instance.setControllableSelection(tiny);
+            bool Revealed(float x) => geometry.Fog.TexReveal.GetPixel(1024 + (int)(x * 20.48f), 1024).r > 0;
+            Assert.False(Revealed(8f));
+
+            pad.leftStick.Set(Vector2.right);
+            Engine.Frames(60);
+            pad.leftStick.Set(Vector2.zero);
+            Engine.Frames(5);
+            Assert.True(Revealed(8f));
+            Assert.False(Revealed(-20f));
+
+            map.RevealCartoWalkable("forest_a");
+            SaveViewEvents.discoverBiome(TinyBiome.forest);
+            Assert.True(geometry.transform.Find("forest_a").gameObject.activeSelf);
+            Assert.True(biomes.transform.Find("forest").gameObject.activeSelf);
+            Assert.True(SaveViewEvents.HasDiscoveredBiome(TinyBiome.forest));
+
+            var quit = SaveMgr.saveQuit();
+            Engine.Frames(200);
+            Assert.Equal(Cysharp.Threading.Tasks.UniTaskStatus.Succeeded, quit.Status);
+            SaveMgr.unloadRuntime();
+            SaveMgr.runtimeBoot();
+            geometry.Fog.ResetPixels();
+            Assert.False(Revealed(8f));
+            serialization.doApplySave();
+            Assert.True(Revealed(8f));
+            Assert.True(SaveViewEvents.HasDiscoveredBiome(TinyBiome.forest));
         }
     }
 }
