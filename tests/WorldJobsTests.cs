@@ -109,5 +109,29 @@ namespace DalteLix.Tests
             Assert.True(Revealed(8f));
             Assert.True(SaveViewEvents.HasDiscoveredBiome(TinyBiome.forest));
         }
+
+        [Fact]
+        public void TravelToAConnectorFlagsTheSpawnSavesAndStreamsTheMiome()
+        {
+            GameBoot.Start();
+            SceneManager.SetSceneSetup("Assets/Scenes/Regions/swamp/swamp_b_gr.unity", scene => new GameObject(scene.name + ".content"));
+            SceneManager.SetSceneSetup("Assets/Scenes/Resources/resource-stream.unity", scene =>
+            {
+                var crawl = GameBoot.Root("stream.crawl");
+                crawl.AddComponent<TiniesStreamCrawl>().trees = new TiniesStreamTree[0];
+                crawl.SetActive(true);
+            });
+            Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
+            string save = Application.persistentDataPath + "/saves/save.save";
+            System.DateTime before = System.IO.File.GetLastWriteTimeUtc(save);
+
+            MiomesStreamer.travelToArrival(new InfoConnectorArrival { arrival = "spawn.bridge" }.setupMiomeSignature("swamp_b") as InfoConnectorArrival);
+            Engine.Frames(600);
+            Assert.Equal("swamp_b", GlobalSpawn.Instance.data.spawnData.miome);
+            Assert.Equal("spawn.bridge", GlobalSpawn.Instance.data.spawnData.arr);
+            Assert.True(System.IO.File.GetLastWriteTimeUtc(save) > before);
+            Assert.Contains("swamp_b", System.IO.File.ReadAllText(save));
+            Assert.NotNull(GameObject.Find("swamp_b_gr.content"));
+        }
     }
 }
