@@ -1,0 +1,155 @@
+using System.Collections.Generic;
+using DalteLix.Host;
+using UnityEngine.StandIn;
+using UnityEngine;
+using Xunit;
+
+namespace DalteLix.Tests
+{
+    public class VillageJobsTests : EngineTest
+    {
+        public VillageJobsTests() => ClearSaves();
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            ClearSaves();
+        }
+
+        static void ClearSaves()
+        {
+            SaveMgr.unloadRuntime();
+            if (System.IO.Directory.Exists(Application.persistentDataPath + "/saves/"))
+                System.IO.Directory.Delete(Application.persistentDataPath + "/saves/", true);
+        }
+
+        [Fact]
+        public void LanternStepsRaiseTheIdleCountAndRefuseWithTooFewBuildings()
+        {
+            GameBoot.Start();
+            Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
+            var rules = ScriptableObject.CreateInstance<DataLanternUnlocks>();
+            rules.unlockSteps = new[]
+            {
+                new DataLanternUnlocks.UnlockStep { numBuildingsToUnlockStep = 0, numTiniesToUnlock = 2 },
+                new DataLanternUnlocks.UnlockStep { numBuildingsToUnlockStep = 3, numTiniesToUnlock = 4 }
+            };
+            SetField(GuardianData.Instance, "lanternUnlocks", rules);
+            var availability = new TicondLanternAvailability();
+
+            Assert.Equal(0u, OisterActivityLantern.CurrentStep);
+            Assert.Equal(0u, SaveViewEvents.CountOisif());
+            Assert.True(availability.IsSatisfied());
+
+            DebugUnlocker.unlockNextLantern();
+            Assert.Equal(1u, OisterActivityLantern.CurrentStep);
+            Assert.Equal(2u, SaveViewEvents.CountOisif());
+            Assert.Equal(0u, SaveViewEvents.LanternThresholdCount);
+            Assert.False(availability.IsSatisfied());
+
+            DebugUnlocker.unlockNextLantern();
+            DebugUnlocker.unlockNextLantern();
+            Assert.Equal(3u, GlobalVillageFeatures.Instance.lanternCount);
+            Assert.Equal(6u, SaveViewEvents.CountOisif());
+            Assert.False(availability.IsSatisfied());
+        }
+
+        [Fact]
+        public void QteMinigameLaunchedOnceIsWonByItsQteAndStoppedByAFailure()
+        {
+            var pad = TinyLayout.Level("job/cook");
+            var tiny = TinyLayout.Tiny("job/cook", new Vector2(0f, 0.1f));
+            Engine.Frames(30);
+            TinySelector.instance.setControllableSelection(tiny);
+
+            var root = new GameObject("minigame");
+            root.SetActive(false);
+            var qte = new GameObject("qte");
+            qte.transform.SetParent(root.transform, false);
+            var press = qte.AddComponent<ButtonPressQTE>();
+            SetField(press, "invariantModules", new List<QTEModule>());
+            SetField(press, "specificModules", new List<QTEModule>());
+            SetField(press, "_button", InputButtons.PAD_SOUTH);
+            var spot = new GameObject("start").transform;
+            spot.SetParent(root.transform, false);
+            spot.position = new Vector2(2f, 0f);
+            var tool = root.AddComponent<LanravexSpawnerTool>();
+            tool.BrainGetter = new BrainSelector { selector = BrainSelector.SelectorType.Selected };
+            var game = root.AddComponent<OisterMinigame_QteExample>();
+            SetField(game, "lanravexControler", tool);
+            SetField(game, "playerStartActPos", spot);
+            SetField(game, "qteController", press);
+            var events = new List<string>();
+            game.onGameLaunch += () => events.Add("launch");
+            game.onGameStop += () => events.Add("stop");
+            game.onGameWon += () => events.Add("won");
+            root.SetActive(true);
+            Engine.Frames(30);
+
+            game.LaunchGame();
+            game.LaunchGame();
+            Engine.Frames(90);
+            Assert.True(game.GameIsInProgress());
+            pad.buttonSouth.Press();
+            pad.buttonSouth.Release();
+            Engine.Frames(5);
+            Assert.False(game.GameIsInProgress());
+            Assert.InRange(tiny.transform.position.x, 1.5f, 2.5f);
+
+            game.LaunchGame();
+            Engine.Frames(90);
+            pad.buttonEast.Press();
+            pad.buttonEast.Release();
+            Engine.Frames(5);
+            Assert.False(game.GameIsInProgress());
+            Assert.Equal(new[] { "launch", "stop", "won", "launch", "stop" }, events);
+        }
+
+        [Fact]
+        public void HappinessGainsFillTheBarCarryOverAndTheLevelIsSaved()
+        {
+            TinyLayout.Level("job/cook");
+            var tiny = TinyLayout.Tiny("job/cook", new Vector2(0f, 0.1f));
+            Engine.Frames(30);
+            TinySelector.instance.setControllableSelection(tiny);
+            SaveViewEvents.unlockCare();
+            var construction = new GameObject("construction");
+            construction.SetActive(false);
+            construction.AddComponent<TiniesConstructionManager>().dataBasicMovement = ScriptableObject.CreateInstance<DataBasicMovement>();
+            construction.SetActive(true);
+            VillageHappiness Happiness()
+            {
+                var go = new GameObject("happiness");
+                go.SetActive(false);
+                var happiness = go.AddComponent<VillageHappiness>();
+                happiness.serial = new MiomeSignature { instanceSuffix = "happiness" };
+                go.SetActive(true);
+                Engine.Frames(30);
+                return happiness;
+            }
+            var first = Happiness();
+            Assert.Same(first, VillageHappiness.Instance);
+            Assert.Equal(1, first.CurrentHappinessLvl);
+
+            first.IncHappinessBar(3f, Vector3.zero, false);
+            Assert.Equal(3f, first.CurrentHappinessBar);
+            first.IncHappinessBar(0f, Vector3.zero, false);
+            first.IncHappinessBar(-2f, Vector3.zero, false);
+            Assert.Equal(3f, first.CurrentHappinessBar);
+            first.IncHappinessBar(4f, Vector3.zero, false);
+            Assert.Equal(2, first.CurrentHappinessLvl);
+            Assert.Equal(2f, first.CurrentHappinessBar);
+
+            var quit = SaveMgr.saveQuit();
+            Engine.Frames(150);
+            Assert.Equal(Cysharp.Threading.Tasks.UniTaskStatus.Succeeded, quit.Status);
+            Object.Destroy(first.gameObject);
+            SaveMgr.unloadRuntime();
+            SaveMgr.runtimeBoot();
+            Engine.Frame();
+            var again = Happiness();
+            Assert.Equal(2, again.CurrentHappinessLvl);
+            Assert.Equal(2f, again.CurrentHappinessBar);
+        }
+    }
+}
