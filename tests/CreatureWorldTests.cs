@@ -167,8 +167,8 @@ namespace DalteLix.Tests
         public void FoundTrinketShowsItsPromptAndItsVerbPicksItUpIntoTheEncyclopedia()
         {
             var pad = TinyLayout.Level("job/cook");
-            var shell = ScriptableObject.CreateInstance<SignatureTreasure>();
-            SetField(shell, "identity", new TinyIdentity { meta = MetaType.treasure, sub = "shell" });
+            var shell = ScriptableObject.CreateInstance<SignatureIngredients>();
+            SetField(shell, "identity", new TinyIdentity { meta = MetaType.ingredient, sub = "shell" });
             shell.ui = new SignatureUi { icons = new Sprite[0] };
             var input = new InteractableInput();
             SetField(input, "averbs", new[] { new ActionVerb { verb = DalteLix.Host.GameBoot.Verb("pickup", InputButtons.PAD_WEST) } });
@@ -202,8 +202,11 @@ namespace DalteLix.Tests
             Engine.Frames(10);
             Assert.True(SaveViewEncyclopedia.IsUnlocked(shell));
             Assert.True(trinket.IsPickedUp());
-            Assert.True(SaveViewEvents.PostGlobals.hasPostcard("+treasure.shell"));
+            Assert.True(SaveViewEvents.PostGlobals.hasPostcard("+ingredient.shell"));
             Assert.False(prompt.isVisible());
+            var banner = CommonUiMgr.instance.discoveryFeedback.GetComponentInChildren<UiCollectFeedback>();
+            Assert.True(banner.isVisible());
+            Assert.StartsWith("- ", banner.textType.text);
         }
 
         [Fact]
