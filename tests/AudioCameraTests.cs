@@ -8,21 +8,6 @@ namespace DalteLix.Tests
 {
     public class AudioCameraTests : EngineTest
     {
-        public AudioCameraTests() => ClearSaves();
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            ClearSaves();
-        }
-
-        static void ClearSaves()
-        {
-            SaveMgr.unloadRuntime();
-            if (System.IO.Directory.Exists(Application.persistentDataPath + "/saves/"))
-                System.IO.Directory.Delete(Application.persistentDataPath + "/saves/", true);
-        }
-
         static float Global(string name)
         {
             RuntimeManager.StudioSystem.getParameterByName(name, out float value);

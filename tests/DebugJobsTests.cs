@@ -10,14 +10,6 @@ namespace DalteLix.Tests
 {
     public class DebugJobsTests : EngineTest
     {
-        public override void Dispose()
-        {
-            base.Dispose();
-            SaveMgr.unloadRuntime();
-            if (Directory.Exists(Application.persistentDataPath + "/saves/"))
-                Directory.Delete(Application.persistentDataPath + "/saves/", true);
-        }
-
         [Fact]
         public void SpeederKeysUnlockerPowersDumpAndFlowLogs()
         {

@@ -7,21 +7,6 @@ namespace DalteLix.Tests
 {
     public class EncyclopediaTests : EngineTest
     {
-        public EncyclopediaTests() => ClearSaves();
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            ClearSaves();
-        }
-
-        static void ClearSaves()
-        {
-            SaveMgr.unloadRuntime();
-            if (System.IO.Directory.Exists(Application.persistentDataPath + "/saves/"))
-                System.IO.Directory.Delete(Application.persistentDataPath + "/saves/", true);
-        }
-
         static T Signature<T>(MetaType meta, string sub) where T : SignatureEncyclopedia
         {
             var sign = ScriptableObject.CreateInstance<T>();

@@ -10,13 +10,14 @@ using Xunit;
 namespace DalteLix.Tests
 {
     /// <summary>
-    /// Each test starts from a clean stand-in engine, as a first run: nothing saved yet.
+    /// Each test starts from a clean stand-in engine, as a first run: no save loaded or written yet.
     /// </summary>
     public abstract class EngineTest : IDisposable
     {
         protected EngineTest()
         {
             Engine.Reset();
+            SaveMgr.unloadRuntime();
             if (Directory.Exists(Application.persistentDataPath))
                 Directory.Delete(Application.persistentDataPath, true);
         }

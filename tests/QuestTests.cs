@@ -8,21 +8,6 @@ namespace DalteLix.Tests
 {
     public class QuestTests : EngineTest
     {
-        public QuestTests() => ClearSaves();
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            ClearSaves();
-        }
-
-        static void ClearSaves()
-        {
-            SaveMgr.unloadRuntime();
-            if (System.IO.Directory.Exists(Application.persistentDataPath + "/saves/"))
-                System.IO.Directory.Delete(Application.persistentDataPath + "/saves/", true);
-        }
-
         static QuestData Quest(string name, QuestType type, params string[] events)
         {
             var data = ScriptableObject.CreateInstance<QuestData>();

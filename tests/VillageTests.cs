@@ -9,13 +9,6 @@ namespace DalteLix.Tests
 {
     public class VillageTests : EngineTest
     {
-        static void NewSave()
-        {
-            SaveMgr.unloadRuntime();
-            if (Directory.Exists(Application.persistentDataPath + "/saves/"))
-                Directory.Delete(Application.persistentDataPath + "/saves/", true);
-        }
-
         static void StartGame()
         {
             GameBoot.Start();
@@ -53,7 +46,6 @@ namespace DalteLix.Tests
         [Fact]
         public void BuildingIsBuiltOnTheFirstRequest()
         {
-            NewSave();
             StartGame();
             var hut = ScriptableObject.CreateInstance<SignatureBuilding>();
             SetField(hut, "identity", new TinyIdentity { meta = MetaType.building, sub = "hut" });
@@ -125,7 +117,6 @@ namespace DalteLix.Tests
         [Fact]
         public void CareCycleIsBackAfterAReload()
         {
-            NewSave();
             var care = LayVillage();
             Assert.True(care.IsCareReady);
             GlobalVillageFeatures.Instance.villageTimeCycle = 3;
