@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 
 namespace DalteLix.Tests
@@ -81,9 +82,10 @@ namespace DalteLix.Tests
         /// <summary>
         /// A tiny of the job named, in the scene (preexisting), its feet at the position: a dynamic
         /// body, the "Body" collider on its own child, and the kappas that move, jump, sense the
-        /// ground and lead a group.
+        /// ground and lead a group. A template is left unwoken and not preexisting, as a prefab asset
+        /// is.
         /// </summary>
-        public static BrainCritterTiny Tiny(string job, Vector2 position)
+        public static BrainCritterTiny Tiny(string job, Vector2 position, bool template = false)
         {
             var root = new GameObject("tiny_" + job);
             root.SetActive(false);
@@ -97,10 +99,15 @@ namespace DalteLix.Tests
             var box = collider.AddComponent<BoxCollider2D>();
             box.size = new Vector2(0.6f, 1f);
             box.offset = new Vector2(0f, 0.5f);
+            var visual = new GameObject("Visual");
+            visual.transform.SetParent(root.transform, false);
+            var rig = new GameObject("rig");
+            rig.transform.SetParent(visual.transform, false);
+            new GameObject("head").transform.SetParent(rig.transform, false);
 
             var brain = root.AddComponent<BrainCritterTiny>();
             SetField(brain, "_signature", SignatureTiny.GetDataBySub(job));
-            SetField(brain, "preexist", true);
+            SetField(brain, "preexist", !template);
 
             var masks = ScriptableObject.CreateInstance<DataDetection>();
             masks.l_whatIsGround = 1 << GroundLayer;
@@ -133,8 +140,49 @@ namespace DalteLix.Tests
             kappas.AddComponent<KappaPathInfo>();
             kappas.AddComponent<KappaToRecruit>();
             kappas.AddComponent<KappaToOrchestrate>();
-            root.SetActive(true);
+            kappas.AddComponent<KappaCrawlerProxy>();
+            var looks = kappas.AddComponent<KappaVisualInfo>();
+            SetField(looks, "visualRootNamePattern", "rig");
+            SetField(looks, "headPivotPath", "head");
+            if (template)
+                Engine.MakePrefab(root);
+            else
+                root.SetActive(true);
             return brain;
+        }
+
+        /// <summary>
+        /// What a travel's biome start reaches gameplay with: the miome's ground scene with a floor
+        /// and the arrival spawner at x = 30, the resource scenes of the stream crawl, the engine
+        /// (the inactivity tracker) and the camera, and the prefab of the team's tiny of the job named.
+        /// </summary>
+        public static void Arrival(string miome, string arrival, string job)
+        {
+            SceneManager.SetSceneSetup("Assets/Scenes/Regions/" + miome.Split('_')[0] + "/" + miome + "_gr.unity", scene =>
+            {
+                Floor(new Vector2(30f, 9.5f), new Vector2(20f, 1f));
+                var spawner = DalteLix.Host.GameBoot.Root(arrival);
+                spawner.transform.position = new Vector3(30f, 10f, 0f);
+                SetField(spawner.AddComponent<LDTSpawnerArrival>(), "spwUid", arrival);
+                spawner.SetActive(true);
+            });
+            SceneManager.SetSceneSetup("Assets/Scenes/Resources/resource-stream.unity", scene =>
+            {
+                var crawl = DalteLix.Host.GameBoot.Root("stream.crawl");
+                crawl.AddComponent<TiniesStreamCrawl>().trees = new TiniesStreamTree[0];
+                crawl.SetActive(true);
+            });
+            SceneManager.SetSceneSetup("Assets/Scenes/Resources/resource-engine.unity", scene => new GameObject("tracker.inactivity").AddComponent<TrackerInactivity>());
+            SceneManager.SetSceneSetup("Assets/Scenes/Resources/resource-camera-cinemachine.unity", scene =>
+            {
+                var camera = DalteLix.Host.GameBoot.Root("camera");
+                camera.AddComponent<Camera>();
+                camera.AddComponent<Cinemachine.CinemachineBrain>();
+                camera.AddComponent<TiniesCameraMgrCinemachine>();
+                DalteLix.Host.GameBoot.Child<Cinemachine.CinemachineVirtualCamera>(camera, "vcam");
+                camera.SetActive(true);
+            });
+            Resources.Register("tiny/" + job, Tiny(job, Vector2.zero, true).gameObject);
         }
 
         static void SetField(object target, string field, object value) => DalteLix.Host.GameBoot.SetField(target, field, value);

@@ -111,27 +111,25 @@ namespace DalteLix.Tests
         }
 
         [Fact]
-        public void TravelToAConnectorFlagsTheSpawnSavesAndStreamsTheMiome()
+        public void TravelToAConnectorFlagsTheSpawnSavesStreamsTheMiomeAndSelectsTheTeamsTinyAtTheArrival()
         {
             GameBoot.Start();
-            SceneManager.SetSceneSetup("Assets/Scenes/Regions/swamp/swamp_b_gr.unity", scene => new GameObject(scene.name + ".content"));
-            SceneManager.SetSceneSetup("Assets/Scenes/Resources/resource-stream.unity", scene =>
-            {
-                var crawl = GameBoot.Root("stream.crawl");
-                crawl.AddComponent<TiniesStreamCrawl>().trees = new TiniesStreamTree[0];
-                crawl.SetActive(true);
-            });
             Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
+            TinyLayout.Arrival("swamp_b", "arr_bridge", "job/diver");
             string save = Application.persistentDataPath + "/saves/save.save";
             System.DateTime before = System.IO.File.GetLastWriteTimeUtc(save);
 
-            MiomesStreamer.travelToArrival(new InfoConnectorArrival { arrival = "spawn.bridge" }.setupMiomeSignature("swamp_b") as InfoConnectorArrival);
+            MiomesStreamer.travelToArrival(new InfoConnectorArrival { arrival = "arr_bridge" }.setupMiomeSignature("swamp_b") as InfoConnectorArrival);
             Engine.Frames(600);
             Assert.Equal("swamp_b", GlobalSpawn.Instance.data.spawnData.miome);
-            Assert.Equal("spawn.bridge", GlobalSpawn.Instance.data.spawnData.arr);
+            Assert.Equal("arr_bridge", GlobalSpawn.Instance.data.spawnData.arr);
             Assert.True(System.IO.File.GetLastWriteTimeUtc(save) > before);
             Assert.Contains("swamp_b", System.IO.File.ReadAllText(save));
-            Assert.NotNull(GameObject.Find("swamp_b_gr.content"));
+            Assert.Equal("swamp_b_gr", GameObject.Find("arr_bridge").scene.name);
+            var tiny = TinySelector.instance.getCurrentControllable() as BrainCritterTiny;
+            Assert.NotNull(tiny);
+            Assert.Equal("job/diver", tiny.signature.IdentitySub);
+            Assert.Equal(30f, tiny.transform.position.x, 2f);
         }
     }
 }
