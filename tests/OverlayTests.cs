@@ -187,27 +187,31 @@ namespace DalteLix.Tests
         }
 
         /// <summary>
-        /// The incarnation map's scene with its two pivots, one whose arrival has an incarnation
-        /// spawner and one whose arrival has none; the map starts on the pivot named.
+        /// A pivots map's scene (the incarnation map's, the metro's) with its two pivots, one whose
+        /// arrival has an incarnation spawner and one whose arrival has none, side by side; the map
+        /// starts on the pivot named, if any.
         /// </summary>
-        static void LayOutIncarnation(string start)
+        static void LayOutPivots<T>(string overlay, string start) where T : OverlayMapPivots
         {
-            SceneManager.SetSceneSetup("Assets/Scenes/Overlays/overlay-mapIncarnation.unity", scene => {
-                var root = Root("overlay-mapIncarnation");
+            SceneManager.SetSceneSetup("Assets/Scenes/Overlays/overlay-" + overlay + ".unity", scene => {
+                var root = Root("overlay-" + overlay);
                 var canvas = Child<Canvas>(root, "canvas").gameObject;
                 var pivots = new PivotsData[2];
                 string[] names = { "spot", "nowhere" };
                 for (int i = 0; i < 2; i++)
                 {
                     var pivot = Child<MapPivotMetro>(canvas, names[i]);
+                    pivot.transform.position = new Vector3(i * 100f, 0f, 0f);
                     pivot.others = new PivotsData[0];
                     pivot.vanguardiaSignature = (SignatureVanguardia)GuardianData.Library.getSignature(MetaType.vanguardia, names[i]);
                     SetField(pivot, "lines", new MapMetroLine[0]);
                     pivots[i] = pivot;
                 }
-                var map = root.AddComponent<OverlayMapIncarnation>();
+                var map = root.AddComponent<T>();
                 SetField(map, "pivots", pivots);
-                map.startPivot = pivots[start == names[0] ? 0 : 1];
+                if (map is OverlayMapMetro)
+                    SetField(map, "paths", new MapMetroLine[0]);
+                map.startPivot = start == null ? null : pivots[start == names[0] ? 0 : 1];
                 SetField(map, "cursor", Child<Image>(canvas, "cursor").gameObject);
                 var verb = ScriptableObject.CreateInstance<DataActionVerb>();
                 var input = new InteractableInputCouple();
@@ -274,7 +278,7 @@ namespace DalteLix.Tests
 
             foreach (string start in new[] { "nowhere", "spot" })
             {
-                LayOutIncarnation(start);
+                LayOutPivots<OverlayMapIncarnation>("mapIncarnation", start);
                 TiniesOverlay.openOverlay(TiniesOverlays.mapIncarnation);
                 var map = RunUntilOpened<OverlayMapIncarnation>();
                 Assert.Same(map, TinySelector.instance.getCurrentSelection());
@@ -296,6 +300,31 @@ namespace DalteLix.Tests
                     Assert.True(map == null || map.isClosed());
                 }
             }
+        }
+
+        [Fact]
+        public void MetroOpensOnItsStationAndTravelsToTheOneChosen()
+        {
+            Boot();
+            LayOutDestinations();
+            LayOutPivots<OverlayMapMetro>("mapMetro", null);
+            TinyLayout.Arrival("forest_a", "inca_nowhere", "job/diver");
+            Engine.Frames(60);
+
+            OverlayMapMetro.call(new InfoConnectorArrival().setup("forest_a", "forest_a/inca_spot"));
+            var metro = RunUntilOpened<OverlayMapMetro>();
+            var cursor = GameObject.Find("cursor").transform;
+            Assert.Equal("spot", cursor.parent.name);
+            metro.onJoyLeft(Vector2.right);
+            metro.onJoyLeft(Vector2.zero);
+            Assert.Equal("nowhere", cursor.parent.name);
+
+            metro.onButton(InputButtons.PAD_SOUTH, false);
+            Engine.Frames(600);
+            Assert.True(metro == null || metro.isClosed());
+            Assert.False(MiomesStreamer.IsAnyStreamActive);
+            Assert.Equal("forest_a", GlobalSpawn.Instance.data.spawnData.miome);
+            Assert.Equal("forest_a/inca_nowhere", GlobalSpawn.Instance.data.spawnData.arr);
         }
 
         [Fact]
