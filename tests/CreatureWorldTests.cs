@@ -8,14 +8,6 @@ namespace DalteLix.Tests
 {
     public class CreatureWorldTests : EngineTest
     {
-        public override void Dispose()
-        {
-            base.Dispose();
-            SaveMgr.unloadRuntime();
-            if (System.IO.Directory.Exists(Application.persistentDataPath + "/saves/"))
-                System.IO.Directory.Delete(Application.persistentDataPath + "/saves/", true);
-        }
-
         /// <summary>
         /// A tiny of the prefab, with the kappas and balancing data a job needs beside the walking ones.
         /// </summary>

@@ -9,14 +9,6 @@ namespace DalteLix.Tests
 {
     public class WorldJobsTests : EngineTest
     {
-        public override void Dispose()
-        {
-            base.Dispose();
-            SaveMgr.unloadRuntime();
-            if (System.IO.Directory.Exists(Application.persistentDataPath + "/saves/"))
-                System.IO.Directory.Delete(Application.persistentDataPath + "/saves/", true);
-        }
-
         [Fact]
         public void RegionStreamingLoadsAndUnloadsABiomesLayerScenes()
         {
