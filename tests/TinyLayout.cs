@@ -25,6 +25,7 @@ namespace DalteLix.Tests
             DalteLix.Host.GameBoot.Start();
             DalteLix.Host.GameBoot.RunUntilHomeMenu(2000);
             Object.FindAnyObjectByType<ScreenHomeMenu>().close();
+            TinyTeam.Init(); // as the game's launch does, which this level skips
             Engine.Frames(60);
             Library(jobs);
             if (TiniesInputMap.instance == null)

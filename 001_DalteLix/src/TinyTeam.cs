@@ -24,7 +24,6 @@ public class TinyTeam : Singleton<TinyTeam>, IReadOnlyList<BrainCritterTiny>
     /// <summary>
     /// Creates the singleton once; later calls do nothing.
     /// </summary>
-    [RuntimeInitializeOnLoadMethod]
     public static void Init()
     {
         if (instance == null)
