@@ -25,13 +25,10 @@ namespace UnityEngine.InputSystem
 
         public static Keyboard current { get; internal set; }
 
-        // The characters the keys of a French AZERTY layout print where they differ from QWERTY.
+        // The letters the keys of a French AZERTY layout print where they differ from QWERTY.
         static readonly Dictionary<Key, string> s_Azerty = new Dictionary<Key, string>
         {
-            { Key.Q, "A" }, { Key.W, "Z" }, { Key.A, "Q" }, { Key.Z, "W" }, { Key.Semicolon, "M" }, { Key.M, "," },
-            { Key.Comma, ";" }, { Key.Period, ":" }, { Key.Slash, "!" },
-            { Key.Digit1, "&" }, { Key.Digit2, "é" }, { Key.Digit3, "\"" }, { Key.Digit4, "'" }, { Key.Digit5, "(" },
-            { Key.Digit6, "-" }, { Key.Digit7, "è" }, { Key.Digit8, "_" }, { Key.Digit9, "ç" }, { Key.Digit0, "à" }
+            { Key.Q, "A" }, { Key.W, "Z" }, { Key.A, "Q" }, { Key.Z, "W" }, { Key.Semicolon, "M" }, { Key.M, "," }
         };
 
         // The OS keyboard layout, set by a host or test: "QWERTY" or "AZERTY".
