@@ -14,6 +14,7 @@ namespace DalteLix.Tests
     public class HomeMenuTests : EngineTest
     {
         readonly List<string> exceptions = new List<string>();
+        readonly List<string> warnings = new List<string>();
 
         public HomeMenuTests()
         {
@@ -24,6 +25,8 @@ namespace DalteLix.Tests
         {
             if (type == LogType.Exception)
                 exceptions.Add(message + trace);
+            if (type == LogType.Warning)
+                warnings.Add(message);
         }
 
         public override void Dispose()
@@ -49,6 +52,7 @@ namespace DalteLix.Tests
             var pad = InputSystem.AddDevice<Gamepad>("XInputControllerWindows");
             Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
             string first = Focus();
+            new GameObject("hint.without.verb").AddComponent<UIComponentControllerInput>();
 
             Tap(pad.dpad.down);
             Assert.NotEqual(first, Focus());
@@ -56,6 +60,7 @@ namespace DalteLix.Tests
                 Tap(pad.dpad.down);
             Tap(pad.buttonSouth);
             Engine.Frames(30);
+            Assert.Contains("no averb : [ locked?False]", warnings);
 
             var settings = Object.FindAnyObjectByType<UISettingsMenu>();
             Assert.True(settings.Selected);

@@ -64,5 +64,27 @@ namespace DalteLix.Tests
             Assert.True(brain.GetCapacityOfType<KappaToUseUmbrella2>().UmbrellaIsDeployed());
             Assert.True(proxy.isUmbrellaOpen());
         }
+
+        [Fact]
+        public void UnlockedPowerShowsItsBanner()
+        {
+            var errors = new List<string>();
+            Application.LogCallback keep = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text); };
+            Application.logMessageReceived += keep;
+            DalteLix.Host.GameBoot.Start();
+            Assert.True(DalteLix.Host.GameBoot.RunUntilHomeMenu(3600) > 0, DalteLix.Host.GameBoot.Waiting());
+
+            bool done = false;
+            new TicoutUnlockPower { featPower = GameplayFeaturePower.powerUmbrella }.Execute(() => done = true);
+            Engine.Frames(5);
+            Application.logMessageReceived -= keep;
+
+            Assert.True(done);
+            Assert.True(SaveViewEvents.isPowerUnlocked(GameplayFeaturePower.powerUmbrella));
+            var banner = CommonUiMgr.instance.discoveryFeedback.GetComponentInChildren<UiUnlockFeedback>();
+            Assert.True(banner.isVisible());
+            Assert.Contains(TiniesLocalizationQuery.extractLocalization("ui_discov_new_power"), banner.textType.text);
+            Assert.Empty(errors);
+        }
     }
 }

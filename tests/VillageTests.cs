@@ -85,7 +85,7 @@ namespace DalteLix.Tests
             return controller;
         }
 
-        static CareActivitiesShowManager LayVillage()
+        static CareActivitiesShowManager LayVillage(System.Action<CareActivitiesShowManager> village = null)
         {
             StartGame();
             GlobalVillageFeatures.Instance.featsVillage.unlock(GameplayFeatureVillage.villageCare);
@@ -109,6 +109,7 @@ namespace DalteLix.Tests
                 SetField(c, "gardensController", Controller<GardenController>(c.gameObject));
                 SetField(c, "cleanablesController", Controller<CleanableController>(c.gameObject));
                 SetField(c, "villageQuestsController", Controller<VillageQuestsController>(c.gameObject));
+                village?.Invoke(c);
             });
             Engine.Frames(30);
             return care;
@@ -129,6 +130,68 @@ namespace DalteLix.Tests
             care = LayVillage();
             var field = typeof(CareActivitiesShowManager).GetField("lastRegisteredCycle", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             Assert.Equal(3u, field.GetValue(care));
+        }
+
+        static T Event<T>(GameObject events) where T : CareActivityVillageEvent
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            go.transform.SetParent(events.transform, false);
+            T evt = go.AddComponent<T>();
+            SetField(evt, "decors", new GameObject[0]);
+            return evt;
+        }
+
+        static OisterNpcDialogs Dialogs(string name)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            var dialogs = go.AddComponent<OisterNpcDialogs>();
+            dialogs.dialogs = new OisterNpcDialogs.NpcDialog[0];
+            return dialogs;
+        }
+
+        /// <summary>
+        /// The lantern feast's story scene offers the banquet event: its music starts on the boot's
+        /// music emitter and the village freezes around it.
+        /// </summary>
+        [Fact]
+        public void VillageEventStartsItsMusicAndFreezesTheVillage()
+        {
+            CareActivity_BanquetAftermath banquet = null;
+            var care = LayVillage(c =>
+            {
+                var controller = Controller<VillageEventsController>(c.gameObject);
+                var events = controller.gameObject;
+                banquet = Event<CareActivity_BanquetAftermath>(events);
+                SetField(controller, "cares", new List<VillageCareObject> { Event<CareActivity_CareTutorisation>(events), Event<CareActivity_HideAndSeek>(events), banquet });
+                var minigame = banquet.gameObject.AddComponent<OisterMinigame_BanquetAftermath>();
+                SetField(minigame, "objectives", new[] { new CareObjective() });
+                SetField(minigame, "wakeUpTinyOisters", new CareActivity_WakeUp[0]);
+                SetField(minigame, "decoOisifs", new CareEvent_OisifSimple[0]);
+                SetField(minigame, "decoOisifsParent", new GameObject("deco.oisifs"));
+                SetField(minigame, "startDialog", Dialogs("dialog.start"));
+                SetField(minigame, "hintDialog", Dialogs("dialog.hint"));
+                SetField(minigame, "playerStartPos", new GameObject("player.start").transform);
+                var lanravex = Lay<LanravexSpawnerTool>("lanravex");
+                lanravex.BrainGetter = BrainSelector.Selected();
+                SetField(minigame, "lanravexControler", lanravex);
+                SetField(banquet, "minigame", minigame);
+                SetField(c, "villageEventsController", controller);
+            });
+            SetField(Lay<CareEventUI>("care.event.ui"), "objectiveBubbles", new CareObjectiveBubble[0]);
+            Lay<CareActivitiesFreezeManager>("freeze");
+            var travel = Lay<OisterTravelToExplo>("travel");
+            Engine.Frames(5);
+
+            Assert.Same(banquet, care.onVillageNarrativeTunnelEnded(CareActivitiesShowManager.VillageNarrativeTunnel.LANTERN_CUIT));
+            Engine.Frames(90);
+
+            FmodWrapper.Wrapper.musicEmitter.EventInstance.getParameterByName("village_event", out float level);
+            Assert.Equal(1f, level);
+            Assert.True(banquet.IsRunning);
+            Assert.False(travel.IsFindable());
+            Assert.True(banquet.IsSetup);
         }
     }
 }

@@ -300,7 +300,7 @@ public class UIComponentControllerInput : UIComponentComposite, fwp.localizator.
 
     public override string ToString()
     {
-        return "[" + averb.Input + " locked?" + IsLocked() + "]";
+        return "[" + averb?.Input + " locked?" + IsLocked() + "]";
     }
 
     [System.Serializable]
