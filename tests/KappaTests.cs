@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DalteLix.Host;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -71,8 +72,8 @@ namespace DalteLix.Tests
             var errors = new List<string>();
             Application.LogCallback keep = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text); };
             Application.logMessageReceived += keep;
-            DalteLix.Host.GameBoot.Start();
-            Assert.True(DalteLix.Host.GameBoot.RunUntilHomeMenu(3600) > 0, DalteLix.Host.GameBoot.Waiting());
+            GameBoot.Start();
+            Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
 
             bool done = false;
             new TicoutUnlockPower { featPower = GameplayFeaturePower.powerUmbrella }.Execute(() => done = true);
