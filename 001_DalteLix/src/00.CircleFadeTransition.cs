@@ -151,7 +151,7 @@ public class CircleFadeTransition : MonoBehaviour
         bool hasReveal = _reveal != null;
         if (areAllFading && hasReveal)
         {
-            StartCoroutine(execReveal());
+            coprocFade = StartCoroutine(execReveal());
         }
 
         return this;
@@ -172,7 +172,7 @@ public class CircleFadeTransition : MonoBehaviour
         bool hasTransform = _cover != null;
         if (areAllFading && hasTransform)
         {
-            StartCoroutine(execCover());
+            coprocFade = StartCoroutine(execCover());
         }
 
         return this;
