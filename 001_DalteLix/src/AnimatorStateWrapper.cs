@@ -37,15 +37,18 @@ public class AnimatorStateWrapper
 
     private async UniTaskVoid process(string stateTarget, Action onCompletion)
     {
+        var source = cts;
+        var ownToken = token;
         if( animator != null )
         {
             var state = animator.GetCurrentAnimatorStateInfo( 0 );
-            // Cancellation is suppressed rather than thrown, so after interrupt this loop keeps
-            // polling every frame until the state appears.
+            // Cancellation is suppressed rather than thrown, and after interrupt the process
+            // stops without running the callback.
             while( !state.IsName( stateTarget ) )
             {
                 state = animator.GetCurrentAnimatorStateInfo( 0 );
-                await UniTask.NextFrame( token ).SuppressCancellationThrow();
+                if( await UniTask.NextFrame( ownToken ).SuppressCancellationThrow() )
+                    return;
             }
 
             var running = true;
@@ -62,13 +65,15 @@ public class AnimatorStateWrapper
                 if( state.normalizedTime >= 1f )
                     running = false;
 
-                await UniTask.NextFrame( token ).SuppressCancellationThrow();
+                if( await UniTask.NextFrame( ownToken ).SuppressCancellationThrow() )
+                    return;
             }
         }
         // The callback also runs when the animator is null, without waiting.
         onCompletion?.Invoke();
         // Clearing the token source afterwards is what makes isAnimating return false.
-        interrupt();
+        if( cts == source )
+            interrupt();
     }
 
     public void clear()
