@@ -10,6 +10,7 @@ public class BenchEnviro : TiniesObject, ISelectableButton, ISelectableAbsorb, I
     /// </summary>
     public string[] enviros = new string[] {"simple", "complexe"};
     Scene curEnviro;
+    string pendingEnviro;
 
     const string prefix = "bench_enviro_";
     protected override void setupInternal() {
@@ -91,6 +92,7 @@ public class BenchEnviro : TiniesObject, ISelectableButton, ISelectableAbsorb, I
         // the old environment.
         FactoriesMgr.recycleEverything();
         Debug.Log("swap enviro : "+nm);
+        pendingEnviro = prefix+nm;
         if(nm.Length <= 0){
             unloadCurrent();
             return;
@@ -99,6 +101,11 @@ public class BenchEnviro : TiniesObject, ISelectableButton, ISelectableAbsorb, I
         // curEnviro is only set once loading finishes; a button press before then sees an invalid
         // scene and steps from index 0 again.
         SceneLoader.loadScene(prefix+nm,(s) => {
+            if(s.name != pendingEnviro) {
+                SceneManager.UnloadSceneAsync(s.handle);
+                return;
+            }
+            if(curEnviro != s.handle) unloadCurrent();
             curEnviro = s.handle;
             Debug.Log("loaded enviro : "+s.name, this);
         });
