@@ -171,12 +171,16 @@ public class BenchSpawner : TiniesObjectUpdate, ISelectableButton, ISelectableDp
     /// Only steps forward, so the lower wrap branch is reached only from a negative index.
     /// </summary>
     void swapFacto() {
-        // candidIndex is kept, so it must also be valid for the next factory's candidate list.
+        // candidIndex is kept when valid for the next factory's candidate list, else reset to 0.
         factoIndex ++;
         if(factoIndex >= signatures.signatures.Length) {
             factoIndex = 0;
         } else if(factoIndex < 0){
             factoIndex = signatures.signatures.Length - 1;
+        }
+
+        if(candidIndex >= signatures.signatures[factoIndex].candidates.Length) {
+            candidIndex = 0;
         }
 
         Debug.Log(factoIndex+"/"+signatures.signatures.Length);
