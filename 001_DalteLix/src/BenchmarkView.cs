@@ -322,7 +322,7 @@ public class AtlasElement {
         for (int i = 0; i < PARENT_TYPES.Length; i++)
         {
             // GetComponentInParent also checks the owner's own object.
-            var cmp = current.GetComponentInParent(PARENT_TYPES[i]);
+            var cmp = current.GetComponentInParent(PARENT_TYPES[i], true);
             if(cmp != null) {
                 return cmp;
             }

@@ -62,6 +62,8 @@ namespace UnityEngine
 
         public Component GetComponentInParent(Type t) => m_GameObject.GetComponentInParent(t, false);
 
+        public Component GetComponentInParent(Type t, bool includeInactive) => m_GameObject.GetComponentInParent(t, includeInactive);
+
         public T[] GetComponentsInParent<T>() => m_GameObject.GetComponentsInParent<T>(false);
 
         public T[] GetComponentsInParent<T>(bool includeInactive) => m_GameObject.GetComponentsInParent<T>(includeInactive);
