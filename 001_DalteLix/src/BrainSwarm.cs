@@ -80,9 +80,9 @@ public class BrainSwarm : BrainBase
     {
         Debug.Log($"fireflies.count{fireflies.Count}");
         
-        // Index is count minus one, so 3 fireflies read entry 2, radii 5 to 6; with no fireflies,
-        // or more than the table length, the index is out of range.
-        Vector2 radiusRange = swarmLightRadius[fireflies.Count - 1];
+        // Index is the count, so 3 fireflies read entry 3, radii 8 to 9; with more fireflies
+        // than the table has entries past the first, the index is out of range.
+        Vector2 radiusRange = swarmLightRadius[fireflies.Count];
         Debug.Log($"radiusRange{radiusRange}");
         swarmLight.pointLightInnerRadius = radiusRange.x;
         swarmLight.pointLightOuterRadius = radiusRange.y;
