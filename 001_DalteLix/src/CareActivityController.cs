@@ -159,7 +159,13 @@ public abstract class CareActivityController : OisterBase
         if (Cares.Count <= caresNumber)
         {
             while (activCaresIndex.Count < Cares.Count)
+            {
+                int prevCares = Cares.Count;
+                int prevActiv = activCaresIndex.Count;
                 MakeNewCareAvailable();
+                if (Cares.Count == prevCares && activCaresIndex.Count == prevActiv)
+                    break;
+            }
         }
         else
         {
@@ -167,7 +173,11 @@ public abstract class CareActivityController : OisterBase
             // the request and the loop then stops.
             while (activCaresIndex.Count < caresNumber && Cares.Count >= caresNumber)
             {
+                int prevCares = Cares.Count;
+                int prevActiv = activCaresIndex.Count;
                 MakeNewRandomCareAvailable();
+                if (Cares.Count == prevCares && activCaresIndex.Count == prevActiv)
+                    break;
             }
         }
 
@@ -196,12 +206,21 @@ public abstract class CareActivityController : OisterBase
     }
 
     /// <summary>
-    /// Retries by recursion until it hits an unlocked, inactive index; it stops once every
-    /// remaining care is already active.
+    /// Retries by recursion until it hits an unlocked, inactive index; it stops once no inactive
+    /// activable care remains.
     /// </summary>
     private void MakeNewRandomCareAvailable()
     {
         if (Cares.Count <= activCaresIndex.Count)
+            return;
+
+        bool anyCandidate = false;
+        for (int i = 0; i < Cares.Count; ++i)
+        {
+            if (!activCaresIndex.Contains(i) && (Cares[i] as VillageCareActivable) != null)
+                anyCandidate = true;
+        }
+        if (!anyCandidate)
             return;
 
         int rdIdx = Random.Range(0, Cares.Count);
@@ -225,7 +244,7 @@ public abstract class CareActivityController : OisterBase
 
     /// <summary>
     /// Side effect: a care that is not unlocked is removed from Cares. Indices stored earlier in
-    /// activCaresIndex then no longer line up with the list.
+    /// activCaresIndex above it are shifted down to stay in line with the list.
     /// </summary>
     private bool IsActivityUnlocked(int index)
     {
@@ -236,7 +255,14 @@ public abstract class CareActivityController : OisterBase
         var unlock = activable.IsUnlock();
 
         if(!unlock)
+        {
             Cares.RemoveAt(index);
+            for (int k = 0; k < activCaresIndex.Count; ++k)
+            {
+                if (activCaresIndex[k] > index)
+                    activCaresIndex[k]--;
+            }
+        }
         
         return unlock;
     }
