@@ -38,6 +38,7 @@ public class CareActivity_BanquetAftermath : CareActivityVillageEvent
         yield return new WaitForSeconds(availabilityDelay);
 
         base.MakeAvailable();
+        if (lockEvent) yield break;
         LaunchLogic();
     }
 

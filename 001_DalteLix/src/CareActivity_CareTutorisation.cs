@@ -54,6 +54,7 @@ public class CareActivity_CareTutorisation : CareActivityVillageEvent
         yield return new WaitForSeconds(availabilityDelay);
 
         base.MakeAvailable();
+        if (lockEvent) yield break;
 
         LaunchLogic();
     }

@@ -45,6 +45,7 @@ public class CareActivity_FishingContest : CareActivityVillageEvent
         yield return new WaitForSeconds(availabilityDelay);
 
         base.MakeAvailable();
+        if (lockEvent) yield break;
 
         LaunchLogic();
     }

@@ -73,6 +73,7 @@ public class CareActivity_HideAndSeek : CareActivityVillageEvent
         yield return new WaitForSeconds(availabilityDelay);
 
         base.MakeAvailable();
+        if (lockEvent) yield break;
         LaunchLogic();
     }
     public override void LaunchLogic()

@@ -48,6 +48,7 @@ public class CareActivity_Landslide : CareActivityVillageEvent
         yield return new WaitForSeconds(availabilityDelay);
 
         base.MakeAvailable();
+        if (lockEvent) yield break;
         LaunchLogic();
     }
 

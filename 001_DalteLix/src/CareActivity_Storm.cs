@@ -42,6 +42,7 @@ public class CareActivity_Storm : CareActivityVillageEvent
         freezeManager.SetupVillageActivities();
         yield return new WaitForSeconds(availabilityDelay);
         base.MakeAvailable();
+        if (lockEvent) yield break;
         LaunchLogic();
     }
 

@@ -37,6 +37,7 @@ public class CareActivity_Waldo : CareActivityVillageEvent
         freezeManager.SetupVillageActivities();
         yield return new WaitForSeconds(availabilityDelay);
         base.MakeAvailable();
+        if (lockEvent) yield break;
 
         LaunchLogic();
     }
