@@ -28,11 +28,12 @@ public class CollisionGridGeneric : MonoBehaviour
     private int i, j;
     private bool baking = false;
     private bool finishedBaking = false;
+    private bool testerPlaced = false;
 
     private void FixedUpdate()
     {
-        // The bake checks one cell per physics step, so an N by N grid takes at least N*N steps;
-        // for example N=10 needs about 110 steps counting the row wraps.
+        // The bake checks one cell per two physics steps, so an N by N grid takes at least 2*N*N steps;
+        // for example N=10 needs about 210 steps counting the row wraps.
         if (!baking) return;
 
         // A finished row uses one step of its own just to advance i, so no cell is tested on that
@@ -52,9 +53,15 @@ public class CollisionGridGeneric : MonoBehaviour
         else
         {
 
-            // The tester is moved and then read on the same step, so the value read comes from the
-            // trigger events of earlier steps, not from the new position.
-            currentTester.transform.position = getGridSegmentCenter(i, j);
+            // The tester is moved on one step and read on the next, so the value read comes from the
+            // trigger events of the new position.
+            if (!testerPlaced)
+            {
+                currentTester.transform.position = getGridSegmentCenter(i, j);
+                testerPlaced = true;
+                return;
+            }
+            testerPlaced = false;
             segmentArray[i, j].isColliding = currentTester.isColliding;
             if (segmentArray[i, j].isColliding)
             {
