@@ -395,9 +395,8 @@ public class ConstructionNavGraph
             ConstructionNavNode linkStartNode = nodeLookupTable[link.startNodeID];
             foreach (int neighboursID in link.neighboursIDS)
             {
-                // AddLink writes both directions, so a link saved in both nodes' entries is
-                // duplicated on load.
-                AddLink(linkStartNode, nodeLookupTable[neighboursID]);
+                // Each saved entry holds one direction only, so links are rebuilt one way per entry.
+                AddOneWayLink(linkStartNode, nodeLookupTable[neighboursID]);
             }
         }
     }
@@ -452,11 +451,10 @@ public class ConstructionNavGraph
     {
         nodes.Remove(node);
         nodeLookupTable.Remove(node.ID);
-        // Removes this node from each neighbour's list first; a one-way link pointing in from a
-        // node not listed here is left dangling.
-        foreach (ConstructionNavNode linkNode in links[node.ID])
+        // Removes this node from every node's list, including one-way links pointing in.
+        foreach (List<ConstructionNavNode> linkList in links.Values)
         {
-            links[linkNode.ID].Remove(node);
+            linkList.Remove(node);
         }
         links.Remove(node.ID);
     }
@@ -625,9 +623,8 @@ public class ConstructionNavGraph
             path.Reverse();
             return path; // found path, success !
         }
-        // On failure the explored list is returned instead of an empty path, and it is the shared
-        // buffer reused by later searches.
-        return exploredNodes;// path not found
+        // On failure an empty path is returned.
+        return path;// path not found
     }
 
     public List<ConstructionNavNode> FindPathToPosition(Vector2 startPos, Vector2 targetPos)
