@@ -79,7 +79,7 @@ public class ConstructionPresets : TiniesVillageObject
             return null;
         }
 
-        var ni = 0;     // next index is zero if current is null.
+        var ni = -1;    // starts before the first slot if current is null.
         if (current != null)
         {
             // If current is not in the list IndexOf gives -1, so the walk starts as if before the
