@@ -39,8 +39,8 @@ namespace DalteLix.Tico {
                     }
                 });
             }
-            // In bypass mode onDone fires at once and child completions are ignored.
-            if(bypassChildren)
+            // In bypass mode, or with no children, onDone fires at once and child completions are ignored.
+            if(bypassChildren || ticouts.Count == 0)
             {
                 onDone?.Invoke();
             }
