@@ -41,8 +41,6 @@ namespace DalteLix.UI
 
         public override void SetLayoutHorizontal()
         {
-            base.SetLayoutHorizontal();
-
             // Positions are computed only in the horizontal pass. SetLayoutVertical reuses them,
             // relying on the layout system running horizontal before vertical.
             ComputePositions();
