@@ -49,7 +49,13 @@ namespace DalteLix.UIComponent {
             if(child == null || !Children.Contains(child)) {
                 return;
             }
+            int removedIdx = Children.IndexOf(child);
             Children.Remove(child);
+            if(removedIdx < selectedIdx) {
+                selectedIdx--;
+            } else if(removedIdx == selectedIdx) {
+                selectedIdx = -1;
+            }
         }
 
         public int ChildCount() => Children.Count;
