@@ -235,7 +235,7 @@ namespace DalteLix.UIComponent
                 // with visibleSlots 3 and 6 items, i = 0..3 give 0, π/2, about 2.10 and about
                 // 2.62.
                 var position = i <= visibleSlots / 2 ?
-                    Mathf.Lerp(0f, Mathf.PI / 2f, (float)i / (float)(visibleSlots / 2)) :
+                    Mathf.Lerp(0f, Mathf.PI / 2f, (float)i / (float)Mathf.Max(1, visibleSlots / 2)) :
                     Mathf.Lerp(Mathf.PI / 2f + 0.01f, Mathf.PI, (float)(i - visibleSlots / 2) / (float)(items.Count / 2));
 
                 GetNext(centered, i).SetRelativePosition(position);
