@@ -52,11 +52,15 @@ namespace DalteLix.UIComponent
         public void SetRelativePosition(float angle)
         {
             // The parameter hides the field; only targetAngle is written. C# % keeps the sign, so
-            // results fall in (-2π, π]. Example: 4 becomes about -2.28.
+            // both ends are wrapped and results fall in (-π, π]. Example: 4 becomes about -2.28.
             angle = angle % (Mathf.PI * 2);
             if (angle > Mathf.PI)
             {
                 angle = angle - (Mathf.PI * 2);
+            }
+            else if (angle <= -Mathf.PI)
+            {
+                angle = angle + (Mathf.PI * 2);
             }
 
             targetAngle = angle;
