@@ -140,9 +140,11 @@ namespace DalteLix.UIComponent
             // The last row may be shorter, so horizontal wrapping uses its own width there.
             float rowCount = OnLastRow() ? lastRowCellsCount : columns;
             x = (int)Mathf.Repeat(x + offset, rowCount);
+            if (offset >= rowCount)
+                return;
 
-            // Non-interactable cells are skipped by retrying with a larger offset. If no cell in
-            // the row is interactable, this recurses without end.
+            // Non-interactable cells are skipped by retrying with a larger offset. If no other cell
+            // in the row is interactable, the selection stays where it is.
             if (ChildIsInteractable(ConvertCoordsToIndex((x, y))))
                 UpdateSelection((x, y));
             else
@@ -157,6 +159,8 @@ namespace DalteLix.UIComponent
             var (x, y) = GetSelectedCoords();
             float rowCount = OnLastRow() ? lastRowCellsCount : columns;
             x = (int)Mathf.Repeat(x - offset, rowCount);
+            if (offset >= rowCount)
+                return;
 
             if (ChildIsInteractable(ConvertCoordsToIndex((x, y))))
                 UpdateSelection((x, y));
@@ -171,6 +175,8 @@ namespace DalteLix.UIComponent
 
             var (x, y) = GetSelectedCoords();
             y = (int)Mathf.Repeat(y - offset, rows);
+            if (offset >= rows)
+                return;
 
             // Moving vertically into a short last row past its end snaps to that row's last cell.
             if (ConvertCoordsToIndex((x, y)) > cellsCount - 1)
@@ -189,11 +195,13 @@ namespace DalteLix.UIComponent
 
             var (x, y) = GetSelectedCoords();
             y = (int)Mathf.Repeat(y + offset, rows);
+            if (offset >= rows)
+                return;
 
             if (ConvertCoordsToIndex((x, y)) > cellsCount - 1)
                 x = lastRowCellsCount - 1;
 
-            // Skips non-interactable cells downward; this also recurses without end when none is
+            // Skips non-interactable cells downward; the selection stays where it is when none is
             // reachable.
             if (ChildIsInteractable(ConvertCoordsToIndex((x, y))))
                 UpdateSelection((x, y));
