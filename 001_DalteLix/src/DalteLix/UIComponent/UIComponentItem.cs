@@ -49,13 +49,13 @@ namespace DalteLix.UIComponent
 
         public void SetContent(UIComponentItem other)
         {
-            // Passes the GameObject name, not the stored display name.
-            SetContent(other.id, other.name, other.description, other.icon);
+            // Passes the stored display name, not the GameObject name.
+            SetContent(other.id, other.displayName, other.description, other.icon);
         }
 
         public void SetContentDesc(UIComponentItem other)
         {
-            SetContent(other.id, other.name, other.description, null);
+            SetContent(other.id, other.displayName, other.description, null);
         }
         public void SetContentName(UIComponentItem other)
         {
