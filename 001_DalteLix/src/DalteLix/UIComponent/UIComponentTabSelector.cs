@@ -44,6 +44,7 @@ namespace DalteLix.UIComponent
         private List<string> names = new List<string>();
         private List<UIComponentTab> tabs = new List<UIComponentTab>();
         private List<UIComponent> feedbacks = new List<UIComponent>();
+        private List<UIComponent> feedbacksBack = new List<UIComponent>();
 
         /// <summary>
         /// True as soon as one tab exists, despite the name.
@@ -129,6 +130,10 @@ namespace DalteLix.UIComponent
                 Destroy(feedbacks[i].gameObject);
             }
 
+            foreach (var b in feedbacksBack)
+                Destroy(b.gameObject);
+            feedbacksBack.Clear();
+
             names.Clear();
             tabs.Clear();
             feedbacks.Clear();
@@ -146,6 +151,10 @@ namespace DalteLix.UIComponent
                 tabRecycler.Recycle(tabs[i]);
                 feedbackRecycler.Recycle(feedbacks[i]);
             }
+
+            foreach (var b in feedbacksBack)
+                Destroy(b.gameObject);
+            feedbacksBack.Clear();
 
             names.Clear();
             tabs.Clear();
@@ -202,6 +211,7 @@ namespace DalteLix.UIComponent
                             AssignIconAndColorToTabFeedback(bg, kvp.Key);
                             bg.AppearInstantly();
                         }
+                        feedbacksBack.Add(uFeedback);
                     }
                 }
 
@@ -304,10 +314,9 @@ namespace DalteLix.UIComponent
             foreach (var f in feedbacks)
                 f.Appear(token).Forget();
 
-            if (tabName != null)
-                await UniTask.WhenAll(
-                    currentIdx < tabs.Count ? tabs[currentIdx].Appear(token) : UniTask.CompletedTask,
-                    tabName.Appear(token));
+            await UniTask.WhenAll(
+                currentIdx < tabs.Count ? tabs[currentIdx].Appear(token) : UniTask.CompletedTask,
+                tabName != null ? tabName.Appear(token) : UniTask.CompletedTask);
         }
 
         public override void DisappearInstantly()
@@ -330,7 +339,7 @@ namespace DalteLix.UIComponent
 
             await UniTask.WhenAll(
                 currentIdx < tabs.Count ? tabs[currentIdx].Disappear(token) : UniTask.CompletedTask,
-                tabName.Disappear());
+                tabName != null ? tabName.Disappear() : UniTask.CompletedTask);
 
             await base.Disappear(token);
         }
@@ -456,9 +465,11 @@ namespace DalteLix.UIComponent
             cts?.Cancel();
             cts = new CancellationTokenSource();
 
-            await tabName.Disappear(cts.Token);
+            if (tabName != null)
+                await tabName.Disappear(cts.Token);
             setTabName(names[currentIdx]);
-            tabName.Appear(cts.Token).Forget();
+            if (tabName != null)
+                tabName.Appear(cts.Token).Forget();
 
             // The counter updates only after the name fade-out finishes, and not at all if
             // cancelled.
