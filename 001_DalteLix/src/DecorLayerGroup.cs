@@ -55,6 +55,7 @@ public class DecorLayerGroup : TiniesObject
     {
         foreach (var r in renderers)
         {
+            if (r == null) continue;
             var child = complexLayer ? r.transform.parent : r.transform;
             if (child == null) continue;
             // Children are left at zero scale so the next ShowGroup bounces up from nothing.
@@ -107,6 +108,7 @@ public class DecorLayerGroup : TiniesObject
         for (int i = 0; i < renderers.Count; i++)
         {
             var r = renderers[i];
+            if (r == null) continue;
             Transform child = complexLayer ? r.transform.parent : r.transform;
 
             if (child != null)
