@@ -114,7 +114,7 @@ public class DragHandler {
         if (additionalVelocity == 0) return;
 
         var currentImpulsionVelocity = ComputeImpulsionVelocity();
-        if (Mathf.Sign(additionalVelocity) == Mathf.Abs(currentImpulsionVelocity)) return;
+        if (Mathf.Sign(additionalVelocity) == Mathf.Sign(currentImpulsionVelocity)) return;
 
         // On a zero injection, impulses are dropped when the eased velocity still outweighs them
         // in the same sign as itself.
