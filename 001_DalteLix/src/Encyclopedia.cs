@@ -86,8 +86,8 @@ public class Encyclopedia : TiniesQuarks, iSaveBlob, iSaveSignature
         SaveViewEvents.PostGlobals.onUnlockedIdentity(id);
 
         TiniesAchievements.Instance?.checkAll();
-        // Assumes an active save; with none this dereferences null.
-        SaveMgr.SaveActive.setDirty("encyclo.add:" + id);
+        // Only flags the save as dirty when one is active.
+        if (SaveMgr.HasSave) SaveMgr.SaveActive.setDirty("encyclo.add:" + id);
 
         return true;
     }
@@ -114,7 +114,7 @@ public class Encyclopedia : TiniesQuarks, iSaveBlob, iSaveSignature
 
         if (pages.Remove(item))
         {
-            SaveMgr.SaveActive.setDirty("encyclo.remove");
+            if (SaveMgr.HasSave) SaveMgr.SaveActive.setDirty("encyclo.remove");
             return true;
         }
 
@@ -298,7 +298,7 @@ public class Encyclopedia : TiniesQuarks, iSaveBlob, iSaveSignature
         {
             if (!Instance.Contains(datum.identity)) // if encyclo does not already knows that
             {
-                var sign = Instance.GetSignatureBySub(datum.identity.sub);
+                var sign = GuardianData.getSignatureByIdentity(datum.identity);
                 if (sign == null)
                 {
                     Debug.LogWarning("no sign for " + datum.identity);
