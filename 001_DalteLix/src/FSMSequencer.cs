@@ -287,8 +287,8 @@ public class FsmSequencer : TiniesMiomeObject, iTiniesSavable
     {
         // The step is saved before it is launched, so a reload resumes at this step.
         feedStep(suid); //flow from make function but of course not provided from save
-        if (!_fsmReady)
-            EventLinkedFsmIsReady(false);
+        if (!_fsmReady && EventLinkedFsmIsReady(false))
+            return;
         launchStep(suid);
     }
 
