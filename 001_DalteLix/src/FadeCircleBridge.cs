@@ -129,6 +129,7 @@ public class FadeCircleBridge : MonoBehaviour
 
     public void followWorldPosition(Vector3 positionWorld)
     {
+        followTarget = null;
         wldPosition = positionWorld;
         updateShaderPosition();
 
