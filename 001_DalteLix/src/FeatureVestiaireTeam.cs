@@ -95,7 +95,7 @@ public class FeatureVestiaireTeam
         // each time.
         foreach (string job in jobs)
         {
-            if (!has(job))
+            if (this.team.tiniesUids == null || !has(job))
             {
                 jobsList.Add(job);
             }
