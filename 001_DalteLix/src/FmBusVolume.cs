@@ -37,6 +37,7 @@ public class FmBusVolume : MonoBehaviour
         while( masterBus.isValid() == false )
         {
             yield return null;
+            masterBus = FMODUnity.RuntimeManager.GetBus( masterBusString );
         }
 
         // Writing 1 first makes the comparison below skip the setter when the saved value is
