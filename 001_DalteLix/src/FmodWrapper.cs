@@ -98,9 +98,7 @@ public class FmodWrapper {
     if (musicEmitter == null) {
       musicEmitter = Wrapper.getGlobalEmitter("music-global-event");
       if (musicEmitter != null) {
-        if (musicParamCircus == null) {
-          musicParamCircus = new FmodTrackerEmitterParameter(musicEmitter, "circus");
-        }
+        musicParamCircus = new FmodTrackerEmitterParameter(musicEmitter, "circus");
       }
     }
   }
