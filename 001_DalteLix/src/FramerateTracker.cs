@@ -344,9 +344,9 @@ public class FramerateTracker : MonoBehaviour{
 
         StringBuilder sb = new StringBuilder();
         sb.Append("{\n");
-        sb.Append($"  \"pathStepDistance\": {pathStepDistance},\n");
-        sb.Append($"  \"originX\": {z.origin.x:F2}, \"originY\": {z.origin.y:F2},\n");
-        sb.Append($"  \"avgFps\": {z.total.avg:F2}, \"samples\": {z.total.count},\n");
+        sb.Append(FormattableString.Invariant($"  \"pathStepDistance\": {pathStepDistance},\n"));
+        sb.Append(FormattableString.Invariant($"  \"originX\": {z.origin.x:F2}, \"originY\": {z.origin.y:F2},\n"));
+        sb.Append(FormattableString.Invariant($"  \"avgFps\": {z.total.avg:F2}, \"samples\": {z.total.count},\n"));
         sb.Append("  \"cells\": [\n");
 
         int i = 0;
@@ -355,7 +355,7 @@ public class FramerateTracker : MonoBehaviour{
             // the centre is 7.
             float x = z.origin.x + (kvp.Key.x + 0.5f) * pathStepDistance;
             float y = z.origin.y + (kvp.Key.y + 0.5f) * pathStepDistance;
-            sb.Append($"    {{\"cx\":{kvp.Key.x},\"cy\":{kvp.Key.y},\"x\":{x:F2},\"y\":{y:F2},\"avgFps\":{kvp.Value.avg:F2},\"samples\":{kvp.Value.count}}}");
+            sb.Append(FormattableString.Invariant($"    {{\"cx\":{kvp.Key.x},\"cy\":{kvp.Key.y},\"x\":{x:F2},\"y\":{y:F2},\"avgFps\":{kvp.Value.avg:F2},\"samples\":{kvp.Value.count}}}"));
             // Adds a comma after every element but the last, to keep the hand-built JSON valid.
             if (++i < z.subzones.Count) sb.Append(',');
             sb.Append('\n');
@@ -370,7 +370,7 @@ public class FramerateTracker : MonoBehaviour{
     public void ExportZones(){
         StringBuilder sb = new StringBuilder();
         sb.Append("{\n");
-        sb.Append($"  \"subzoneCellSize\": {subzoneCellSize},\n");
+        sb.Append(FormattableString.Invariant($"  \"subzoneCellSize\": {subzoneCellSize},\n"));
         sb.Append("  \"zones\": [\n");
 
         // Non-path zones are counted first, so the separator logic knows which zone comes last.
@@ -385,13 +385,13 @@ public class FramerateTracker : MonoBehaviour{
             string name = ((IFramerateCrawler)kvp.Key).ZoneName;
 
             sb.Append($"    {{\"name\":\"{Escape(name)}\",");
-            sb.Append($"\"originX\":{z.origin.x:F2},\"originZ\":{z.origin.z:F2},");
-            sb.Append($"\"avgFps\":{z.total.avg:F2},\"samples\":{z.total.count},");
+            sb.Append(FormattableString.Invariant($"\"originX\":{z.origin.x:F2},\"originZ\":{z.origin.z:F2},"));
+            sb.Append(FormattableString.Invariant($"\"avgFps\":{z.total.avg:F2},\"samples\":{z.total.count},"));
             sb.Append("\"subzones\":[");
 
             int subIdx = 0;
             foreach (var sub in z.subzones){
-                sb.Append($"{{\"cx\":{sub.Key.x},\"cz\":{sub.Key.y},\"avgFps\":{sub.Value.avg:F2},\"samples\":{sub.Value.count}}}");
+                sb.Append(FormattableString.Invariant($"{{\"cx\":{sub.Key.x},\"cz\":{sub.Key.y},\"avgFps\":{sub.Value.avg:F2},\"samples\":{sub.Value.count}}}"));
                 if (++subIdx < z.subzones.Count) sb.Append(',');
             }
 
