@@ -31,11 +31,13 @@ public class FsmPhyla
         }
     }
 
+	[Serializable]
 	public class FsmPhylaBubble
 	{
 		public PhylaBubble Value;
 	}
 
+	[Serializable]
 	public class FsmPhylaParticle
 	{
 		public PhylaParticle Value;
