@@ -13,6 +13,7 @@ using UnityEngine;
 public abstract class FsmStateTicoutAction : TiniesFsmMaker
 {
     private Ticout ticout;
+    private int entryCount;
 
     public FsmFloat delay = 0;
     public FsmFloat timeout = 0;
@@ -31,6 +32,7 @@ public abstract class FsmStateTicoutAction : TiniesFsmMaker
 
     async UniTaskVoid OnEnterDelayed(float delay)
     {
+        int entry = ++this.entryCount;
         if (delay > 0)
         {
             // Destroying the owner cancels the delay, so nothing runs afterwards.
@@ -60,11 +62,14 @@ public abstract class FsmStateTicoutAction : TiniesFsmMaker
             /// handling timeout
             if (this.timeout.Value > 0)
             {
-                // The timeout is cast to int before it is multiplied, so 1.5 s becomes 1000 ms.
-                await UniTask.Delay((int)this.timeout.Value * 1000);
-                Debug.LogWarning(this.GetType() + " <color=red>IMPLEM ISSUE</color> : TIMEOUT");
-                // Called whether or not the ticout has already finished, so Finish may run twice.
-                OnTicoutDone();
+                // The timeout is converted to milliseconds before it is cast to int.
+                await UniTask.Delay((int)(this.timeout.Value * 1000));
+                // Only called if this entry of the state has not finished yet.
+                if (entry == this.entryCount && !this.Finished)
+                {
+                    Debug.LogWarning(this.GetType() + " <color=red>IMPLEM ISSUE</color> : TIMEOUT");
+                    OnTicoutDone();
+                }
             }
         }
     }
