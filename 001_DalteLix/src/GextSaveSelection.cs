@@ -10,6 +10,7 @@ public class GextSaveSelection : AlbeVoetupExtensionAsync
 {
     string[] saves;
     string selection;
+    bool waiting;
 
     public async override UniTask execAsync()
     {
@@ -18,9 +19,11 @@ public class GextSaveSelection : AlbeVoetupExtensionAsync
         // Waits only when there is more than one save file. With zero or one it returns at once.
         if (saves.Length > 1)
         {
-            // This blocks setup until selection is non-empty. Nothing shown sets selection, so the
-            // wait cannot end from here.
+            // This blocks setup until selection is non-empty. OnGUI sets selection when a save
+            // button is pressed.
+            waiting = true;
             await UniTask.WaitUntil(()=>!string.IsNullOrEmpty(selection));
+            waiting = false;
             log("save.selection = " + selection);
             solveSelected();
         }
@@ -37,9 +40,13 @@ public class GextSaveSelection : AlbeVoetupExtensionAsync
 
     void OnGUI()
     {
+        // The save buttons are drawn only while setup waits for a pick.
+        if (!waiting) return;
         saves = SaveMgr.getSaveFiles();
         foreach (var item in saves)
         {
+            if (Button(item))
+                selection = item;
         }
     }
 }

@@ -61,6 +61,10 @@ namespace UnityEngine
 
     public static class GUILayout
     {
+        public static bool Button(string text)
+        {
+            return GUI.Button(default, text);
+        }
     }
 
     public class GUIStyle
