@@ -9,6 +9,7 @@ public class GroupOrderGoTos : FsmStateAction {
     public Transform[] positions;
     
     private int atDestinationCount;
+    private int expectedArrivals;
 
     public override void OnEnter() {
         base.OnEnter();
@@ -23,6 +24,12 @@ public class GroupOrderGoTos : FsmStateAction {
         var circusMembers = (selection as BrainCritterTiny).GetConcreteCapacityOfType<KappaCircusProxy>().GetMembers();
         
         Debug.Log( $"x{positions.Length} goto available for x{circusMembers.Count} circus members");
+
+        expectedArrivals = Mathf.Min(positions.Length, circusMembers.Count);
+        if (expectedArrivals == 0) {
+            Finish();
+            return;
+        }
 
         for (int i = 0; i < circusMembers.Count; i++)
         {
@@ -39,12 +46,11 @@ public class GroupOrderGoTos : FsmStateAction {
     
 
     /// <summary>
-    /// Finish needs as many arrivals as positions. With more positions than members the count never
-    /// reaches it and the state stays.
+    /// Finish needs as many arrivals as orders given, the smaller of positions and members.
     /// </summary>
     private void OnTinyReachedDestination() {
         atDestinationCount++;
-        if (atDestinationCount >= positions.Length) {
+        if (atDestinationCount >= expectedArrivals) {
             Finish();
         }
     }
