@@ -9,13 +9,13 @@ public abstract class KappaBase : TiniesAtom
 {
     private Logger _logger;
     /// <summary>
-    /// When brain is null this still reads brain.Verbosity if the base reports verbose.
+    /// Reads brain.Verbosity once brain is set; before that the base decides.
     /// </summary>
     protected override bool isVerbose()
     {
-        if(base.isVerbose() || brain != null)
+        if(brain != null)
             return brain.Verbosity;
-        return false;
+        return base.isVerbose();
     }
 
     protected Logger logger
