@@ -174,9 +174,11 @@ public class KappaCircusProxy : KappaProxy, ISelectable, iTiniesFacebook
     public void Disband()
     {
         // Walks backwards because each ResetCircus removes that member from the list.
-        for (int i = circus.members.Count - 1; i >= 0; i--)
+        var group = circus;
+        for (int i = group.members.Count - 1; i >= 0; i--)
         {
-            circus.members[i].circusProxy.ResetCircus();
+            if (i >= group.members.Count) continue;
+            group.members[i].circusProxy.ResetCircus();
         }
     }
 
