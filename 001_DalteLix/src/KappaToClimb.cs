@@ -154,6 +154,9 @@ public class KappaToClimb : KappaToFind
     public override void updateFixedKappa(float fdt)
     {
         base.updateFixedKappa(fdt);
+        if (!HasGrabbedLadder()) {
+            return ;
+        }
         // Recentres on the ladder each fixed step once the offset reaches 0.2 units.
         if (!AlignedWithLadder()) {
             brainTransform.SetXPosition(grabbedLadder.positionX, 10f);
