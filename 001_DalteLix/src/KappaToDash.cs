@@ -100,7 +100,7 @@ public class KappaToDash : KappaAction
     {
         // lastFramePosition is only set after the wind-up, so the orientation step can start from
         // a stale value.
-        if (AtDestination() && dashing) {
+        if (dashing && AtDestination()) {
             dashing = false;
             OnDashStop();
             atDestination?.Invoke();
