@@ -51,15 +51,17 @@ public abstract class KappaToFind : KappaAction, ISelectable {
     /// status on exit and the new one on entry.
     /// </summary>
     void ISelectable.onSelected() {
-        Unfind(findable);
+        bool active = !isFreezed();
+        if (active) Unfind(findable);
         selected = true;
-        Find(findable);
+        if (active) Find(findable);
     }
 
     void ISelectable.onUnselected() {
-        Unfind(findable);
+        bool active = !isFreezed();
+        if (active) Unfind(findable);
         selected = false;
-        Find(findable);
+        if (active) Find(findable);
     }
 
     bool ISelectable.IsSelectable() {
