@@ -88,6 +88,7 @@ public class KappaToNavigateFreely : KappaAction, ISelectable, iTiniesFacebook, 
 
         brainTransform.SetRotationRelativePivot(Vector2.zero);
         brainTransform.SetRotation(0.0f, true);
+        autoRotate = false;
     }
 
     public void MoveInDirection(Vector2 direction, float speed)
