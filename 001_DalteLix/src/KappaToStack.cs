@@ -147,6 +147,10 @@ public class KappaToStack : KappaAction
 
     void SetSortingOrder(int value) {
         Appearance.SetSortingOrder(value);
+        if (Stacked())
+        {
+            entityUnder.kappaToStack.SetSortingOrder(value + 1);
+        }
     }
 
     void ConfigAppearanceLevel() {
