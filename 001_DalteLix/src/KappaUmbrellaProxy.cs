@@ -125,6 +125,7 @@ public class KappaUmbrellaProxy : KappaProxy, IShutterBlocker {
 
     public override void updateKappa(float dt) {
         base.updateKappa(dt);
+        HandleUmbrellaRotation(dt);
         HandleUmbrellaSound();
     }
 
