@@ -21,6 +21,8 @@ public class LanternCountUI : TiniesObject
     /// </summary>
     bool lanternReady = false;
 
+    Coroutine lanternReadyRoutine;
+
     #region LanternReady
 
     public void OnLanternLaunched(float delay = 0)
@@ -31,6 +33,12 @@ public class LanternCountUI : TiniesObject
     IEnumerator OnLanternLaunched_Routine(float delay = 0)
     {
         yield return new WaitForSeconds(delay);
+
+        if (lanternReadyRoutine != null)
+        {
+            StopCoroutine(lanternReadyRoutine);
+            lanternReadyRoutine = null;
+        }
 
         // Hides the ready badge first and waits 1 s before hiding the panel.
         if (lanternReady)
@@ -81,7 +89,7 @@ public class LanternCountUI : TiniesObject
         }
         else
         {
-            StartCoroutine(ShowAndRewindLanternReadyUI(delay, duration));
+            lanternReadyRoutine = StartCoroutine(ShowAndRewindLanternReadyUI(delay, duration));
         }
     }
 
