@@ -31,6 +31,7 @@ public class MakerWaitTinyInTeam : MakerWait
         bool selection = true;
         foreach (var signatureTiny in tinies)
         {
+            if (signatureTiny == null) continue;
             BrainBase instance = signatureTiny.Get();
             if (instance == null)
             {
@@ -63,7 +64,7 @@ public class MakerWaitTinyInTeam : MakerWait
             if (signatureTiny == null)
             {
                 Debug.LogError("sanity?\tnull entry in tinies[]", this.Fsm.GameObject);
-                // Null entries are skipped here, but the check in hasLanravex does not skip them.
+                // Null entries are skipped here, as in hasLanravex.
                 continue;
             }
             if (signatureTiny.Get() == null)
