@@ -29,7 +29,7 @@ public class MastaOnTransitToRopeInput : MachinaState
 		// of the arc.
 		if (collisionInfo.IsFalling())
 		{
-			if (kappaToHook.GetToWork())
+			if (kappaToHook != null && kappaToHook.GetToWork())
 			{
 				SetControllerState<MastaOnRopeInput>();
 			}
