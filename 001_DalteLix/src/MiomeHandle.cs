@@ -133,6 +133,7 @@ public class MiomeHandle : StreamHandle
                 for (int i = 0; i < objects.Count; i++)
                 {
                     TiniesMiomeObject item = objects[i];
+                    if (item == null) continue;
                     bool keep = true;
                     if (item.isCrawling()) {
                         keep = false;
