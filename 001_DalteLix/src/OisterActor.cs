@@ -52,6 +52,8 @@ public abstract class OisterActor<T> : OisterBase, ITriggerReactor, ITriggerArea
         SetBboxUsable(false);
         if (hasChecker())
             fetchChecker().unlisten(this, typeof(T));
+        for (var i = targets.Count - 1; i >= 0; i--)
+            Forget(targets[i]);
     }
 
     public BoundingBox getBbox()
