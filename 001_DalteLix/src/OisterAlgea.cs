@@ -78,7 +78,8 @@ public class OisterAlgea : OisterActor<BrainBase>
 
 	void Expulse(BrainBase brain)
 	{
-		var isOnTheRight = brainInfos[brain];
+		if (!brainInfos.TryGetValue(brain, out var isOnTheRight))
+			isOnTheRight = Bbox.center.x - brain.position.x > 0;
 
 		var direction = isOnTheRight ? Vector2.left : Vector2.right;
 		brain.GetConcreteCapacityOfType<KappaRigidbody2DProxy>().AddImpulse(direction * expulsionStrength);
