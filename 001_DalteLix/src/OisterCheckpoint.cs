@@ -93,8 +93,8 @@ public class OisterCheckpoint : OisterTouchable, IRespawnPoint, iStreamCrawler, 
     {
         base.setupDelayed();
 
-        // Activator is used without a null check here, unlike in execDelayedSetup.
-        var activate = activator.isOnceCrossed();
+        // Without an activator the checkpoint starts inactive, as in execDelayedSetup the activator is optional.
+        var activate = activator != null && activator.isOnceCrossed();
         Appearance.SetBool(BOOL_ACTIVE, activate);
 
         if (activate)
