@@ -160,6 +160,7 @@ public class OisterDarkArea : OisterSelectionActor,iReactorAreaZoposTracker ,iRe
 		
 
 		KappaCircusProxy circusesTini = crosser.GetCapacityOfType<KappaCircusProxy>();
+		brainLucolier = null;
 	
 
 		foreach (var member in circusesTini.GetMembers())
@@ -168,8 +169,8 @@ public class OisterDarkArea : OisterSelectionActor,iReactorAreaZoposTracker ,iRe
 
 			if (brain.GetCapacityOfType<KappaToUseDynamo>() != null)
 			{
-				// The first member with a dynamo capacity is used; brainLucolier is kept from
-				// earlier crossings if none is found now.
+				// The first member with a dynamo capacity is used; brainLucolier stays null
+				// if none is found now.
 				brainLucolier = brain;
 
 
