@@ -62,6 +62,11 @@ public class OisterDepositArea : OisterTouchable, iTiniesSavable, iTiniesFaceboo
     {
         base.reactDematerialize();
 
+        if (portable == null)
+        {
+            return;
+        }
+
         // arbitrary unwatch when dispatched
         KappaEventDispatcher eventor = portable.GetConcreteCapacityOfType<KappaEventDispatcher>();
         eventor.eventDispatched -= OnEventDispatchedFromPortable;
