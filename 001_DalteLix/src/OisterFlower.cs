@@ -164,7 +164,7 @@ public class OisterFlower : OisterBuildable, iTiniesSavable
 
     public void setPruned () {
         // pruning should be done after ungrows are taken
-        if (save.leavesState <= 0) return;
+        if (save.leavesState < 0) return;
 
         save.resetLeaves();
         refreshVisual();
