@@ -111,7 +111,7 @@ public class OisterGarland : OisterOrnament, iTiniesSavable
         sshapeController.spline.Clear();
         for (int i = 0; i < numberOfPoints; i++)
         {
-            sshapeController.spline.InsertPointAt(0, Vector2.zero);
+            sshapeController.spline.InsertPointAt(i, new Vector3(i, 0f, 0f));
         }
         Vector2 startPoint = transform.position;
         for (int i = 0; i < numberOfPoints; i++)
