@@ -92,6 +92,12 @@ public class OisterGrowSlot : OisterTouchable, ISelectableAbsorb
         }
 
         refreshVisual();
+
+        if (!hasLandlord)
+        {
+            sprPlant.sprite = null;
+            harvestableVFX.Stop();
+        }
     }
 
     protected override InteractableInput SolveInteractableInput()
