@@ -31,13 +31,13 @@ public class OisterMinigameLauncher : OisterTouchable, iTiniesSavable, iTiniesFa
     {
         base.reactMaterialize();
 
-        // Won minigames stay unselectable on reload.
+        // Won non-replayable minigames stay unselectable on reload.
         SetFindable(MinigameMustBeAvailable());
     }
 
     protected virtual bool MinigameMustBeAvailable()
     {
-        if (this.IsWon)
+        if (this.IsWon && replayable == false)
         {
             return false;
         }
