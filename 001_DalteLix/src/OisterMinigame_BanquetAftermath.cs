@@ -104,6 +104,7 @@ public class OisterMinigame_BanquetAftermath : OisterMinigameVillageEvent
             wakeUpActivity.MakeAvailable();
             // Each activity is subscribed once per setup and unsubscribed in OnWakeUpTiny, so a
             // tiny completing twice counts only once.
+            wakeUpActivity.OnComplete -= OnWakeUpTiny;
             wakeUpActivity.OnComplete += OnWakeUpTiny;
         }
 
