@@ -214,9 +214,9 @@ public class OisterMinigame_CareTutorisation : OisterMinigameVillageEvent
     private void OnFoundAllTinies(VillageCareObject _stuckTiny)
     {
         stuckTiny.OnComplete -= OnFoundAllTinies;
-        // Set rather than incremented: one completion counts as one found tiny however it is
+        // Set rather than incremented: one completion fills the whole objective however it is
         // raised.
-        foundTinies = 1;
+        foundTinies = foundTinies_TotalObjectivs;
         UpdateUI(0);
     }
 
