@@ -73,6 +73,7 @@ public class OisterMinigame_Cleanable : OisterMinigameVillageQte, ISelectableAbs
     {
         // Restarts the step count for each launch.
         if(qte_cnt != 0) qte_cnt = 0;
+        won = false;
 
         // Queued so selection input is absorbed during the game; it is released in OnGameStop.
         TinySelector.instance.queueSelection(this, true);
