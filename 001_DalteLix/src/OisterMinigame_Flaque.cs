@@ -35,6 +35,7 @@ public class OisterMinigame_Flaque : OisterMinigameVillageQte,
 
     private IEnumerator StartMinigame_routine()
     {
+        fetched = 0;
         TinySelector.instance.queueSelection(this);
         yield return LanravexController.MovePlayerMerlieThenRotate(playerStartActPos, TicoutOrder.Flip.Right);
         LaunchQTE();
