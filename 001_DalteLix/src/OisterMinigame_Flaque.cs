@@ -3,7 +3,7 @@ using fwp.industries.facebook;
 using UnityEngine;
 
 /// <summary>
-/// Puddle game: copies Fetch's flow, but nothing here increments fetched, so GameWon stays false.
+/// Puddle game: copies Fetch's flow; each QTE success increments fetched until fetchTarget is reached.
 /// </summary>
 public class OisterMinigame_Flaque : OisterMinigameVillageQte,
     ISelectableAbsorb, ISelectable, iTiniesFacebook, IFacebook
@@ -45,6 +45,7 @@ public class OisterMinigame_Flaque : OisterMinigameVillageQte,
 
     protected override void OnQteSuccess()
     {
+        fetched++;
         base.OnQteSuccess();
     }
 
