@@ -95,6 +95,7 @@ public class OisterMinigame_Landslide : OisterMinigameVillageEvent
         {
             brick.MakeAvailable();
             // Each debris is unsubscribed in OnClean, so one debris counts once.
+            brick.onChoresDone -= OnClean;
             brick.onChoresDone += OnClean;
         }
 

@@ -114,6 +114,7 @@ public class OisterMinigame_Storm : OisterMinigameVillageEvent
             oisif.TinyVisual.SetActive(false);
             // The handler is added once per setup and removed on the first activation, so each
             // villager counts only once.
+            oisif.OnActivation -= OnFoundHiddenTiny;
             oisif.OnActivation += OnFoundHiddenTiny;
         }
 

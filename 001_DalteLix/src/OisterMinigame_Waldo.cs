@@ -151,6 +151,7 @@ public class OisterMinigame_Waldo : OisterMinigameVillageEvent
         // The target stays unfindable until a recruit happens near it, so it cannot be interacted
         // with by accident.
         o.SetFindable(false);
+        o.onInteraction -= OnFoundWaldo;
         o.onInteraction += OnFoundWaldo;
         currentWaldo = o;
         currentWaldoAnimator = o.GetComponentInChildren<Animator>();
