@@ -209,8 +209,8 @@ public class OisterPlatform : OisterBase, iOisterScafold, iTiniesSavable
     {
         base.deserialize(blob);
 
-        // Restores both ends with padding applied, the same default that updateShape uses.
-        updateShape(save.leftPosition.ToVector2(), save.rightPosition.ToVector2());
+        // Restores both ends as saved; the saved positions already include the padding.
+        updateShape(save.leftPosition.ToVector2(), save.rightPosition.ToVector2(), false);
     }
 
 
