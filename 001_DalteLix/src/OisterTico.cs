@@ -71,8 +71,8 @@ public class OisterTico : OisterConditionalTouchable, iTiniesSavable
 
         if (!IsUsed)
         {
-            // Save is dereferenced here without the null guard IsUsed uses.
-            Save.Set(true);
+            // Save is only written when a save blob exists.
+            Save?.Set(true);
         }
 
 
