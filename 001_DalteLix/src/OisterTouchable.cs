@@ -40,9 +40,8 @@ public abstract class OisterTouchable : OisterTriggerAreaInteractable, ITouchabl
     protected override void validate(bool force = false)
     {
         base.validate(force);
-        // The non-short-circuit | makes force call interaction.validate even when interaction is
-        // null.
-        if (interaction != null | force)
+        // Validation of the interaction runs only when one is assigned, forced or not.
+        if (interaction != null)
         {
             bool extractedFromResources = interaction.validate(this);
             if (extractedFromResources)
