@@ -104,6 +104,7 @@ public class OisterTrampoline : OisterActor<BrainBase>
         float velocity = vel;
         float gravity = Physics.gravity.y * rigidProxy.GetDefaultGravityScale();
 
+        heightFallen = 0;
         if (velocity != 0)
         {
 
@@ -168,7 +169,7 @@ public class OisterTrampoline : OisterActor<BrainBase>
 
         Debug.Log("brain : " + brain);
         // Add throws if a brain re-enters without first being removed.
-        trampoDico.Add(brain, new TrampoData { BounceLock = false, velocityDetection = velocity });
+        trampoDico.Add(brain, new TrampoData { BounceLock = true, velocityDetection = velocity });
 
 
         Debug.Log("Brain: " + brain.name, brain);
