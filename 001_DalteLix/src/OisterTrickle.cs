@@ -269,7 +269,8 @@ public class OisterTrickle
     void resizeBlocked(float bottom)
     {
         setVfx(bottom);
-        dirtyBounds.containsY(top, bottom);
+        if (dirtyBounds != null)
+            dirtyBounds.containsY(top, bottom);
         setSoundPositionTracker(top, bottom);
 
         if (puddle != null)
