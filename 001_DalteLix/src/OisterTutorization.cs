@@ -129,11 +129,10 @@ public class OisterTutorization : OisterBase,  iTiniesSavable, iSaveSerializer, 
 		    {
 			    if (zopo.gameObject.activeSelf)
 			    {
-				    // Hooks only when the delegate is empty, so repeated materialization never
-				    // adds OnCross twice; a portal already holding another listener is left
-				    // without this one.
-				    if (zopo.onCross == null)
-					    zopo.onCross += OnCross;
+				    // Removes any earlier hook before adding, so repeated materialization never
+				    // adds OnCross twice while other listeners on the portal are kept.
+				    zopo.onCross -= OnCross;
+				    zopo.onCross += OnCross;
 
 				    if (zopo.HasPresence)
 					    anyPresence = true;
