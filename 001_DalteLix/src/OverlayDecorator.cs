@@ -291,6 +291,7 @@ public class OverlayDecorator : OverlayMediator
         }
 
         _currentMenu = target;
+        camMoveDirection = Vector2.zero;
 
         log( "submenu.open\tselect.new current:" + _currentMenu.name );
 
@@ -423,8 +424,7 @@ public class OverlayDecorator : OverlayMediator
     {
         base.inputStickRaw(joy, direction);
 
-        // The last stick value is kept, so a stick sending no zero before the main menu loses
-        // hover leaves the direction set.
+        // The last stick value is kept until the submenu changes, which clears the direction.
         if( IsHovering && joy == InputJoystickSide.LEFT)
             camMoveDirection = direction;
     }
