@@ -58,7 +58,8 @@ public class OverlaySkippable : TiniesOverlay {
             // Clamping keeps the fill ratio in 0..1; for example 0.5 seconds held gives a fill of
             // 0.5.
             stayPressTimer = Mathf.Clamp( stayPressTimer, 0, stayPressTime );
-            skipInput.UpdateProgressTowardFill( stayPressTimer / stayPressTime );
+            if( skipInput != null )
+                skipInput.UpdateProgressTowardFill( stayPressTimer / stayPressTime );
             if( stayPressTimer >= stayPressTime ) {
                 solveSkipped();
             }
