@@ -178,6 +178,9 @@ public class OverlayVerticalSelector : TinyObjectUi {
 
     #region house
     private void clear() {
+        foreach (var item in selectorItems) {
+            if (item != null) { Destroy(item.gameObject); }
+        }
         selectorItems.Clear();
     }
     private List<UiButtonSelector> selectorItems = new List<UiButtonSelector>();
