@@ -47,7 +47,7 @@ public class PopcornTrack
 		visual = job.EndsWith("visual");
 		if(visual)
 		{
-			job = job.Substring(0, job.LastIndexOf(path_separator));
+			job = job.Substring(0, Mathf.Max(0, job.LastIndexOf(path_separator)));
 			
 		}
 
