@@ -14,4 +14,9 @@ public abstract class PostalReactor : MonoBehaviour, iPostalMailbox
 	{
 		TinyFacebook.sub<iPostalMailbox>(this);
 	}
+
+	void OnDestroy()
+	{
+		TinyFacebook.unsub(this);
+	}
 }
