@@ -93,6 +93,7 @@ public abstract class QTE : TiniesObjectUpdateOptIn, ISelectableAbsorb
         {
             cts.Cancel();
             cts.Dispose();
+            cts = null;
         }
 
         if (affectGameObject)
@@ -174,12 +175,12 @@ public abstract class QTE : TiniesObjectUpdateOptIn, ISelectableAbsorb
     {
         Stop();
         
+        FailureAsync().Forget();
+
         if (failure != null)
         {
             failure();
         }
-
-        FailureAsync().Forget();
     }
 
     /// <summary>
@@ -187,8 +188,13 @@ public abstract class QTE : TiniesObjectUpdateOptIn, ISelectableAbsorb
     /// </summary>
     private async UniTaskVoid FailureAsync()
     {
-        cts = new CancellationTokenSource();
-        await UniTask.WhenAll(modules.Select(m => m.OnFailure(cts.Token)));
+        var source = new CancellationTokenSource();
+        cts = source;
+        await UniTask.WhenAll(modules.Select(m => m.OnFailure(source.Token)));
+        if (source.IsCancellationRequested)
+        {
+            return;
+        }
         if (affectGameObject)
         {
             gameObject.SetActive(false);
@@ -201,18 +207,23 @@ public abstract class QTE : TiniesObjectUpdateOptIn, ISelectableAbsorb
     {
         Stop();
         
+        SuccessAsync().Forget();
+
         if (success != null)
         {
             success();
         }
-
-        SuccessAsync().Forget();
     }
 
     private async UniTaskVoid SuccessAsync()
     {
-        cts = new CancellationTokenSource();
-        await UniTask.WhenAll(modules.Select(m => m.OnSuccess(cts.Token)));
+        var source = new CancellationTokenSource();
+        cts = source;
+        await UniTask.WhenAll(modules.Select(m => m.OnSuccess(source.Token)));
+        if (source.IsCancellationRequested)
+        {
+            return;
+        }
         if (affectGameObject)
         {
             gameObject.SetActive(false);
