@@ -42,10 +42,11 @@ public class ResurrectionUI : TiniesObject
 
     public void Refresh()
     {
-        // If showPartialUnit is off, partialUnit is null and this throws; maxTokens must be
+        // If showPartialUnit is off, partialUnit is null and is skipped; maxTokens must be
         // recalculated first for the new unit count to differ.
         Array.ForEach(units, token => Destroy(token.gameObject));
-        Destroy(partialUnit.gameObject);
+        if (partialUnit != null)
+            Destroy(partialUnit.gameObject);
         SetupUI();
     }
 
