@@ -132,8 +132,8 @@ public class RoutineAI : KappaBase
 
         if (activitySequence[currentActivity] is AIActivityFollowNavPath)
         {
-            int targetIdx = UnityEngine.Random.Range(0, buildings.Count - 1);
-            if (targetIdx > 0 && targetIdx < buildings.Count)
+            int targetIdx = UnityEngine.Random.Range(0, buildings.Count);
+            if (targetIdx >= 0 && targetIdx < buildings.Count)
             {
                 ((AIActivityFollowNavPath)activitySequence[currentActivity]).setTarget(buildings[targetIdx].transform.position);
             }
@@ -317,7 +317,7 @@ public class AIActivityFollowNavPath : AIActivity
             if (traveledDistanceSinceLastStuckCheck < 0.2f)
             {
                 // The sign of the horizontal offset to the current node chooses the jump side.
-                aiTiny.GetCapacityOfType<KappaToJump>().ForceJump(path[currentPathNode].position.x - aiTiny.position.x);
+                aiTiny.GetCapacityOfType<KappaToJump>().ForceJump(path[Mathf.Min(currentPathNode, path.Count - 1)].position.x - aiTiny.position.x);
                 endActivity();
             }
             else
