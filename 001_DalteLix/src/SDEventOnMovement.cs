@@ -13,8 +13,8 @@ using UnityEngine.Events;
 		private bool 			isMoving;
 		private bool 			hasStartedMoving;
 		/// <summary>
-		/// Starts true, so the first stop cannot fire before any start. Neither flag is ever
-		/// cleared, so each callback fires at most once per component lifetime.
+		/// Starts true, so the first stop cannot fire before any start. Each flag is cleared
+		/// when the opposite callback fires, so start and stop callbacks alternate.
 		/// </summary>
 		private bool 			hasStoppedMoving = true;
 
@@ -49,6 +49,7 @@ using UnityEngine.Events;
         if (!hasStartedMoving)
         {
           hasStartedMoving = true;
+          hasStoppedMoving = false;
           onStartMoving?.Invoke();
 
           // segway to start moving 
@@ -64,6 +65,7 @@ using UnityEngine.Events;
         if (!hasStoppedMoving)
         {
           hasStoppedMoving = true;
+          hasStartedMoving = false;
           onStopMoving?.Invoke();
 
           // segway to stop moving 
