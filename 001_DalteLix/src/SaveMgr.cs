@@ -176,7 +176,7 @@ public static class SaveMgr
 
 
   /// <summary>
-  /// Calls made while a save is running are dropped, not queued. The lock is never released if an
+  /// Calls made while a save is running are dropped, not queued. The lock is released even if an
   /// await throws.
   /// </summary>
   static async UniTask asyncSave(string saveContext, bool showFeedback = false)
@@ -204,6 +204,8 @@ public static class SaveMgr
 
     // Set after the early returns, so a skipped call leaves the lock untouched.
     _savingLock = true;
+    try
+    {
     if (Application.isPlaying)
     {
       await saveMap();
@@ -224,9 +226,12 @@ public static class SaveMgr
     TiniesAchievements.Instance?.checkAll();
     await UniTask.WaitForSeconds(0.33f);
     SaveActive.trySave();
-
+    }
+    finally
+    {
     _savingLock = false;
     HeavyMgr.Instance.End(save_default_load_editor);
+    }
   }
 
 
