@@ -49,11 +49,11 @@ public static class SaveViewEvents {
     public static bool IsMetroAvailable => HasDiscoveredAnyVanguardia;
 
     /// <summary>
-    /// Strictly more than one signature is needed, so a single discovered entry does not open the
+    /// At least one signature is needed, so a single discovered entry opens the
     /// metro.
     /// </summary>
     private static bool HasDiscoveredAnyVanguardia => Encyclopedia.Instance
-    .Count<SignatureVanguardia>() > 1;
+    .Count<SignatureVanguardia>() > 0;
 
     /// <summary>
     /// True once the step reaches the number of unlock steps; with an empty step list it is true
