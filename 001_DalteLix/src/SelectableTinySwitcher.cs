@@ -75,7 +75,7 @@ public class SelectableTinySwitcher : SelectableInputReactor
         var indexOfCurrentCritter = Singleton<TinyTeam>.instance.GetIndexOf(currentSelection);
 
         // if loop, return self
-        if (offset > Singleton<TinyTeam>.instance.Count)
+        if (Mathf.Abs(offset) > Singleton<TinyTeam>.instance.Count)
         {
             return currentSelection;
         }
