@@ -248,7 +248,7 @@ public class OverlayDecorator : OverlayMediator
             // it reappears above the surface.
             KappaSubmergenceInfo subinfo = playerTiny.GetConcreteCapacityOfType<KappaSubmergenceInfo>();
 
-            if( subinfo.IsTouchingFluid() )
+            if( subinfo != null && subinfo.IsTouchingFluid() )
             {
                 float depth = subinfo.GetDepth();
 

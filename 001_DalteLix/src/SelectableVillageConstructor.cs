@@ -158,9 +158,9 @@ public class SelectableVillageConstructor : SelectableToggleOverlay, iTiniesFace
 
     public override bool CanInput()
     {
-        // No opening while the controlled tiny is in fluid; this assumes kSub is set whenever a
-        // tiny is selected.
-        if (TinySelector.instance.HasControlledSelection && selection.IsSet  && selection.kSub.IsInFluid())
+        // No opening while the controlled tiny is in fluid; kSub can be null when the tiny lacks
+        // that capacity.
+        if (TinySelector.instance.HasControlledSelection && selection.IsSet  && selection.kSub != null && selection.kSub.IsInFluid())
         {
             return false;
         }
