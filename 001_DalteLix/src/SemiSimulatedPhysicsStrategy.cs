@@ -30,7 +30,7 @@ public class SemiSimulatedPhysicsStrategy : PhysicsStrategy
         base.Initialize();
         // Carries the horizontal speed the body already has into the drag handler, so switching to
         // this strategy keeps sideways momentum.
-        AddImpulse(Vector2.right * rigidbody.linearVelocity.x);
+        AddImpulse(Vector2.right * rigidbody.linearVelocity.x * rigidbody.mass);
     }
 
     public override void Dispose()
