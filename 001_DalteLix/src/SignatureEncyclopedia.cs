@@ -212,6 +212,10 @@ public abstract class SignatureFactory : DataSignature
         return typeof(FactoryTiny);
       case MetaType.building:
         return typeof(FactoryBuilding);
+      case MetaType.flower:
+        return typeof(FactoryFlower);
+      case MetaType.sculpture:
+        return typeof(FactorySculpture);
 
       case MetaType.ingredient:
         return typeof(FactoryTrinket);
