@@ -138,8 +138,8 @@ public class SndBiomes : iTinyBlob
         if (b.isBiome(active))
         {
             // on ligne implique que la region est actuellement en cours
-            fmBiomePhases.setValue(phase.ToString());
-            DebugFmod.logEmitterEvent($"biome:[{biome}] phase:[{phase}]", musicEmitter);
+            fmBiomePhases.setValue(b.phase.ToString());
+            DebugFmod.logEmitterEvent($"biome:[{biome}] phase:[{b.phase}]", musicEmitter);
         }
     }
 
