@@ -51,12 +51,13 @@ public class StackTransformFocusPointAdder : VirtualCameraEventReactor
 
     /// <summary>
     /// The old focus fades out while the new one fades in. When the new transform is null or is the
-    /// brain, currentFocusPoint keeps its old value even though it was just removed.
+    /// brain, currentFocusPoint is cleared since the old one was just removed.
     /// </summary>
     private void SwitchCurrentFocusPointWith(Transform transform)
     {
         if (currentFocusPoint is not null)
             targetGroup.RemoveMember(currentFocusPoint, transitionDuration).Forget();
+        currentFocusPoint = null;
 
         if (transform is not null && !IsBrain(transform))
         {
