@@ -49,6 +49,7 @@ public class StormEffect : MonoBehaviour
 
     public void StopLightning()
     {
+        progressLightning = 0;
         ResetValues();
     }
 
