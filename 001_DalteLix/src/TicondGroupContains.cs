@@ -12,7 +12,12 @@ public class TicondGroupContains : TicondVisual
     {
         // Only groups with a circus proxy capacity have members; a missing one or an empty result
         // fails.
-        var group = groupOf.Get().GetConcreteCapacityOfType<KappaCircusProxy>()?.GetMembers();
+        var brain = groupOf.Get();
+        if (brain == null)
+        {
+            return false;
+        }
+        var group = brain.GetConcreteCapacityOfType<KappaCircusProxy>()?.GetMembers();
 
         if (group == null)
         {
