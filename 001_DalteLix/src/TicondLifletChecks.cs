@@ -41,8 +41,8 @@ public class TicondLifletChecks : Ticond
                     }
                     else
                     {
-                        // The first contained page returns true, so later pages are never checked.
-                        return true;
+                        // A contained page passes; later pages are still checked.
+                        continue;
                     }
                 }
             }
