@@ -21,9 +21,8 @@ public class TicondPowersUnlocked : Ticond
         // flags.
         foreach (GameplayFeaturePower power in Enum.GetValues(typeof(GameplayFeaturePower)))
         {
-            // A zero member, if the enum defines one, also matches here, since any value has every
-            // zero flag.
-            if (powers.HasFlag(power)) {
+            // The zero member is skipped, since any value has every zero flag.
+            if (power != 0 && powers.HasFlag(power)) {
 
                 bool unlock;
                 if (upgraded)
@@ -44,14 +43,18 @@ public class TicondPowersUnlocked : Ticond
                     continue;
                 }
 
-                // The first unlocked power ends the loop with success, so in "all" mode only the
-                // locked ones before it were checked.
-                return true;
+                // Outside "all" mode the first unlocked power ends the loop with success; in "all"
+                // mode the remaining flags are still checked.
+                if (!all)
+                {
+                    return true;
+                }
             }
 
         }
 
-        // Reached when no checked power was unlocked and "all" is off.
-        return true;
+        // Reached when every checked power was unlocked and "all" is on, or when no checked
+        // power was unlocked and "all" is off.
+        return all;
     }
 }
