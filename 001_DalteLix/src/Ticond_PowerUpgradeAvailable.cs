@@ -21,7 +21,7 @@ public class Ticond_PowerUpgradeAvailable : Ticond
 
             bool powerMaxed = false;
 
-            if(found)
+            if(found && sgntrFssl != null)
             {
                 // grab the power to verify whether it has been maxed out or not
                 foreach(GuardianPowers.PowerV2 power in GuardianData.Instance.powers.powersV2)
