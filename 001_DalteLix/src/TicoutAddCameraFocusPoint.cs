@@ -29,6 +29,7 @@ public class TicoutAddCameraFocusPoint : TicoutCameraFocusPoint
 	private async UniTaskVoid AddMemberAndExecute(Action onMemberAdded){
 		var proxy = GetCinemachineTargetGroup();
 		if(proxy == null){
+			onMemberAdded?.Invoke();
 			return;
 		}	
 		await proxy.AddMember(focusPoint, weight, transitionDuration);
