@@ -11,10 +11,11 @@ public class TicoutMakerSetAnimotionControllerActive : FsmStateTicoutAction
 
     protected override Ticout CreateTicout()
     {
-        // The field is checked for an AnimotionController component, but is cast as an object.
+        // The field is checked for an AnimotionController component, which is read from the assigned game object.
+        var controllerObject = controller.Value as UnityEngine.GameObject;
         return new TicoutSetAnimotionControllerActive()
         {
-            controller = controller.Value as AnimotionController,
+            controller = controllerObject != null ? controllerObject.GetComponent<AnimotionController>() : controller.Value as AnimotionController,
             value = value.Value
         };
     }
