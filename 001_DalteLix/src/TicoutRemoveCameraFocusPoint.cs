@@ -19,6 +19,7 @@ public class TicoutRemoveCameraFocusPoint : TicoutCameraFocusPoint
 	private async UniTaskVoid RemoveMemberAndExecute(Action onMemberRemoved){
 		var proxy = GetCinemachineTargetGroup();
 		if(proxy == null){
+			onMemberRemoved?.Invoke();
 			return;
 		}	
 		await proxy.RemoveMember( focusPoint, transitionDuration);
