@@ -15,8 +15,13 @@ public class TicoutSetLandlordLinkage : Ticout
 	public override void Execute(System.Action onDone)
 	{
 		BrainCritterTiny brainTiny = brain.Get() as BrainCritterTiny;
-		// The selector must resolve to a BrainCritterTiny; its signature is read next.
+		// A selector that does not resolve to a BrainCritterTiny ends the step; otherwise its signature is read next.
 		Debug.Log("\t\t<b>ticout.landlord.linkage</b>\t: "+brainTiny, brainTiny);
+		if (brainTiny == null)
+		{
+			onDone?.Invoke();
+			return;
+		}
 
 		OisterBuilding building = TiniesStatics.fetch_buildingOfLord(brainTiny.signature);
 
