@@ -33,5 +33,6 @@ public class TicoutSetPopcornLinkage : Ticout
         {
             pop.unlinkFactoObject(brain);
         }
+        onDone?.Invoke();
     }
 }
