@@ -18,7 +18,7 @@ public class TicoutSetSelectionWheelActive : Ticout
 
     public override void Execute(System.Action onDone) 
     {
-        if(tiniesManagement == null && tiniesManagement is null)
+        if(tiniesManagement == null)
         {
             tiniesManagement = UnityEngine.Object.FindAnyObjectByType<SelectableTiniesManagement>();
         }
