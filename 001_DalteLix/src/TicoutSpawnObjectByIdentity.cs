@@ -88,15 +88,15 @@ public class TicoutSpawnObjectByIdentity : Ticout {
 
             // Non-playable brains are tied to the scene of the spawn point, so they belong to that
             // area.
-            if (!makePlayable && !preventMiomeLink) {
+            if (!makePlayable && !preventMiomeLink && spawnPoint != null) {
                 log("spawn.link.miome:"+spawnPoint.gameObject.scene.name);
                 brainSpawned.linkMiomeByScene(spawnPoint.gameObject.scene);
             }
         }
         
-        // Assumes the spawned object is a brain; it is read here without the earlier null check.
-        if (!brainSpawned.isMaterialized()) {
-            brainSpawned.materialize();
+        // Any spawned presence, brain or not, is materialized here.
+        if (candidate != null && !candidate.isMaterialized()) {
+            candidate.materialize();
         }
     }
 }
