@@ -48,15 +48,15 @@ public class TimerGeneric
 
   void countdown(float time){
 
-    bool timingOutL = duration>0f;
+    bool timingOutL = timer>0f;
 
-    // The countdown subtracts from duration, while start and stop only change timer, so
-    // isTimingOut does not follow the countdown.
-    duration -= time;
+    // The countdown subtracts from timer, so duration stays the configured target and
+    // isTimingOut follows the countdown.
+    timer -= time;
 
-    // The timeout fires once: duration is clamped to 0, and on later calls timingOutL is false.
-    if (duration<0f&&timingOutL){
-      duration = 0f;
+    // The timeout fires once: timer is clamped to 0, and on later calls timingOutL is false.
+    if (timer<0f&&timingOutL){
+      timer = 0f;
       onTimeout?.Invoke();
     }
   }
@@ -66,6 +66,6 @@ public class TimerGeneric
   }
 
   public bool timeoutThisFrame(){
-    return duration==0f;
+    return timer==0f;
   }
 }
