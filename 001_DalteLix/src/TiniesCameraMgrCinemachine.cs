@@ -19,7 +19,7 @@ public class TiniesCameraMgrCinemachine : TiniesCameraMgr
 
         cinema = this;
 
-        if (brainCamera is null) brainCamera = GetComponent<CinemachineBrain>();
+        if (brainCamera == null) brainCamera = GetComponent<CinemachineBrain>();
     }
 
     public void eventBootDone()
