@@ -143,6 +143,8 @@ public class TiniesControllerSwapper : TiniesObject
         uLog("swap.detection <b>*new device*</b> " + device.name);
 
         Controller solved_controller = SolveControllerByInputDevice(device);
+        if (solved_controller == null)
+            return;
         setPlatform(solved_controller.platform, device);
     }
 
