@@ -79,8 +79,8 @@ public class TiniesDialogMgr
     {
         DialogInstance instance = callDialogByUid(uid, null);
         // callDialogByUid returns null for an empty, missing or already played uid, and this
-        // lambda would then dereference null.
-        yield return new WaitUntil(() => !instance.isDialogActive());
+        // lambda then ends the wait at once.
+        yield return new WaitUntil(() => instance == null || !instance.isDialogActive());
 
         yield return null;
     }
