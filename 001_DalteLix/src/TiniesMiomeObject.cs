@@ -346,6 +346,7 @@ public class TiniesMiomeObject : TiniesPresence,
         // so it behaves as a plain tiny. Requires BucketLid.instance.
         BucketLid.instance.move(this);
         serial.clear();
+        miome = null;
     }
 
 
