@@ -19,8 +19,8 @@ public static class TiniesTools
         if (unityObjection != null && unityObjection == null)
             return true;
 
-        // Any non-Unity object also returns true here, since the cast gives null.
-        if (o as UnityEngine.Object == null)
+        // A destroyed Unity object returns true here through the overloaded operator.
+        if (o is UnityEngine.Object && o as UnityEngine.Object == null)
             return true;
 
         return false;
