@@ -116,7 +116,7 @@ public static class TiniesUserConfs
 
     /// <summary>
     /// Channels apply in construction order: audio, then fullscreen, then resolution, so
-    /// SetResolution reads the fullscreen value just applied.
+    /// SetResolution uses the fullscreen channel value just applied.
     /// </summary>
     public static void apply()
     {
@@ -236,7 +236,7 @@ public class TonfScreenResolution : ChannelVector2
             return;
 
         if (TryParseResolution(value, out int width, out int height))
-            Screen.SetResolution(width, height, Screen.fullScreen);
+            Screen.SetResolution(width, height, TiniesUserConfs.graphics_screen_fullscreen.get());
     }
 
     /// <summary>
