@@ -192,7 +192,7 @@ public class RendersWrapper
         for (int i = 0; i < this.renders.Count; i++)
         {
             var r = renders[i];
-            Material[] origins = r.materials;
+            Material[] origins = (r.materials == null || r.materials.Length == 0) ? r.render.sharedMaterials : r.materials;
             List<Material> mats = new();
             foreach (Material m in origins)
             {
@@ -201,6 +201,7 @@ public class RendersWrapper
                 mats.Add(new Material(m));
             }
             r.materials = mats.ToArray();
+            r.render.sharedMaterials = r.materials;
             // Written back so the list holds the copies even if RenderMaterials is a value type.
             renders[i] = r;
         }
