@@ -364,9 +364,8 @@ where T : ISelectable
       ISelectable casted = mono as ISelectable;
       if (casted != null)
       {
-        // The cast throws if the first ISelectable found is not a T.
-        T cast = (T)((System.Object)casted);
-        if (cast != null) { return cast; }
+        // Selectables that are not a T are skipped.
+        if (casted is T cast) { return cast; }
       }
     }
     return default(T);
