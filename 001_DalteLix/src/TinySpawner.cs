@@ -157,8 +157,8 @@ public class TinySpawner
             spawned.spawnAt(toSpawnPivot.position);
         }
 
-        // Runs even without a pivot, so a null pivot throws here.
-        if (MiomesStreamer.getMiomeHandleByOwner(toSpawnPivot.gameObject) == null)
+        // Checked only with a pivot, whose scene needs a matching MiomeHandle.
+        if (toSpawnPivot != null && MiomesStreamer.getMiomeHandleByOwner(toSpawnPivot.gameObject) == null)
         {
             Debug.LogError(Time.frameCount.ToString() + " @ could not fetch MiomeHandle for scene : " + toSpawnPivot.gameObject.scene.name, toSpawnPivot);
             Debug.LogError("MiomeStreamer did not create the matching MiomeHandle yet ?");
