@@ -92,6 +92,7 @@ public class TppAnimated
         if (_fading_transparent != null) { 
             pwp.StopCoroutine(_fading_transparent);
             _fading_transparent = null;
+            _visible = false;
         }
         if (!isVisible() && _fading_opaque == null)
         {
