@@ -43,7 +43,7 @@ public class TriggersComparator {
 				return;
 			}
 			for (int i = 0; i < overlapAreas.Count; i++) {
-				if (!TriggersComparator.isNull(overlapAreas) && !overlapAreas[i].IsUsable()) {
+				if (TriggersComparator.isNull(overlapAreas[i]) || !overlapAreas[i].IsUsable()) {
 					onOverlapEnded(overlapAreas[i]);
 					// Stepping back keeps the index on the element that shifted into the removed
 					// slot.
