@@ -67,10 +67,9 @@ public class UIBuildingCustomizer : UIComponentComposite, IUIComponentMediator
 
         SignatureBuilding sign = building.BuildingSignature;
 
-        // The array is sized from the first building's palette and then reused. Slot 0 is the
-        // default tint, so a palette of 5 colours gives 6 items. A later building with a larger
-        // palette would index past the end.
-        if (colorContent == null)
+        // The array is sized from the building's palette and reused while the palette size
+        // matches. Slot 0 is the default tint, so a palette of 5 colours gives 6 items.
+        if (colorContent == null || colorContent.Length != sign.palette.colors.Length + 1)
         {
             colorContent = new CarousselItemContent[sign.palette.colors.Length + 1];
             colorContent[0] = new CarousselItemContent(null, sign.tintDefault, Color.white, true);
