@@ -393,8 +393,8 @@ public abstract class UICanvasConstruction : UIOverlaySubscreen
 
     public override bool CanInput()
     {
-        // Without an active selection no input reaches the base handler, close included.
-        if (!HasActiveSelection)
+        // While buildables are unlocked but none is selected yet, no input reaches the base handler, close included.
+        if (!HasActiveSelection && _unlocked.Count > 0)
             return false;
         return base.CanInput();
     }
