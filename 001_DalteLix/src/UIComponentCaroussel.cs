@@ -205,21 +205,30 @@ public class UIComponentCaroussel : UIComponentComposite
     {
         int targetPosition = itemIndices.IndexOf(itemIndex);
 
-        // Distance from the item's list position to centerSlot. IndexOf returns -1 for an absent
-        // item, which still yields a step count.
-        int steps = targetPosition - centerSlot;
+        // Distance from the item's list position to the middle of the used window. IndexOf returns
+        // -1 for an absent item, which still yields a step count.
+        int steps = targetPosition - currentNumSlotsUsed / 2;
         currentItemIndex = (currentItemIndex + steps + itemIndices.Count) % itemIndices.Count;
 
-        // The rotation always runs forward by the absolute distance, so a negative distance also
-        // moves forward.
-        steps = Mathf.Abs(steps);
+        // The rotation runs forward by the absolute distance for a positive distance and backward
+        // for a negative one.
+        int count = Mathf.Abs(steps);
 
         // Apply necessary movements
-        for (int i = 0; i < steps; i++)
+        for (int i = 0; i < count; i++)
         {
-            int first = itemIndices[0];
-            itemIndices.RemoveAt(0);
-            itemIndices.Add(first);
+            if (steps > 0)
+            {
+                int first = itemIndices[0];
+                itemIndices.RemoveAt(0);
+                itemIndices.Add(first);
+            }
+            else
+            {
+                int lastElement = itemIndices[itemIndices.Count - 1];
+                itemIndices.RemoveAt(itemIndices.Count - 1);
+                itemIndices.Insert(0, lastElement);
+            }
         }
 
         UpdateSlotsContent();
