@@ -192,7 +192,7 @@ public class UIComponentControllerInput : UIComponentComposite, fwp.localizator.
     /// </summary>
     public bool CanProcessDpad(InputDPad dpad)
     {
-        if (inputLocked)
+        if (IsLocked())
         {
             return false;
         }
@@ -207,7 +207,7 @@ public class UIComponentControllerInput : UIComponentComposite, fwp.localizator.
 
     public bool CanProcessButton(InputButtons button)
     {
-        if (inputLocked)
+        if (IsLocked())
         {
             return false;
         }
@@ -223,7 +223,7 @@ public class UIComponentControllerInput : UIComponentComposite, fwp.localizator.
 
     public bool CanProcessTriggers(InputTriggers trigger)
     {
-        if (inputLocked)
+        if (IsLocked())
         {
             return false;
         }
@@ -270,7 +270,8 @@ public class UIComponentControllerInput : UIComponentComposite, fwp.localizator.
             return;
         }
 
-        // Without the keyboard flag or a keyboard view, the gamepad glyph is always used.
+        // While the keyboard flag is set, as for the controller swapper, or without a keyboard
+        // view, the gamepad glyph is always used.
         if (TiniesStatics.ks_keyboard || uiKeyboard == null)
         {
             uiGamepad?.set(averb);
