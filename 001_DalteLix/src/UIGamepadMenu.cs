@@ -124,10 +124,10 @@ public class UIGamepadMenu : UIOverlaySubscreen, TiniesControllerSwapper.iContro
 
 			var main = layouts[useLayoutIndex].show(filter);
 			Debug.Log(main, main);
+			if (main == null) { return; }
 
 			if (layouts[useLayoutIndex].platform == TiniesControllerSwapper.Platform.keyboard) {
-				// The keyboard layout assumes show returned an object; an empty filter match would
-				// leave main null at this point.
+				// The keyboard layout uses the object returned by show, which is not null here.
 				UiInputKeyboardMapping[] mapss = main.GetComponentsInChildren<UiInputKeyboardMapping>();
 				if (mapss.Length == 0) {
 					Debug.LogWarning("no keyboard mapping found ?");
