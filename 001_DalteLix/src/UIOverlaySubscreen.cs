@@ -144,7 +144,7 @@ public class UIOverlaySubscreen : UIComponentComposite, IUIComponentMediator, Ti
             // input.
             canvasGroup.alpha = 0f;
             canvasGroup.interactable = false;
-            canvasGroup.enabled = false;
+            canvasGroup.enabled = true;
         }
         footer.bar?.DisappearInstantly();
     }
