@@ -80,11 +80,11 @@ public class UVideoStreaming : UnityVideoPlayer
         {
             _prepToken = false;
         };
-        yield return new WaitUntil(() => _prepToken);
+        yield return new WaitUntil(() => !_prepToken || IsFail);
         vp.Play();
         // Plays until the first frame is ready, then stops, so the first image is prepared before
         // the real play.
-        yield return new WaitUntil(() => vp.waitForFirstFrame);
+        yield return new WaitUntil(() => vp.frame >= 0 || IsFail);
         vp.Stop();
     }
 

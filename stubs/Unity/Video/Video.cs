@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Video: no decoder; a player keeps its clip, url and time, is prepared on the next frame (a url naming a missing file raises errorReceived instead), and a playing video ends after its clip's length (a url alone has no known length and ends at once).
+// Stand-in for UnityEngine.Video: no decoder; a player keeps its clip, url and time, is prepared on the next frame (a url naming a missing file raises errorReceived instead), and a playing video shows one frame per engine frame and ends after its clip's length (a url alone has no known length and ends at once).
 namespace UnityEngine.Video
 {
     public enum VideoAudioOutputMode
@@ -27,6 +27,7 @@ namespace UnityEngine.Video
         public VideoClip clip { get; set; }
         public string url { get; set; } = string.Empty;
         public double time { get; set; }
+        public long frame { get; private set; } = -1;
         public double length => clip != null ? clip.length : 0;
         public bool isLooping { get; set; }
         public bool isPrepared { get; private set; }
@@ -75,6 +76,7 @@ namespace UnityEngine.Video
             m_Preparing = false;
             isPrepared = false;
             time = 0;
+            frame = -1;
         }
 
         public void EnableAudioTrack(ushort trackIndex, bool enabled)
@@ -106,6 +108,7 @@ namespace UnityEngine.Video
             }
             if (!m_Playing || !isPrepared)
                 return;
+            frame++;
             time += Time.deltaTime;
             if (time < length)
                 return;
