@@ -112,8 +112,8 @@ public class UiDialog : TinyObjectUiCanvas, ISelectableAbsorb
         show();
         StartShowTextAnim(loca);
 
-        // The emitter is keyed off in ShowTextAnimFinished, so every exit from typing must pass
-        // through it.
+        // The emitter is keyed off in ShowTextAnimFinished, or in clean when typing is cut
+        // short.
         FmodWrapper.Wrapper.playGlobalEmitter("dialog-chalk");
 
         return this;
@@ -280,8 +280,8 @@ public class UiDialog : TinyObjectUiCanvas, ISelectableAbsorb
     }
 
     /// <summary>
-    /// Listeners are dropped first so nothing fires while hiding; this does not key off the chalk
-    /// emitter.
+    /// Listeners are dropped first so nothing fires while hiding; the chalk emitter is keyed off if
+    /// typing is still running.
     /// </summary>
     public void clean()
     {
@@ -289,6 +289,7 @@ public class UiDialog : TinyObjectUiCanvas, ISelectableAbsorb
         optout_update();
         if (animating)
         {
+            FmodWrapper.Wrapper.keyOffSpecificEmitter("dialog-chalk");
             animating = false;
         }
 
