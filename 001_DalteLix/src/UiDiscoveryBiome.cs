@@ -46,8 +46,8 @@ public class UiDiscoveryBiome : TinyObjectUiCanvas
             _time = animData.DisplayDuration;
         }
 
-        // A routine that is already running is not restarted; it picks up the refreshed _time.
-        if (_time > 0 && _routine == null)
+        // A routine that is already running is stopped and started again with the refreshed _time.
+        if (_time > 0)
         {
             if (_routine != null)
             {
