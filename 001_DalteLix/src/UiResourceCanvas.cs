@@ -89,7 +89,7 @@ public class UiResourceCanvas : TiniesObject
     /// </summary>
     public void toggle(bool? flag)
     {
-        if (!flag.HasValue) flag = !_locked;
+        if (!flag.HasValue) flag = _locked;
 
         _locked = !flag.Value;
 
@@ -133,7 +133,7 @@ public class UiResourceCanvas : TiniesObject
         {
             //if we need to be interrupted by the map being up
             if (interruptions.HasFlag(Interruption.map))
-                if (Map.instance.IsOpened())
+                if (Map.instance != null && Map.instance.IsOpened())
                     flag = false;
 
             //if we need to be interrupted by the pause being up
