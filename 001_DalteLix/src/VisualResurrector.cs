@@ -14,7 +14,9 @@ public class VisualResurrectionPartialUnit : TiniesObject
     {
         // A missing animator is skipped; a missing image just leaves the fill untouched, so either
         // part can be left unassigned.
-        animator?.SetInteger(countParameter, count);
+        if (animator != null) {
+            animator.SetInteger(countParameter, count);
+        }
         if (filledImage != null) {
             filledImage.fillAmount = ratio;
         }
