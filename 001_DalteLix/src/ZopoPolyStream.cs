@@ -71,6 +71,7 @@ public class ZopoPolyStream : TiniesAtom
         foreach (var crawl in managerCrawlers)
             if (overlap(crawl.getCrawlerPivot()))
                 onEnter(crawl, noDelay);
+        checkAliveState(noDelay);
     }
 
     public bool overlap(Transform pivot)
