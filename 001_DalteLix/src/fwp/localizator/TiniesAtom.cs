@@ -238,6 +238,10 @@ public abstract class TiniesAtom : MonoBehaviour, iDebugSelection
         get
         {
             // Unity overloads == on objects, so a destroyed GameObject compares equal to null.
+            if (this == null)
+            {
+                return true;
+            }
             GameObject go = this.gameObject;
             if (go != null)
             {
