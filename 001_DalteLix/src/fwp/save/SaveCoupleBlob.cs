@@ -175,7 +175,7 @@ namespace fwp.save
         public static bool isNotNull(object instance)
         {
             UnityEngine.Object uo = instance as UnityEngine.Object;
-            if (uo != null)
+            if (!(uo is null))
             {
                 if (uo == null) return false;
                 if (uo is null) return false;
