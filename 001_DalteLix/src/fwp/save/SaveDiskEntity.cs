@@ -215,7 +215,7 @@ namespace fwp.save
 
             if (string.IsNullOrEmpty(pathFileExt))
             {
-                pathFileExt = "copy";
+                fileName = "copy";
             }
             else if (!string.IsNullOrEmpty(Path.GetDirectoryName(pathFileExt)))
             {
