@@ -30,7 +30,7 @@ public class AnimatorAdapter : UniversalAnimator
     /// </summary>
     public override void Reset()
     {
-        if (!animator.isActiveAndEnabled)
+        if (!IsProperlyConfigured() || !animator.isActiveAndEnabled)
         {
             return;
         }
@@ -41,7 +41,7 @@ public class AnimatorAdapter : UniversalAnimator
 
     public override void SetFull()
     {
-        if (!animator.isActiveAndEnabled)
+        if (!IsProperlyConfigured() || !animator.isActiveAndEnabled)
         {
             return;
         }
@@ -71,9 +71,12 @@ public class AnimatorAdapter : UniversalAnimator
 
     public override void Play()
     {
-        // Null-conditional so Play works even when no animator is assigned; the await below is
-        // skipped in that case.
-        animator?.SetBool(boolParameterHash, true);
+        // Skipped when no animator is assigned or it was destroyed; the await below is skipped in
+        // that case too.
+        if (IsProperlyConfigured())
+        {
+            animator.SetBool(boolParameterHash, true);
+        }
     }
 
     public override async UniTask RewindAsync(CancellationToken token)
@@ -92,7 +95,10 @@ public class AnimatorAdapter : UniversalAnimator
 
     public override void Rewind()
     {
-        animator?.SetBool(boolParameterHash, false);
+        if (IsProperlyConfigured())
+        {
+            animator.SetBool(boolParameterHash, false);
+        }
     }
 
 
@@ -119,6 +125,6 @@ public class AnimatorAdapter : UniversalAnimator
 
     public override bool IsProperlyConfigured()
     {
-        return animator is not null;
+        return animator != null;
     }
 }

@@ -53,6 +53,6 @@ public class ClipAnimotionControllerAdapter : UniversalAnimator
 
     public override bool IsProperlyConfigured()
     {
-        return animotionController is not null;
+        return animotionController != null;
     }
 }
