@@ -14,9 +14,18 @@ namespace DalteLix.Animotion
 
         protected override bool CanExecuteInEditMode() => false;
         protected override bool IsProperlyConfigured() => this.target != null;
+        [NonSerialized] private Material instance;
         /// <summary>
-        /// Reading material creates a per-image instance, which is why edit mode is declined.
+        /// A per-image material instance is created before animating, which is why edit mode is declined.
         /// </summary>
-        protected override void DoAnimation(float progress) => this.target.material.SetFloat(this.property, Mathf.Lerp(this.start, this.end, progress));
+        protected override void DoAnimation(float progress)
+        {
+            if (this.instance == null || this.target.material != this.instance)
+            {
+                this.instance = new Material(this.target.material);
+                this.target.material = this.instance;
+            }
+            this.instance.SetFloat(this.property, Mathf.Lerp(this.start, this.end, progress));
+        }
     }
 }
