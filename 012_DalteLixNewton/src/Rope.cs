@@ -121,20 +121,20 @@ namespace DalteLix.Newton {
             // With one particle the rope is a single fixed point at the end anchor and never
             // moves.
             int numParticles = Mathf.Max(1, Mathf.FloorToInt(desiredLength / averageDistBetweenParticles)); // don't want zero particles...
-            float finalDistBetweenParticles = desiredLength / numParticles;
+            float finalDistBetweenParticles = desiredLength / Mathf.Max(1, numParticles - 1);
             initWithNumParticles(numParticles, finalDistBetweenParticles, startAnchor, endAnchor, particleSize);
         }
 
         public void initWithLengthAndFixedParticlesNum(float ropeLength, int numParticles, Vector2 startAnchor, Vector2 endAnchor, float particleSize = 0.1f) {
             // numParticles of zero divides by zero and then fails on the array index below.
-            float finalDistBetweenParticles = ropeLength / numParticles;
+            float finalDistBetweenParticles = ropeLength / Mathf.Max(1, numParticles - 1);
             initWithNumParticles(numParticles, finalDistBetweenParticles, startAnchor, endAnchor, particleSize);
         }
 
         public void udpateDesiredLength(float newLength) {
             rope_length = newLength;
             // Only the spacing changes; particles move toward it over later constraint passes.
-            desired_dist_between_particles = newLength / num_particles;
+            desired_dist_between_particles = newLength / Mathf.Max(1, num_particles - 1);
         }
 
         /// <summary>
@@ -218,7 +218,7 @@ namespace DalteLix.Newton {
                     particles[p + 1].position -= normalized_delta * dist * stiffness;
                 } else if (particles[p + 1].isFixed && !particles[p].isFixed) {
                     particles[p].position += normalized_delta * dist * stiffness;
-                } else {
+                } else if (!particles[p].isFixed) {
                     // Each side takes half the error; with stiffness 1 one pass restores this
                     // pair, but later pairs can undo it, hence repeated iterations.
                     particles[p].position += normalized_delta * dist * 0.5f * stiffness;
