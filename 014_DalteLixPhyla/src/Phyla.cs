@@ -14,6 +14,10 @@ namespace DalteLix.Phyla
         /// </summary>
         static readonly PhylaBuilder builder = new PhylaBuilder();
 
+        static int generation;
+
+        int visualGeneration;
+
         public bool IsVisible => visible;
 
         bool visible = false;
@@ -27,6 +31,7 @@ namespace DalteLix.Phyla
         public static void RecycleAll()
         {
             builder.Clear();
+            generation++;
         }       
 
         public virtual bool sanityCheck() {
@@ -42,9 +47,10 @@ namespace DalteLix.Phyla
                visible = true;
            }
 
-           // The visual is built once and reused by later calls until a hide completes.
-           if (visual == null) {
+           // The visual is built once and reused by later calls until a hide completes or RecycleAll runs.
+           if (visual == null || visualGeneration != generation) {
                 visual = BuildVisual(builder);
+                visualGeneration = generation;
            }
 
            if (visual == null) {
@@ -63,15 +69,24 @@ namespace DalteLix.Phyla
                 return;
             }
             visible = false;
+            if (visualGeneration != generation) {
+                visual = null;
+            }
             // Fire and forget: the fade runs on while this method returns, and the visual is
             // cleared only after it ends.
             HideAsync();
         }
 
         async UniTaskVoid HideAsync() {
-            if (visual != null) {
-                await visual.HideAsync();
-                Recycle(visual);
+            var shown = visual;
+            if (shown != null) {
+                await shown.HideAsync();
+                if (visible || visual != shown) {
+                    return;
+                }
+                if (visualGeneration == generation) {
+                    Recycle(shown);
+                }
             }
             visual = null;
         }
