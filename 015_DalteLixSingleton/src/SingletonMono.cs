@@ -41,7 +41,7 @@ namespace DalteLix.Singleton
         {
             // The first registered instance stays in place; a later one only logs and never
             // replaces it.
-            if (_instance != null)
+            if (_instance != null && _instance != this)
             {
                 Debug.LogError(" ? destroying multiple instance of " + this, this);
                 Debug.LogError("existing:" + _instance, _instance);
