@@ -8,6 +8,8 @@ namespace DalteLix.Tests
 {
     public class DialogTests : EngineTest
     {
+        public class Waiter : MonoBehaviour { }
+
         static void Tap(Gamepad pad)
         {
             pad.buttonSouth.Press();
@@ -75,6 +77,20 @@ namespace DalteLix.Tests
             TiniesDialogMgr.Instance.callDialogByUid("no_such_dialog", DataDialogParameters.Default, () => unknown = true);
             Assert.True(unknown);
             Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void WaitingOnAMissingDialogEnds()
+        {
+            bool done = false;
+            System.Collections.IEnumerator wait()
+            {
+                yield return TiniesDialogMgr.Instance.callDialogByUidAsync("");
+                done = true;
+            }
+            new GameObject("waiter").AddComponent<Waiter>().StartCoroutine(wait());
+            Engine.Frames(3);
+            Assert.True(done);
         }
     }
 }

@@ -34,5 +34,21 @@ namespace DalteLix.Tests
             Engine.Frames(2);
             Assert.Equal("done", fsm.Fsm.ActiveStateName);
         }
+
+        [Fact]
+        public void RemovingAFocusPointWithNoTargetGroupReportsDone()
+        {
+            UniTask removed = new TicoutRemoveCameraFocusPoint { useGameCamera = false }.ExecuteAsync();
+            Engine.Frame();
+            Assert.Equal(UniTaskStatus.Succeeded, removed.Status);
+        }
+
+        [Fact]
+        public void LandlordLinkageWithNoTinySelectedReportsDone()
+        {
+            UniTask linked = new TicoutSetLandlordLinkage { brain = BrainSelector.ByReference(null), link = true }.ExecuteAsync();
+            Engine.Frame();
+            Assert.Equal(UniTaskStatus.Succeeded, linked.Status);
+        }
     }
 }
