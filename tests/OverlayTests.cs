@@ -440,5 +440,45 @@ namespace DalteLix.Tests
                 Engine.Frames(30);
             }
         }
+
+        class Heard : IUIComponentMediator
+        {
+            public readonly List<string> senders = new List<string>();
+            public void Notify(DalteLix.UIComponent.UIComponent sender, string eventName) => senders.Add(sender.name + ":" + eventName);
+        }
+
+        [Fact]
+        public void AReleaseGoesToTheShownHintAndNotToAHiddenOneOnTheSameButton()
+        {
+            var root = new GameObject("footer.root");
+            var bar = Child<UIComponentControllerInputBar>(root, "footer");
+            var hidden = GameBoot.Hint(bar.gameObject, "map", GameBoot.Verb("map", InputButtons.PAD_SOUTH));
+            var shown = GameBoot.Hint(bar.gameObject, "valid", GameBoot.Verb("valid", InputButtons.PAD_SOUTH));
+            var heard = new Heard();
+            hidden.SetMediator(heard);
+            shown.SetMediator(heard);
+            bar.Init();
+            bar.FilterButtons(new[] { shown });
+            heard.senders.Clear();
+
+            Assert.True(bar.ProcessButtonInputRelease(InputButtons.PAD_SOUTH));
+            Assert.Equal(new[] { "valid:InputProcessed" }, heard.senders);
+        }
+
+        [Fact]
+        public void ACanvasInterruptedByTheMapRefreshesInASceneWithoutAMap()
+        {
+            var go = Root("resources");
+            var canvas = go.AddComponent<Canvas>();
+            var resources = go.AddComponent<UiResourceCanvas>();
+            SetField(resources, "canvas", canvas);
+            resources.interruptions = UiResourceCanvas.Interruption.map;
+            go.SetActive(true);
+            Engine.Frames(2);
+            canvas.enabled = true;
+
+            resources.refreshCanvasActivity();
+            Assert.False(canvas.enabled);
+        }
     }
 }

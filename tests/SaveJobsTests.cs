@@ -79,5 +79,18 @@ namespace DalteLix.Tests
             File.Delete(bare);
             Directory.Delete(other, true);
         }
+
+        [Fact]
+        public void DuplicateWithoutANameWritesANamedCopyBesideTheSave()
+        {
+            StartGame();
+            string named = Folder + "copy.save";
+            File.Delete(named);
+
+            Assert.True(SaveMgr.SaveActive.duplicate(""));
+            Assert.True(File.Exists(named));
+            Assert.False(File.Exists(Folder + ".save"));
+            File.Delete(named);
+        }
     }
 }
