@@ -36,5 +36,23 @@ namespace DalteLix.Tests
             stop.Execute(() => done++);
             Assert.Equal(2, done);
         }
+
+        class EmptyComposite : TicoutComposite
+        {
+            protected override void CreateTicouts(System.Collections.Generic.List<Ticout> container)
+            {
+            }
+        }
+
+        /// <summary>
+        /// A composite with no children reports done at once.
+        /// </summary>
+        [Fact]
+        public void CompositeWithoutChildrenReportsDone()
+        {
+            int done = 0;
+            new EmptyComposite().Execute(() => done++);
+            Assert.Equal(1, done);
+        }
     }
 }

@@ -193,5 +193,55 @@ namespace DalteLix.Tests
             Assert.False(travel.IsFindable());
             Assert.True(banquet.IsSetup);
         }
+
+        class Care : VillageCareActivable
+        {
+        }
+
+        /// <summary>
+        /// A locked care dropped from the list leaves the stored active indices in line: the next
+        /// care is offered, not the already active one a second time.
+        /// </summary>
+        [Fact]
+        public void DroppedLockedCareKeepsActiveIndicesInLine()
+        {
+            var controller = Controller<PlayableController>(new GameObject("village"));
+            var cares = new List<VillageCareObject>();
+            foreach (var condition in new[] { VillageCareActivable.UnlockCondition.Never, VillageCareActivable.UnlockCondition.Always, VillageCareActivable.UnlockCondition.Always })
+                cares.Add(Lay<Care>("care" + cares.Count, c =>
+                {
+                    SetField(c, "unlock", new VillageCareActivable.UnlockConditionData { unlockCondition = condition });
+                    SetField(c, "decors", new GameObject[0]);
+                }));
+            var (free, active) = (cares[1], cares[2]);
+            SetField(controller, "cares", cares);
+            controller.SubscribeToController(active, true);
+
+            controller.MakeCaresAvailable(3);
+
+            var field = typeof(CareActivityController).GetField("activCares", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            Assert.Equal(new[] { active, free }, (List<VillageCareObject>)field.GetValue(controller));
+        }
+
+        /// <summary>
+        /// A saved graph comes back as it was saved: a two-way link once each way, a one-way link
+        /// one way only, and no path against its direction.
+        /// </summary>
+        [Fact]
+        public void SavedNavGraphLoadsItsLinksAsSaved()
+        {
+            var (a, b, c) = (new ConstructionNavNode(Vector2.zero), new ConstructionNavNode(Vector2.right), new ConstructionNavNode(Vector2.up));
+            var graph = new ConstructionNavGraph();
+            graph.loadData(new List<ConstructionNavNode> { a, b, c }, new List<NavLinkData>
+            {
+                new NavLinkData { startNodeID = a.ID, neighboursIDS = new List<int> { b.ID, c.ID } },
+                new NavLinkData { startNodeID = b.ID, neighboursIDS = new List<int> { a.ID } },
+            });
+
+            Assert.Equal(new[] { b, c }, graph.getLinks()[a.ID]);
+            Assert.Equal(new[] { a }, graph.getLinks()[b.ID]);
+            Assert.Empty(graph.getLinks()[c.ID]);
+            Assert.Empty(graph.FindPathToNode(c, a));
+        }
     }
 }
