@@ -89,5 +89,43 @@ namespace DalteLix.Tests
             Assert.True(done);
             Assert.InRange(tiny.transform.position.x, 4f, 6f);
         }
+
+        [Fact]
+        public void DisbandingAGroupOfThreeFromItsLastMemberSendsEveryoneHome()
+        {
+            TinyLayout.Level("job/cook", "job/sage");
+            var a = TinyLayout.Tiny("job/cook", new Vector2(0f, 0.1f)).GetCapacityOfType<KappaCircusProxy>();
+            var b = TinyLayout.Tiny("job/sage", new Vector2(1f, 0.1f)).GetCapacityOfType<KappaCircusProxy>();
+            var c = TinyLayout.Tiny("job/cook", new Vector2(2f, 0.1f)).GetCapacityOfType<KappaCircusProxy>();
+            Engine.Frames(30);
+            a.Absorb(b);
+            a.Absorb(c);
+            Assert.Equal(3, c.Count());
+
+            c.Disband();
+            Assert.Equal(1, a.Count());
+            Assert.Equal(1, b.Count());
+            Assert.Equal(1, c.Count());
+        }
+
+        [Fact]
+        public void GroupGoTosFinishWhenThereAreMorePositionsThanMembers()
+        {
+            TinyLayout.Level("job/cook");
+            var tiny = TinyLayout.Tiny("job/cook", new Vector2(0f, 0.1f));
+            Engine.Frames(30);
+            TinySelector.instance.setControllableSelection(tiny);
+            var first = new GameObject("first").transform;
+            first.position = new Vector2(3f, 0f);
+            var second = new GameObject("second").transform;
+            second.position = new Vector2(5f, 0f);
+            var fsm = new GameObject("orders").AddComponent<PlayMakerFSM>();
+            fsm.Fsm.AddState("go", new GroupOrderGoTos { positions = new[] { first, second } });
+            fsm.Fsm.AddState("done");
+            fsm.Fsm.AddTransition("go", "FINISHED", "done");
+
+            Engine.Frames(600);
+            Assert.Equal("done", fsm.Fsm.ActiveStateName);
+        }
     }
 }

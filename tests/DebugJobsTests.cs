@@ -72,5 +72,31 @@ namespace DalteLix.Tests
             Application.logMessageReceived -= keep;
             Assert.Contains(logs, l => l.StartsWith("[HEAVY] save,debug | <b>took 1.1"));
         }
+
+        class Zone : IFramerateCrawler
+        {
+            public string ZoneName => "hall";
+        }
+
+        [Fact]
+        public void FramerateZonesExportAsJsonUnderACommaDecimalCulture()
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+            try
+            {
+                var tracker = new GameObject("tracker").AddComponent<FramerateTracker>();
+                tracker.EnterZone(new Zone(), new Vector3(1.5f, 0f, 2.25f));
+                tracker.ExportZones();
+                string json = File.ReadAllText(Path.Combine(Application.dataPath + "/../Tracker", "export_zones.json"));
+                var zone = Newtonsoft.Json.Linq.JObject.Parse(json)["zones"][0];
+                Assert.Equal(1.5f, (float)zone["originX"]);
+                Assert.Equal(2.25f, (float)zone["originZ"]);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
     }
 }

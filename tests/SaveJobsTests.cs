@@ -92,5 +92,24 @@ namespace DalteLix.Tests
             Assert.False(File.Exists(Folder + ".save"));
             File.Delete(named);
         }
+
+        [Fact]
+        public void SaveSelectionHoldsSetupUntilASaveIsPicked()
+        {
+            SaveMgr.runtimeBoot();
+            Engine.Frames(60);
+            string folder = fwp.save.SaveFileSystem.System.GetStoragePath();
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(folder + "first.save", "{}");
+            File.WriteAllText(folder + "second.save", "{}");
+            var selection = new GameObject("selection").AddComponent<GextSaveSelection>();
+            selection.launch();
+            Engine.Frames(10);
+            Assert.True(selection.IsBusy());
+
+            GUI.Press(SaveMgr.getSaveFiles()[0]);
+            Engine.Frames(10);
+            Assert.False(selection.IsBusy());
+        }
     }
 }
