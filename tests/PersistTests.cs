@@ -63,6 +63,30 @@ namespace DalteLix.Tests
             Assert.True(File.Exists(file));
         }
 
+        class ThrowingSerializer : iSaveSerializer
+        {
+            public iSaveBlob serialize() => throw new IOException("serializer broke");
+            public void deserialize(iSaveBlob blob) { }
+            public string GetSerialUid() => "broken@serializer";
+            public string stringify(bool refresh) => GetSerialUid();
+        }
+
+        [Fact]
+        public void ASaveThatThrowsDoesNotBlockLaterSaves()
+        {
+            string file = FreshSave();
+            SaveMgr.SaveRuntime.injectSerializer(new ThrowingSerializer());
+            SaveMgr.saveQuit();
+            Engine.Frames(120);
+            Assert.False(SaveMgr.IsSaving);
+
+            SaveMgr.SaveRuntime.clearPattern("broken@serializer");
+            File.Delete(file);
+            SaveMgr.saveQuit();
+            Engine.Frames(120);
+            Assert.True(File.Exists(file));
+        }
+
         [Fact]
         public void BlobsAreGatheredByMiomeClearedByPatternAndAppliedBackFromTheFile()
         {

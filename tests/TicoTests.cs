@@ -36,10 +36,12 @@ namespace DalteLix.Tests
         }
 
         [Fact]
-        public void RemovingAFocusPointWithNoTargetGroupReportsDone()
+        public void FocusPointStepsWithNoTargetGroupReportDone()
         {
+            UniTask added = new TicoutAddCameraFocusPoint { useGameCamera = false }.ExecuteAsync();
             UniTask removed = new TicoutRemoveCameraFocusPoint { useGameCamera = false }.ExecuteAsync();
-            Engine.Frame();
+            Engine.Frames(2);
+            Assert.Equal(UniTaskStatus.Succeeded, added.Status);
             Assert.Equal(UniTaskStatus.Succeeded, removed.Status);
         }
 
@@ -49,6 +51,23 @@ namespace DalteLix.Tests
             UniTask linked = new TicoutSetLandlordLinkage { brain = BrainSelector.ByReference(null), link = true }.ExecuteAsync();
             Engine.Frame();
             Assert.Equal(UniTaskStatus.Succeeded, linked.Status);
+        }
+
+        [Fact]
+        public void PowersConditionNeedsOneUnlockedPowerOrAllOfThem()
+        {
+            SaveMgr.runtimeBoot();
+            Engine.Frames(120);
+            GlobalGameplayFeatures.Instance.featsJobs.unlock(GameplayFeaturePower.powerDiver);
+
+            var any = new TicondPowersUnlocked { powers = GameplayFeaturePower.powerGrappler | GameplayFeaturePower.powerMiner };
+            var all = new TicondPowersUnlocked { powers = GameplayFeaturePower.powerDiver | GameplayFeaturePower.powerMiner, all = true };
+            Assert.False(any.IsSatisfied());
+            Assert.False(all.IsSatisfied());
+
+            GlobalGameplayFeatures.Instance.featsJobs.unlock(GameplayFeaturePower.powerMiner);
+            Assert.True(any.IsSatisfied());
+            Assert.True(all.IsSatisfied());
         }
     }
 }
