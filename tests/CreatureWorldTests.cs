@@ -201,6 +201,22 @@ namespace DalteLix.Tests
             Assert.StartsWith("- ", banner.textType.text);
         }
 
+        /// <summary>
+        /// A checkpoint laid without an activator finishes its delayed setup buried: inactive and
+        /// not findable until a ticout unlocks it.
+        /// </summary>
+        [Fact]
+        public void CheckpointWithoutActivatorIsSetUpBuried()
+        {
+            TinyLayout.Level("job/cook");
+            var checkpoint = Area<OisterCheckpoint>("checkpoint", 3f, 5f, "bbox");
+            SetField(checkpoint, "deathStones", new Animator[0]);
+            checkpoint.gameObject.SetActive(true);
+            Engine.Frames(30);
+            Assert.True(checkpoint.IsReadyDelayed);
+            Assert.False(checkpoint.IsFindable());
+        }
+
         [Fact]
         public void DoorOpenedByItsVerbIsOpenAgainAfterASaveAndAReload()
         {

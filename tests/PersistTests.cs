@@ -87,6 +87,29 @@ namespace DalteLix.Tests
             Assert.True(File.Exists(file));
         }
 
+        /// <summary>
+        /// A platform whose collider ends curl inward (padding 0.1 each side) keeps its ends through
+        /// a save and a load.
+        /// </summary>
+        [Fact]
+        public void PlatformEndsAreTheSameAfterASaveAndALoad()
+        {
+            var go = new GameObject("platform");
+            go.SetActive(false);
+            var shape = go.AddComponent<UnityEngine.U2D.SpriteShapeController>();
+            shape.spline.InsertPointAt(0, Vector3.zero);
+            shape.spline.InsertPointAt(1, Vector3.right);
+            go.AddComponent<EdgeCollider2D>().points = new[] { new Vector2(-0.5f, -0.2f), new Vector2(-0.6f, 0f), new Vector2(0.6f, 0f), new Vector2(0.5f, -0.2f) };
+            var platform = go.AddComponent<OisterPlatform>();
+            go.SetActive(true);
+            platform.updateShape(new Vector2(0f, 0f), new Vector2(10f, 0f));
+            Assert.Equal(0.1f, go.transform.position.x, 3);
+
+            platform.deserialize(platform.serialize());
+            Assert.Equal(0.1f, go.transform.position.x, 3);
+            Assert.Equal(9.8f, shape.spline.GetPosition(1).x, 3);
+        }
+
         [Fact]
         public void BlobsAreGatheredByMiomeClearedByPatternAndAppliedBackFromTheFile()
         {

@@ -39,15 +39,12 @@ namespace DalteLix.Tests
             Assert.False(availability.IsSatisfied());
         }
 
-        [Fact]
-        public void QteMinigameLaunchedOnceIsWonByItsQteAndStoppedByAFailure()
+        /// <summary>
+        /// A QTE minigame as its prefab holds it, left inactive: a south-button press QTE, the start
+        /// spot 2 units right, and a spawner tool that moves the selected tiny.
+        /// </summary>
+        static T LayQteGame<T>(GameObject root) where T : OisterMinigameVillageQte
         {
-            var pad = TinyLayout.Level("job/cook");
-            var tiny = TinyLayout.Tiny("job/cook", new Vector2(0f, 0.1f));
-            Engine.Frames(30);
-            TinySelector.instance.setControllableSelection(tiny);
-
-            var root = new GameObject("minigame");
             root.SetActive(false);
             var qte = new GameObject("qte");
             qte.transform.SetParent(root.transform, false);
@@ -60,10 +57,23 @@ namespace DalteLix.Tests
             spot.position = new Vector2(2f, 0f);
             var tool = root.AddComponent<LanravexSpawnerTool>();
             tool.BrainGetter = new BrainSelector { selector = BrainSelector.SelectorType.Selected };
-            var game = root.AddComponent<OisterMinigame_QteExample>();
+            var game = root.AddComponent<T>();
             SetField(game, "lanravexControler", tool);
             SetField(game, "playerStartActPos", spot);
             SetField(game, "qteController", press);
+            return game;
+        }
+
+        [Fact]
+        public void QteMinigameLaunchedOnceIsWonByItsQteAndStoppedByAFailure()
+        {
+            var pad = TinyLayout.Level("job/cook");
+            var tiny = TinyLayout.Tiny("job/cook", new Vector2(0f, 0.1f));
+            Engine.Frames(30);
+            TinySelector.instance.setControllableSelection(tiny);
+
+            var root = new GameObject("minigame");
+            var game = LayQteGame<OisterMinigame_QteExample>(root);
             var events = new List<string>();
             game.onGameLaunch += () => events.Add("launch");
             game.onGameStop += () => events.Add("stop");
@@ -88,6 +98,48 @@ namespace DalteLix.Tests
             Engine.Frames(5);
             Assert.False(game.GameIsInProgress());
             Assert.Equal(new[] { "launch", "stop", "won", "launch", "stop" }, events);
+        }
+
+        /// <summary>
+        /// The puddle game is won on its third QTE success (8.5 s apart), and a new launch starts
+        /// from no success: failing it is a plain stop.
+        /// </summary>
+        [Fact]
+        public void PuddleGameIsWonOnItsThirdQteAndALaunchAfterStartsOver()
+        {
+            var pad = TinyLayout.Level("job/cook");
+            var tiny = TinyLayout.Tiny("job/cook", new Vector2(0f, 0.1f));
+            Engine.Frames(30);
+            TinySelector.instance.setControllableSelection(tiny);
+
+            var root = new GameObject("puddle");
+            var trigger = new GameObject("trigger");
+            trigger.transform.SetParent(root.transform, false);
+            var game = LayQteGame<OisterMinigame_Flaque>(root);
+            SetField(game, "trigger", trigger.AddComponent<OisterCareTrigger>());
+            var events = new List<string>();
+            game.onGameStop += () => events.Add("stop");
+            game.onGameWon += () => events.Add("won");
+            root.SetActive(true);
+            Engine.Frames(30);
+
+            game.LaunchGame();
+            for (int i = 0; i < 3; i++)
+            {
+                Engine.Frames(600);
+                pad.buttonSouth.Press();
+                pad.buttonSouth.Release();
+                Engine.Frames(5);
+            }
+            Assert.False(game.GameIsInProgress());
+
+            game.LaunchGame();
+            Engine.Frames(90);
+            Assert.True(game.GameIsInProgress());
+            pad.buttonEast.Press();
+            pad.buttonEast.Release();
+            Engine.Frames(5);
+            Assert.Equal(new[] { "stop", "won", "stop" }, events);
         }
 
         [Fact]
