@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Threading;
+using Cysharp.Threading.Tasks;
 using DalteLix.Host;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -12,13 +14,13 @@ namespace DalteLix.Tests
     {
         readonly List<string> ends = new List<string>();
 
-        T Qte<T>(string name, InputButtons button, float maxTime = 0, Transform parent = null) where T : QTE
+        T Qte<T>(string name, InputButtons button, float maxTime = 0, Transform parent = null, QTEModule module = null) where T : QTE
         {
             var go = new GameObject(name);
             go.SetActive(false);
             go.transform.SetParent(parent, false);
             T qte = go.AddComponent<T>();
-            SetField(qte, "invariantModules", new List<QTEModule>());
+            SetField(qte, "invariantModules", module == null ? new List<QTEModule>() : new List<QTEModule> { module });
             SetField(qte, "specificModules", new List<QTEModule>());
             if (qte is ButtonQTE)
                 SetField(qte, "_button", button);
@@ -27,6 +29,17 @@ namespace DalteLix.Tests
             qte.failure += () => ends.Add(name + ":lost");
             go.SetActive(true);
             return qte;
+        }
+
+        /// <summary>
+        /// A failure reaction that plays for half a second, as an animation module's would.
+        /// </summary>
+        class SlowFailureReaction : QTEModule
+        {
+            public override async UniTask OnFailure(CancellationToken token)
+            {
+                await UniTask.DelayFrame(30, cancellationToken: token).SuppressCancellationThrow();
+            }
         }
 
         static void Tap(ButtonControl button, int frames = 1)
@@ -116,6 +129,35 @@ namespace DalteLix.Tests
                 "seq.south:won", "seq.north:lost", "sequence:lost", "seq.south:won", "seq.north:won", "sequence:won",
                 "press:lost"
             }, ends);
+        }
+
+        /// <summary>
+        /// A failure listener that relaunches the challenge, as the doc allows: the old round's
+        /// reaction no longer hides the new round, and launching again mid-round works.
+        /// </summary>
+        [Fact]
+        public void AChallengeRelaunchedByItsFailureListenerStaysShown()
+        {
+            new TiniesBuzz();
+            new GameObject("selector").AddComponent<TinySelector>();
+            var press = Qte<ButtonPressQTE>("press", InputButtons.PAD_SOUTH, 0.1f, null, new SlowFailureReaction());
+            bool relaunched = false;
+            press.failure += () =>
+            {
+                if (relaunched) return;
+                relaunched = true;
+                press.Launch();
+            };
+            Engine.Frames(10);
+
+            press.Launch();
+            Engine.Frames(10);
+            press.Launch();
+            Engine.Frames(3);
+            Assert.True(press.gameObject.activeSelf);
+            Engine.Frames(60);
+            Assert.False(press.gameObject.activeSelf);
+            Assert.Equal(new[] { "press:lost", "press:lost" }, ends);
         }
     }
 }
