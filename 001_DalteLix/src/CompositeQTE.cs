@@ -40,7 +40,7 @@ public abstract class CompositeQTE : QTE
 		{
 			init = true;
 			if (useChildren)
-				qtes = GetComponentsInChildren<QTE>(true).Where(qte => qte != (QTE)this).ToArray();
+				qtes = GetComponentsInChildren<QTE>(true).Where(qte => qte != this).ToArray();
 		}
 	}
 }

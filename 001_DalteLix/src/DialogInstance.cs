@@ -89,7 +89,7 @@ public class DialogInstance {
 	}
 
 	private void setupLine(int lineIndex){
-		DataTiniesDialogLine line = (DataTiniesDialogLine)seq.lines[lineIndex];
+		DataTiniesDialogLine line = seq.lines[lineIndex];
 		speakerAnimator.SetCurrentSpeaker(line.talker);
 		if(parameters.focusTalker && speakerAnimator.currentSpeakerBrain!=null){
 			setVCamera(speakerAnimator.currentSpeakerBrain.position,true);

@@ -17,11 +17,11 @@ public class IncreaseHappiness : FsmStateAction {
     /// </summary>
     public override void OnEnter() {
         if (VillageHappiness.Instance == null) {
-            ((FsmStateAction)this).Finish();
+            Finish();
             return;
         }
         
         VillageHappiness.Instance.IncHappinessBar(amount.Value, Vector3.zero, true);
-        ((FsmStateAction)this).Finish();
+        Finish();
     }
 }

@@ -35,12 +35,12 @@ public class OisterOrnament : OisterBase,IFactoryRandomPoolObject
     {
         base.reactDematerialize();
         // Dematerializing hands the instance back to the ornament factory pool.
-        FactoriesMgr.getFactory<FactoryOrnament>().recycle(this as OisterOrnament);
+        FactoriesMgr.getFactory<FactoryOrnament>().recycle(this);
     }
     protected override void onDestroy()
     {
         base.onDestroy();
-        FactoriesMgr.getFactory<FactoryOrnament>().destroy(this as OisterOrnament);
+        FactoriesMgr.getFactory<FactoryOrnament>().destroy(this);
     }
 
     #endregion

@@ -16,13 +16,13 @@ public class OisterSculpture : OisterBuildable
     {
         base.reactDematerialize();
         FactoriesMgr.getFactory<FactorySculpture>()
-            .recycle(this as OisterSculpture);
+            .recycle(this);
     }
     protected override void onDestroy()
     {
         base.onDestroy();
         FactoriesMgr.getFactory<FactorySculpture>()
-            .destroy(this as OisterSculpture);
+            .destroy(this);
     }
 
 }

@@ -89,7 +89,7 @@ public class OverlayDecorator : OverlayMediator
         base.screenCreated();
         if( TiniesConstructionManager.instance != null )
         {
-            constructionVCam = ((TiniesConstructionManager)TiniesConstructionManager.instance).constructionVCam;
+            constructionVCam = TiniesConstructionManager.instance.constructionVCam;
             log( "camera : " + constructionVCam, constructionVCam );
 
             cConfiner = constructionVCam.transform.GetComponent<CinemachineConfiner>();
