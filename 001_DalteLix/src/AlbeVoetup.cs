@@ -156,8 +156,7 @@ public class AlbeVoetup
     {
         get
         {
-            bool r = false;
-            return r;
+            return false;
         }
     }
 

@@ -212,8 +212,7 @@ public class ArrivalSolver : TiniesVillageObject
     {
         if (CareActivitiesShowManager.Instance == null)
             return null;
-        var cevent = CareActivitiesShowManager.Instance.onVillageNarrativeTunnelEnded(value);
-        return cevent;
+        return CareActivitiesShowManager.Instance.onVillageNarrativeTunnelEnded(value);
     }
 
     public static PostalEvent[] filterHistory()

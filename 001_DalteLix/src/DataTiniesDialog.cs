@@ -28,8 +28,7 @@ public class DataTiniesDialog : LocaDialogData {
 	/// iDialogLine through its base class.
 	/// </summary>
 	public override iDialogLine[] getLines(){
-		iDialogLine[] acasted=lines;
-		return acasted;
+		return lines;
 	}
 }
 

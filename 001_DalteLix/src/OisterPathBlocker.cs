@@ -35,8 +35,7 @@ public class OisterPathBlocker : OisterConditionalTouchable
         bool inherited = base.IsSatisfiedBy(brain);
         if (!inherited)
             return false;
-        bool boomaran = brain.HasCapacityOfType<KappaToThrowBoomerang2>();
-        return boomaran;
+        return brain.HasCapacityOfType<KappaToThrowBoomerang2>();
     }
 
     protected override void CustomizeConditionsFor(BrainBase brain, DalteLix.Tico.Ticond[] ticonds)

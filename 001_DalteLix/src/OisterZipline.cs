@@ -53,8 +53,7 @@ public class OisterZipline : OisterFindable
         // Picks one of the zip prefabs at random; zips must not be empty.
         var rng = Random.Range(0, zips.Length);
         var prefabZip = zips[rng];
-        var alZip = Instantiate(prefabZip).GetComponent<OisterZiplineZip>();
-        return alZip;
+        return Instantiate(prefabZip).GetComponent<OisterZiplineZip>();
     }
 
     public void attachZip(BrainCritterTiny tiny)

@@ -224,8 +224,7 @@ public static class SaveViewEvents {
     public static uint CountGameMaxLandlords() {
         var pages = GuardianData.getLandlords().Pages;
         // Counts every landlord page, discovered or not.
-        uint count = (uint)pages.Length;
-        return count;
+        return (uint)pages.Length;
     }
 
     /// <summary>

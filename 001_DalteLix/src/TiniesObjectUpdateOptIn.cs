@@ -16,8 +16,7 @@ public class TiniesObjectUpdateOptIn : TiniesObject {
 	/// Converts frames to seconds at an assumed 60 frames per second, e.g. 30 gives 0.5.
 	/// </summary>
 	public float freqToTime(uint frq) {
-		float f = (float)frq / 60f;
-		return f;
+		return (float)frq / 60f;
 	}
 
 	public float freqToTime() {

@@ -175,8 +175,7 @@ public abstract class ZonePortal : TiniesMiomeObject, iTiniesFacebook
 
     int getCandidateIndex(iZoneCrosser crosser)
     {
-        int i = candidates.IndexOf(crosser);
-        return i;
+        return candidates.IndexOf(crosser);
     }
 
     void evalOriginSide(int crosserIndex)

@@ -80,8 +80,7 @@ public class ZopoPolyStream : TiniesAtom
             return false;
         if (pivot == null)
             return false;
-        bool overlap = poly.OverlapPoint(pivot.position);
-        return overlap;
+        return poly.OverlapPoint(pivot.position);
     }
 
     public void unsub(iStreamCrawler crawler)

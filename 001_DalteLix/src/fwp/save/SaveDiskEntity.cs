@@ -235,8 +235,7 @@ namespace fwp.save
 
             Debug.Log(">> " + fullpath);
 
-            var result = this.saveToDrive(fullpath);
-            return result;
+            return this.saveToDrive(fullpath);
         }
 
         /// <summary>

@@ -192,8 +192,7 @@ namespace fwp.save
                     iSaveBlob curtained = couple.IBlob;
                     if (curtained is T)
                     {
-                        T ret = (T)curtained;
-                        return ret;
+                        return (T)curtained;
                     }
                 }
             }

@@ -57,8 +57,7 @@ namespace fwp.woyster
 
         protected override bool CustomPostPlacement()
         {
-            var result = base.CustomPostPlacement();
-            return result;
+            return base.CustomPostPlacement();
         }
 
         public override Vector2[] getConnectors()
