@@ -67,18 +67,18 @@ public class DebugTiniesStream : DebugLayer
             return null;
         }
 
-        var casi = tiny.GetCapacityOfType<KappaCrawlerProxy>();
-        if (!casi.isCrawling())
+        var crawler = tiny.GetCapacityOfType<KappaCrawlerProxy>();
+        if (!crawler.isCrawling())
         {
             return null;
         }
 
-        if (!TiniesStreamCrawl.instance.isActiveCrawler(casi))
+        if (!TiniesStreamCrawl.instance.isActiveCrawler(crawler))
         {
             return null;
         }
 
-        var crawlPoly = TiniesStreamCrawl.instance.GetCrawlingPoly(casi);
+        var crawlPoly = TiniesStreamCrawl.instance.GetCrawlingPoly(crawler);
         if (crawlPoly == null)
         {
             return null;

@@ -230,11 +230,11 @@ public class Encyclopedia : TiniesQuarks, iSaveBlob, iSaveSignature
         );
 
         // Création d'un dictionnaire pour les groupes
-        var dicog = new Dictionary<string, List<(string sub, string name, string description, Sprite icon)>>();
+        var groups = new Dictionary<string, List<(string sub, string name, string description, Sprite icon)>>();
         // One key per filter, so every requested category is present even when empty; a repeated
         // filter throws on Add.
         foreach (var filter in filters)
-            dicog.Add(filter.ToString(), new List<(string sub, string name, string description, Sprite icon)>());
+            groups.Add(filter.ToString(), new List<(string sub, string name, string description, Sprite icon)>());
 
         // Remplissage du dictionnaire
         foreach (var item in filtered)
@@ -253,12 +253,12 @@ public class Encyclopedia : TiniesQuarks, iSaveBlob, iSaveSignature
                             item.Signature.ui.DescriptionLocalized, item.Signature.ui.iconFocus);
             }
 
-            dicog[item.identity.meta.ToString()].Add(vals);
+            groups[item.identity.meta.ToString()].Add(vals);
         }
 
         // Conversion des listes en tableaux
         var result = new Dictionary<string, (string sub, string name, string description, Sprite icon)[]>();
-        foreach (var pair in dicog)
+        foreach (var pair in groups)
             result.Add(pair.Key, pair.Value.ToArray());
 
         return result;

@@ -71,8 +71,8 @@ public class GuardianPowers : MonoBehaviour
         {
             get
             {
-                bool fbas = GlobalGameplayFeatures.Instance.featsJobs.isUnlock(power);
-                if (!fbas) { return false; }
+                bool jobUnlocked = GlobalGameplayFeatures.Instance.featsJobs.isUnlock(power);
+                if (!jobUnlocked) { return false; }
                 // A power with no fossils is never available to unlock.
                 if (fossils.Length == 0) { return false; }
 

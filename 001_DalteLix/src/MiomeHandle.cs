@@ -179,10 +179,10 @@ public class MiomeHandle : StreamHandle
         await UniTask.DelayFrame(3);
 
         // Start time for the unload duration log.
-        var tickler = Time.time;
+        var startTime = Time.time;
         profil.runtimeUnloadProfil(
             () => {
-                TiniesCoreLogs.logTimestamp($"unload #{profil.label}",tickler);
+                TiniesCoreLogs.logTimestamp($"unload #{profil.label}",startTime);
                 onCompletion?.Invoke();
             });
         
@@ -323,10 +323,10 @@ public class MiomeHandle : StreamHandle
         foreach (GameObject r in roots)
         {
             // Returns the first match in root order; default (null) when none.
-            T elam = r.GetComponentInChildren<T>();
-            if (elam != null)
+            T component = r.GetComponentInChildren<T>();
+            if (component != null)
             {
-                return elam;
+                return component;
             }
         }
 

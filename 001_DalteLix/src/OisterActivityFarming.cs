@@ -28,9 +28,9 @@ public class OisterActivityFarming : OisterActivityBuilding
     {
         base.onBuildingPlaced();
 
-        foreach (var misa in slots)
+        foreach (var slot in slots)
         {
-            misa.reactBuildingPlaced(HasLandlordAssigned);
+            slot.reactBuildingPlaced(HasLandlordAssigned);
         }
     }
  

@@ -86,14 +86,14 @@ public class OisterActivityInventor : OisterActivityBuilding
     {
         var str = base.stringify();
 
-        var guckle = getAvailablePowerUpgToUnlock();
-        if (guckle == GameplayFeaturePower.none)
+        var powerToUnlock = getAvailablePowerUpgToUnlock();
+        if (powerToUnlock == GameplayFeaturePower.none)
         {
             str += "\nPOWER TO UNLOCK -NONE-";
         }
         else
         {
-            str += "\nPOWER TO UNLOCK -AVAILABLE- : " + guckle;
+            str += "\nPOWER TO UNLOCK -AVAILABLE- : " + powerToUnlock;
         }
         return (str);
     }

@@ -65,14 +65,14 @@ public class OisterAreaZopoTracker : OisterAreaTracker
     /// </summary>
     private void onCrossing(ZonePortal zopo,iZoneCrosser crosser, bool inside)
     {
-        KappaBase dude = crosser as KappaBase;
-        if(dude == null)
+        KappaBase kappa = crosser as KappaBase;
+        if(kappa == null)
         {
             if (Verbosity) UnityEngine.Debug.LogWarning("crosser is not a kappa");
             return;
         }
 
-        BrainCritterTiny brain = dude.brain as BrainCritterTiny;
+        BrainCritterTiny brain = kappa.brain as BrainCritterTiny;
 
         if (brain == null)
         {

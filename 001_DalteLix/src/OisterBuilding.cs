@@ -330,22 +330,22 @@ public class OisterBuilding : OisterBuildable, iTiniesSavable
 
     public static OisterBuilding getBuilding (SignatureBuilding sign)
     {
-        foreach (var bulb in TinyFacebook.getGroup<OisterBuilding>())
+        foreach (var building in TinyFacebook.getGroup<OisterBuilding>())
         {
-            Debug.Log ("?" + bulb.signature + " vs " + sign);
-            if (bulb.signature.compare (sign))
-                return bulb;
+            Debug.Log ("?" + building.signature + " vs " + sign);
+            if (building.signature.compare (sign))
+                return building;
         }
         return null;
     }
 
     public static T getActivity <T>() where T : OisterActivityBuilding
     {
-        foreach (var bulb in TinyFacebook.getGroup<OisterBuilding>())
+        foreach (var building in TinyFacebook.getGroup<OisterBuilding>())
         {
             // Returns the activity of the first building whose activity is of type T, else null.
-            if (bulb.activity as T)
-                return (T) bulb.activity;
+            if (building.activity as T)
+                return (T) building.activity;
         }
         return default (T);
     }

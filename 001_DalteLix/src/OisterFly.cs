@@ -118,14 +118,14 @@ public class OisterFly : OisterFindable,iTiniesSavable
         BrainCritterTiny nearest = null;
         foreach (BrainCritterTiny tiny in DalteLix.Singleton.Singleton<TinyTeam>.instance)
         {
-            KappaDirtyMelasse motsal = tiny.GetConcreteCapacityOfType<KappaDirtyMelasse>();
-            bool bover;
+            KappaDirtyMelasse dirtyMelasse = tiny.GetConcreteCapacityOfType<KappaDirtyMelasse>();
+            bool isCandidate;
             // In single-follow mode, tinies that already have a fly are skipped.
             if (tinyIsFollowedByASingleFlyOnly)
-                bover = motsal.IsDirty() && ! tiny.GetConcreteCapacityOfType<KappaToBeFollowByFly>().IsFollowByFly();
+                isCandidate = dirtyMelasse.IsDirty() && ! tiny.GetConcreteCapacityOfType<KappaToBeFollowByFly>().IsFollowByFly();
             else
-                bover = motsal.IsDirty();
-            if (bover)
+                isCandidate = dirtyMelasse.IsDirty();
+            if (isCandidate)
             {
                 float distanceFromDirtyTiny = Vector2.Distance(transform.position, tiny.position);
                 // Only tinies within distanceFromFly count. Using <= on ties means the later tiny

@@ -314,10 +314,10 @@ public class OverlayDecorator : OverlayMediator
 
         // Only submenus implementing IUIDecoratorUpdatable get the pivot position each visible
         // frame.
-        var upall = _currentMenu as IUIDecoratorUpdatable;
-        if (upall != null && HasCamera)
+        var updatable = _currentMenu as IUIDecoratorUpdatable;
+        if (updatable != null && HasCamera)
         {
-            upall.OnCameraPositionUpdated( CameraPivot.position );
+            updatable.OnCameraPositionUpdated( CameraPivot.position );
         }
     }
 

@@ -242,8 +242,8 @@ public static class SaveViewEvents {
         }
 
         uint landlordsOfAllBuildings = 0;
-        foreach(var sechse in buildingBook.Pages) {
-            if(sechse is not SignatureBuilding sBui) continue;
+        foreach(var page in buildingBook.Pages) {
+            if(page is not SignatureBuilding sBui) continue;
 
             // Only buildings that name a landlord are counted.
             if(sBui.landlord != null) landlordsOfAllBuildings++;

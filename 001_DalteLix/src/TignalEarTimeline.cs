@@ -10,8 +10,8 @@ public class TignalEarTimeline : TignalEar
 	{
 		switch (tignal) {
 			// The true argument is passed through to sendPostcard unchanged.
-			case TignalPostPostcard tipoopo:
-				PostOffice.fetchPost(tipoopo.postoffice).sendPostcard(tipoopo.postcard, true);
+			case TignalPostPostcard postcardMarker:
+				PostOffice.fetchPost(postcardMarker.postoffice).sendPostcard(postcardMarker.postcard, true);
 				break;
 			case TignalTimePause _:
 				director.Pause();

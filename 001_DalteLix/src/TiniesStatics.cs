@@ -306,20 +306,20 @@ public class TiniesStatics
     {
         // Linear scan over every registered building; returns the first one whose landlord
         // matches, or null.
-        foreach (var mans in TinyFacebook.getGroup<OisterBuilding>())
+        foreach (var building in TinyFacebook.getGroup<OisterBuilding>())
         {
-            if (mans.hasLandlordAsTarget(tiny.signature))
-                return mans;
+            if (building.hasLandlordAsTarget(tiny.signature))
+                return building;
         }
         return null;
     }
 
     public static OisterBuilding fetch_buildingOfLord(SignatureTiny stiny)
     {
-        foreach (var mans in TinyFacebook.getGroup<OisterBuilding>())
+        foreach (var building in TinyFacebook.getGroup<OisterBuilding>())
         {
-            if (mans.hasLandlordAsTarget(stiny))
-                return mans;
+            if (building.hasLandlordAsTarget(stiny))
+                return building;
         }
         return null;
     }

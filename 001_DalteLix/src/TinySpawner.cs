@@ -65,11 +65,11 @@ public class TinySpawner
     public BrainCritterTiny fetchExisting()
     {
         var critters = TinyFacebook.getGroup<BrainCritterTiny>();
-        foreach (var midget in critters)
+        foreach (var critter in critters)
         {
-            if (midget.signature.isSub(job))
+            if (critter.signature.isSub(job))
             {
-                return midget;
+                return critter;
             }
         }
 
@@ -82,30 +82,30 @@ public class TinySpawner
         BrainCritterTiny toSpawn = null;
 
         var tinies = TinyFacebook.getGroup<BrainCritterTiny>();
-        foreach (var midget in tinies)
+        foreach (var critter in tinies)
         {
             // The last matching critter wins; any match that is already used or already in the
             // team stops spawning with a null callback.
-            if (midget.signature.isSub(job))
+            if (critter.signature.isSub(job))
             {
 
-                if (allowUsed == false && midget.isMaterialized())
+                if (allowUsed == false && critter.isMaterialized())
                 {
-                    log("already used ? " + midget);
+                    log("already used ? " + critter);
                     onSpawned?.Invoke(null);
                     return;
                 }
 
-                if (DalteLix.Singleton.Singleton<TinyTeam>.instance.Contains(midget))
+                if (DalteLix.Singleton.Singleton<TinyTeam>.instance.Contains(critter))
                 {
                     log("can't spawn, already in the team");
                     onSpawned?.Invoke(null);
                     return;
                 }
 
-                toSpawn = midget;
+                toSpawn = critter;
 
-                log("found preexisting : " + midget);
+                log("found preexisting : " + critter);
             }
         }
 

@@ -58,10 +58,10 @@ public class UICanvasMood : UIOverlaySubscreen
         for (int i = 0; i < content.Length; i++)
         {
             int element = 1 << (i + 1);
-            VillageOrnement ament = (VillageOrnement)element;
-            bool available = GlobalVillageFeatures.Instance.ornements.isUnlock(ament);
+            VillageOrnement ornement = (VillageOrnement)element;
+            bool available = GlobalVillageFeatures.Instance.ornements.isUnlock(ornement);
             // Owned is a flag test, so a zone can mark several ornaments as selected at once.
-            bool owned = currentOrned.HasFlag(ament);
+            bool owned = currentOrned.HasFlag(ornement);
 
             content[i] = new CarousselItemContent(
                 signature.getIconForVariant(i),
@@ -70,7 +70,7 @@ public class UICanvasMood : UIOverlaySubscreen
             );
 
             content[i].selected = owned;
-            content[i].debug = "item#" + ament;
+            content[i].debug = "item#" + ornement;
         }
 
         caroussel.SetContent(content);

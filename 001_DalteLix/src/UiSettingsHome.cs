@@ -162,10 +162,10 @@ public class UiSettingsHome : UIOverlaySubscreen
 
     HomeButton getButtonBySuffix(string suf)
     {
-        foreach (var butt in buttons)
+        foreach (var button in buttons)
         {
-            if(butt.Is(suf)) 
-                return butt;
+            if(button.Is(suf)) 
+                return button;
         }
 
         Debug.LogWarning("no button named : " + suf);
