@@ -104,8 +104,6 @@ public class PopcornPortalReactor : TiniesAtom
 
     public override string stringify()
     {
-        var pest = base.stringify();
-
-        return pest;
+        return base.stringify();
     }
 }

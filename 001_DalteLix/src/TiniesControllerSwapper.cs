@@ -362,9 +362,7 @@ public class TiniesControllerSwapper : TiniesObject
 
         // Example: name "DualSenseGamepadHID" with an empty manufacturer gives
         // "DualSenseGamepadHID|".
-        var str = pad.name + "|" + pad.description.manufacturer;
-
-        return str;
+        return pad.name + "|" + pad.description.manufacturer;
     }
 
     /// <summary>
