@@ -444,8 +444,7 @@ public class FluidVisual : TiniesObjectUpdate
 
     public void SpawnBubbles(Vector2 pos, Vector2 vel)
     {
-        // 57.29578 converts radians to degrees.
-        float angle = 57.29578f * Mathf.Atan2(
+        float angle = Mathf.Rad2Deg * Mathf.Atan2(
             vel.y,
             vel.x); // angle of the velocity vector in degrees
         // The emitter starts half a unit along the velocity direction.
