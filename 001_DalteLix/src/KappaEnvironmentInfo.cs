@@ -61,7 +61,7 @@ public class KappaEnvironmentInfo : KappaInfoProvider
         foreach (Raycast raycast in raycasts)
         {
             
-            var t = ((WrapperAppearance) brain.Appearance).pivotSymbol.Find("Raycasts").Find(raycast.origin);
+            var t = brain.Appearance.pivotSymbol.Find("Raycasts").Find(raycast.origin);
             // Keyed by name, so two entries with the same name overwrite each other and only the
             // later one is kept.
             info[raycast.name] = Physics2D.Raycast(t.position, t.forward, raycast.distance, raycast.mask.value);

@@ -25,7 +25,7 @@ public class KappaToSynchronize : KappaAction
         if (target != null)
         {
             // Copies the target's current state first so only later changes need to be relayed.
-            target.Sync((WrapperAppearance)brain.Appearance, ignoredParameters);
+            target.Sync(brain.Appearance, ignoredParameters);
 
             target.boolParamUpdated += OnBoolParamUpdated;
             target.intParamUpdated += OnIntParamUpdated;

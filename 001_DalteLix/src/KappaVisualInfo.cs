@@ -52,7 +52,7 @@ public class KappaVisualInfo : KappaInfoProvider
 
     public Transform GetVisualRoot()
     {
-        foreach (Transform child in ((WrapperAppearance)brain.Appearance).pivotSymbol)
+        foreach (Transform child in brain.Appearance.pivotSymbol)
         {
             // The first child whose name contains the pattern wins, so the pattern must be unique
             // among the children.
@@ -84,6 +84,6 @@ public class KappaVisualInfo : KappaInfoProvider
     public int GetFacingDirection()
     {
         // The facing follows the sign of the pivot's x scale: 1 for right, -1 for left.
-        return (int) Mathf.Sign(((WrapperAppearance) brain.Appearance).pivotSymbol.localScale.x);
+        return (int) Mathf.Sign(brain.Appearance.pivotSymbol.localScale.x);
     }
 }

@@ -33,6 +33,6 @@ public class LeaderPositionSwappingFormation : Formation {
 	}
 
 	private void Flip(CircusMember member, bool value) {
-		((WrapperAppearance)member.brain.Appearance).FlipVisual(value);
+		member.brain.Appearance.FlipVisual(value);
 	}
 }

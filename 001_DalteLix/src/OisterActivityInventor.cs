@@ -66,10 +66,10 @@ public class OisterActivityInventor : OisterActivityBuilding
         if (power2unlock == GameplayFeaturePower.none) { yield break; }
 
         craftingVfx.Play();
-        ((WrapperAppearance)Landlord.Appearance).SetBool("doing", true);
+        Landlord.Appearance.SetBool("doing", true);
         yield return (new WaitForSeconds(3f));
 
-        ((WrapperAppearance)Landlord.Appearance).SetBool("doing", false);
+        Landlord.Appearance.SetBool("doing", false);
         SaveViewEvents.setPowerUpgUnlock(power2unlock);
         CommonUiMgr.instance.discoveryFeedback.callPowerUpgrade(power2unlock);
         yield return (new WaitForSeconds(5f));

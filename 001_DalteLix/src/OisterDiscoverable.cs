@@ -149,7 +149,7 @@ public abstract class OisterDiscoverable : OisterTouchable, iTiniesSavable, iTin
         }
 
         // override succeed action if hand is linked  ????
-        ((WrapperAppearance)brain.Appearance).SetTrigger("override_pickUp");
+        brain.Appearance.SetTrigger("override_pickUp");
 
         if (IsPickedUp() == false)
         {

@@ -96,7 +96,7 @@ public class OisterDoor : OisterTouchable, iTiniesSavable, iTiniesFacebook
 
     void LaunchAnimation(bool open)
     {
-        ((WrapperAppearance)Appearance).SetBool("open", open);
+        Appearance.SetBool("open", open);
 
         if (open)
         {

@@ -96,7 +96,7 @@ public class OisterFly : OisterFindable,iTiniesSavable
         // Speed resets on arrival, so every new target starts again from rest.
         if (Vector2.Distance(this.intermediatePoint, newTarget) == 0) currentSpeed = 0;
         bool flip = (newTarget.x - this.intermediatePoint.x) < 0;
-        ((WrapperAppearance)Appearance).FlipVisual(flip);
+        Appearance.FlipVisual(flip);
         Debug.DrawLine(this.intermediatePoint,newTarget);
     }
 

@@ -164,7 +164,7 @@ public class OisterGiga : OisterTico, iSignaturable
         foreach (var member in members)
         {
             yield return new WaitForSeconds(UnityEngine.Random.Range(0.05f, 0.1f));
-            ((WrapperAppearance)(member.brain.Appearance)).SetTrigger("surprised");
+            member.brain.Appearance.SetTrigger("surprised");
         }
         yield return new WaitForSeconds(0.5f);
         // Saving is unlocked just before the video starts.

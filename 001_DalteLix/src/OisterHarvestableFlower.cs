@@ -13,13 +13,13 @@ public class OisterHarvestableFlower : OisterDiscoverable
         bool locked = true;
         // The brain stays locked until locked turns false after the harvest delay.
         brain.LockUntil(() => { return locked == false; });
-        ((WrapperAppearance)brain.Appearance).SetBool("shaking", true);
-        ((WrapperAppearance)Appearance).SetBool("shaking", true);
+        brain.Appearance.SetBool("shaking", true);
+        Appearance.SetBool("shaking", true);
         FmodWrapper.Wrapper.playGlobalEmitter("harvest_seed");
         // harvestDuration seconds of shaking before the pickup continues.
         yield return new WaitForSeconds(harvestDuration);
-        ((WrapperAppearance)brain.Appearance).SetBool("shaking", false);
-        ((WrapperAppearance)Appearance).SetBool("shaking", false);
+        brain.Appearance.SetBool("shaking", false);
+        Appearance.SetBool("shaking", false);
         locked = false;
     }
 }

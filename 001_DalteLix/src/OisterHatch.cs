@@ -47,7 +47,7 @@ public class OisterHatch : OisterTouchable, iTiniesSavable, iTiniesFacebook
 
     void LaunchAnimation()
     {
-        ((WrapperAppearance)Appearance).SetTrigger("open");
+        Appearance.SetTrigger("open");
         FmodWrapper.Wrapper.playGlobalEmitter("hatch_bark_opening");
     }
 

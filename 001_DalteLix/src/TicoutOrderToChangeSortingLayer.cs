@@ -12,7 +12,7 @@ public class TicoutOrderToChangeSortingLayer : TicoutOrder
 
     protected override void OrderTo(BrainBase brain, System.Action onDone)
     {
-        ((WrapperAppearance)brain.Appearance).SetSortingLayer(SortingLayer.NameToID(sortingLayerName));
+        brain.Appearance.SetSortingLayer(SortingLayer.NameToID(sortingLayerName));
 
         onDone?.Invoke();
     }

@@ -12,7 +12,7 @@ public class TicoutOrderToSetAnimatorBool : TicoutOrder
 
     protected override void OrderTo(BrainBase brain, System.Action onDone)
     {
-        ((WrapperAppearance)brain.Appearance).SetBool(parameter, value);
+        brain.Appearance.SetBool(parameter, value);
 
         onDone?.Invoke();
     }

@@ -10,7 +10,7 @@ public class TicoutOrderToSetAnimatorTrigger : TicoutOrder
 
     protected override void OrderTo(BrainBase brain, System.Action onDone)
     {
-        ((WrapperAppearance)brain.Appearance).SetTrigger(parameter);
+        brain.Appearance.SetTrigger(parameter);
 
         onDone?.Invoke();
     }
