@@ -172,10 +172,10 @@ namespace fwp.save
             {
                 if (couple.HasBlob)
                 {
-                    iSaveBlob curtained = couple.IBlob;
-                    if (curtained is T)
+                    iSaveBlob blob = couple.IBlob;
+                    if (blob is T)
                     {
-                        T ret = (T)curtained;
+                        T ret = (T)blob;
                         found.Add(ret);
                     }
                 }
@@ -189,10 +189,10 @@ namespace fwp.save
             {
                 if (couple.HasBlob)
                 {
-                    iSaveBlob curtained = couple.IBlob;
-                    if (curtained is T)
+                    iSaveBlob blob = couple.IBlob;
+                    if (blob is T)
                     {
-                        return (T)curtained;
+                        return (T)blob;
                     }
                 }
             }
