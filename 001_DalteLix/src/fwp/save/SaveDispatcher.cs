@@ -175,8 +175,7 @@ namespace fwp.save
                     iSaveBlob blob = couple.IBlob;
                     if (blob is T)
                     {
-                        T ret = (T)blob;
-                        found.Add(ret);
+                        found.Add((T)blob);
                     }
                 }
             }
