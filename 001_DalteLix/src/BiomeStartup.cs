@@ -386,12 +386,12 @@ public class BiomeStartup : TiniesAtom, iBeeDyn
             setBuzz("boot.spawn selection");
             
             // recentrage sur alignement connector/spawner
-            InfoConnectorArrival poke = GlobalSpawn.Instance.data.spawnData.getConnArr();
+            InfoConnectorArrival storedArrival = GlobalSpawn.Instance.data.spawnData.getConnArr();
             // A stored arrival takes priority over the incoming connector, which also changes the
             // biome used for activateTree below.
-            if( poke != null ) 
+            if( storedArrival != null ) 
             {
-                conn = poke;
+                conn = storedArrival;
             }
 
             yield return triggerSpawners(conn, (BrainCritterTiny candidate) => {

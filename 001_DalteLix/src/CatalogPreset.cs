@@ -129,8 +129,8 @@ public class CatalogPreset : TiniesScriptable
 
 		//cairns 
 		if (cairns.Length > 0)
-			foreach (var cnav in cairns)
-				cnav?.apply();
+			foreach (var cairn in cairns)
+				cairn?.apply();
 	}
 
 	void applyPostcards()

@@ -52,10 +52,10 @@ public static class UiPile
     /// </summary>
     private static void react()
     {
-        var nano = TinyFacebook.getGroup<iPileReactor>();
-        if (nano != null)
+        var reactors = TinyFacebook.getGroup<iPileReactor>();
+        if (reactors != null)
         {
-            foreach (var trackee in nano)
+            foreach (var trackee in reactors)
             {
                 trackee?.reactLocking();
             }
