@@ -9,16 +9,16 @@ public class InputTouchWrapper {
 		get {
 			// True only on the frame the press starts, so _left follows it and clears on the next
 			// read without a new press.
-			var atomic = Input.GetMouseButtonDown(0);
+			var pressed = Input.GetMouseButtonDown(0);
 			if(Input.touchSupported) {
 				if(Input.touches.Length > 0) {
-					atomic = Input.touches[0].phase == TouchPhase.Began;
+					pressed = Input.touches[0].phase == TouchPhase.Began;
 				}
 			}
 			
-			if(!_left && atomic) {
+			if(!_left && pressed) {
 				_left = true;
-			} else if(_left && !atomic) {
+			} else if(_left && !pressed) {
 				_left = false;
 			}
 

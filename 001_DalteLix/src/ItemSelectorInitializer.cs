@@ -64,10 +64,10 @@ public abstract class ItemSelectorInitializer: IDisposable
 
             List<UIComponent> components = new();
 
-            foreach ((string uid, string artist, string description, Sprite thumb) in items[tabNames.Current])
+            foreach ((string uid, string name, string description, Sprite icon) in items[tabNames.Current])
             {
                 UIComponentItem fabrikItem = CreateCell();
-                fabrikItem.SetContent(uid, artist, description, thumb);
+                fabrikItem.SetContent(uid, name, description, icon);
                 components.Add(fabrikItem);
             }
 

@@ -193,9 +193,9 @@ public abstract class LDTSpawner : TiniesObject, ILDSpawnable, iMiomeObject, iTi
 	}
 
 	public bool matchSignature(String user) {
-		string[] sema = user.Split('/');
-		// Needs at least one '/', otherwise indexing sema[1] throws.
-		return matchSignature(sema[0], sema[1]);
+		string[] parts = user.Split('/');
+		// Needs at least one '/', otherwise indexing parts[1] throws.
+		return matchSignature(parts[0], parts[1]);
 	}
 
 	public bool matchSignature(String miome, String uid) {

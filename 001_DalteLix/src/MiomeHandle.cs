@@ -223,28 +223,28 @@ public class MiomeHandle : StreamHandle
     //globals
     public string stringify()
     {
-        string github = $"M#{givenUid} ({miomeUid})";
+        string str = $"M#{givenUid} ({miomeUid})";
         if (profil != null) {
             if (profil.HasLayers)
             {
-                github += $" layers x{profil.layers.Count}";
+                str += $" layers x{profil.layers.Count}";
             }
             else {
-                github+=" no layers";
+                str+=" no layers";
             }
         }
         if (!IsLoaded) {
             var sc = SceneMain;
-            github+=$" MIOME NOT LOADED ? {sc.name}";
+            str+=$" MIOME NOT LOADED ? {sc.name}";
             if (!sc.IsValid()) {
-                github += " !valid";
+                str += " !valid";
             }
             if (!sc.isLoaded) {
-                github += " !loaded";
+                str += " !loaded";
             }
         }
 
-        return github;
+        return str;
     }
 
     public static bool isSceneMiome(string sceneName)

@@ -179,13 +179,13 @@ public abstract class OisterActivityBuilding : OisterActivityTrigger
 
 		var tidy = TinySignature.Identity;
 
-		BrainCritterTiny witness = SignatureTiny.browse(tidy.sub);
-		if (witness == null) { witness = FactoryTiny.get().extract(tidy.sub); }
+		BrainCritterTiny landlord = SignatureTiny.browse(tidy.sub);
+		if (landlord == null) { landlord = FactoryTiny.get().extract(tidy.sub); }
 
 		// The landlord is assigned only after the villager is ready, so HasLandlordAssigned stays
 		// false during the wait.
-		yield return (new WaitUntil(() => { return (witness.IsReadyDelayed); }));
-		_landlord = witness;
+		yield return (new WaitUntil(() => { return (landlord.IsReadyDelayed); }));
+		_landlord = landlord;
 
 		doLinkLord();
 	}

@@ -274,8 +274,8 @@ public class OisterMinigame_Kebab : OisterMinigameVillageQte, ISelectableAbsorb
         // that array needs at least two entries.
         if(merlieIndex < 2)
         {
-            MerlieToCreate cube = (MerlieToCreate)(merlieIndex + 1);
-            LanravexController.Move1Merlie(cube, clientMerlie_StartPos[merlieIndex]);
+            MerlieToCreate nextMerlie = (MerlieToCreate)(merlieIndex + 1);
+            LanravexController.Move1Merlie(nextMerlie, clientMerlie_StartPos[merlieIndex]);
             
             servedLanravex++;
         }

@@ -60,9 +60,9 @@ public class PopcornPortalReactor : TiniesAtom
     }
 
     private TignalTimePortal getTignalIso(string iso) {
-        TimelineAsset ground = director.playableAsset as TimelineAsset;
+        TimelineAsset timeline = director.playableAsset as TimelineAsset;
         bool found = false;
-        foreach(var track in ground.GetOutputTracks()) {
+        foreach(var track in timeline.GetOutputTracks()) {
             // Only tracks whose name contains "ear." are searched; the first marker whose iso
             // matches wins.
             if(found == false && track.name.Contains("ear.")) {

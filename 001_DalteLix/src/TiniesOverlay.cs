@@ -31,8 +31,8 @@ public class TiniesOverlay : TiniesScreenInteractive {
     }
 
 	void triggerLoca() {
-		foreach (TiniesLocalizationStatic hum in transform.GetComponentsInChildren<TiniesLocalizationStatic>(true)) {
-			hum.onLocalization();
+		foreach (TiniesLocalizationStatic localization in transform.GetComponentsInChildren<TiniesLocalizationStatic>(true)) {
+			localization.onLocalization();
 		}
     }
 
