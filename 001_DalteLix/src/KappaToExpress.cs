@@ -26,12 +26,12 @@ public class KappaToExpress : KappaAction
         Stop();
     }
 
-    public void Express(Phyla something, float duration = 0)
+    public void Express(Phyla phyla, float duration = 0)
     {
         // Any current expression is hidden first, so only one is ever shown.
         Stop();
         
-        expression = something;
+        expression = phyla;
         expression?.DisplayAt(expressionPivot);
         
         // A duration of zero or less keeps the expression until Stop is called.

@@ -138,7 +138,7 @@ public abstract class OisterConditionalTouchable : OisterTouchable
     }
 
 
-    protected virtual void CustomizeConditionsFor(BrainBase bain, Ticond[] ticonds)
+    protected virtual void CustomizeConditionsFor(BrainBase brain, Ticond[] ticonds)
     {
     }
 
