@@ -13,13 +13,13 @@ public class TicoutOpenCodex : Ticout
 
 	override public void Execute(Action onDone)
 	{
-		TiniesOverlay.openOverlay<OverlayEncyclopedia>(TiniesOverlays.codex,(ovl)=>{ cml(ovl); onDone?.Invoke(); });
+		TiniesOverlay.openOverlay<OverlayEncyclopedia>(TiniesOverlays.codex,(ovl)=>{ focusTab(ovl); onDone?.Invoke(); });
 	}
 
 	/// <summary>
 	/// Runs once the overlay is open; a tab that cannot be shown logs an error.
 	/// </summary>
-	void cml(OverlayEncyclopedia ovl){
+	void focusTab(OverlayEncyclopedia ovl){
 		if(!ovl.openCodex (tabToFocus)){
 			Debug.LogError("can't swap to tab "+tabToFocus);
 		}
