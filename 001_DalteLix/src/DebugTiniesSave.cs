@@ -119,7 +119,7 @@ public class DebugTiniesSave : DebugLayerTinies
     private void drawSavesFlow()
     {
         guiPosition.y = 0;
-        drawLabel("SAVE.PRESETS x" + _saves.Length, (float)300, 20f);
+        drawLabel("SAVE.PRESETS x" + _saves.Length, 300f, 20f);
         for (int i = 0; i < _saves.Length; i++)
         {
             string item = _saves[i];
@@ -139,7 +139,7 @@ public class DebugTiniesSave : DebugLayerTinies
     {
         guiPosition.x = UnityEngine.Screen.width - BtnSizeW * column;
         guiPosition.y = 0;
-        drawLabel("SAVE.CATALOGS x" + _presets.Length,  (float)300, 20f);
+        drawLabel("SAVE.CATALOGS x" + _presets.Length, 300f, 20f);
 
         foreach (var catalog in _presets)
         {
@@ -265,7 +265,7 @@ public class DebugTiniesSave : DebugLayerTinies
         guiPosition.x = UnityEngine.Screen.width - BtnSizeW * column;
         guiPosition.y = 0;
 
-        drawLabel("VILLAGE", (float)300, 20f);
+        drawLabel("VILLAGE", 300f, 20f);
         
         if (drawButton("buildables"))
         {
@@ -319,7 +319,7 @@ public class DebugTiniesSave : DebugLayerTinies
         guiPosition.x = UnityEngine.Screen.width - BtnSizeW * column;
         guiPosition.y = 0;
 
-        drawLabel("UNLOCKS-POWERS", (float)300, 20f);
+        drawLabel("UNLOCKS-POWERS", 300f, 20f);
         if (drawButton("(all) powers v1"))
         {
             DebugUnlocker.unlockPowerBasics();        
@@ -362,7 +362,7 @@ public class DebugTiniesSave : DebugLayerTinies
         guiPosition.x = UnityEngine.Screen.width - BtnSizeW * column;
         guiPosition.y = 0;
         
-        drawLabel("EXPLORATION", (float)300, 20f);
+        drawLabel("EXPLORATION", 300f, 20f);
         if (drawButton("artefacts"))
         {
             DebugUnlocker.unlockAllArtefacts();        
@@ -379,7 +379,7 @@ public class DebugTiniesSave : DebugLayerTinies
         {
             DebugUnlocker.unlockExplos();        
         }
-        drawLabel("MAP", (float)300, 20f);    
+        drawLabel("MAP", 300f, 20f);    
         if (drawButton("map: show fog"))
         {
             _fog=MapFogSerializor.Instance.MapLayer.Fog.edGetTextureCopy();

@@ -96,7 +96,7 @@ public class DebugTiniesStream : DebugLayer
             return;
         }
 
-        drawLabel("TOGGLES", (float)300, 20f);
+        drawLabel("TOGGLES", 300f, 20f);
         if (drawButton("detect miome"))
         {
             // The detected state is cached until the next detect click, so the labels can go stale
@@ -146,7 +146,7 @@ public class DebugTiniesStream : DebugLayer
     private void drawUnlocks()
     {
         drawSpace();
-        drawLabel("MIOMES", (float)300, 20f);
+        drawLabel("MIOMES", 300f, 20f);
         
         if (drawButton("village"))
         {
