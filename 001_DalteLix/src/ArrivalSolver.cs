@@ -126,7 +126,7 @@ public class ArrivalSolver : TiniesVillageObject
     {
         GlobalGameplayFeatures.Instance.featsExplo.unlock(GameplayFeatureExplo.recruit);
         GlobalGameplayFeatures.Instance.featsExplo.unlock(GameplayFeatureExplo.leaderSwap);
-        var groupLantern = (FactoryBuilding.@get().browse(building_lantern.IdentitySub) as OisterBuilding);
+        var groupLantern = FactoryBuilding.@get().browse(building_lantern.IdentitySub);
         if (groupLantern == null)
         {
             Debug.LogError("no lantern building present ??");
@@ -152,7 +152,7 @@ public class ArrivalSolver : TiniesVillageObject
         var sign = split[split.Length - 1];
         var powz = sign.CastToPower();
         var signBuilding = SignatureBuilding.getSignPower(powz);
-        var group = FactoryBuilding.@get().browse(signBuilding.IdentitySub) as OisterBuilding;
+        var group = FactoryBuilding.@get().browse(signBuilding.IdentitySub);
         if (group == null)
         {
             Debug.LogError($"arrival.trigger\tno bat {signBuilding} builded, power is ? ({sign}=>{powz})");

@@ -539,7 +539,7 @@ public class BiomeStartup : TiniesAtom, iBeeDyn
             if (!sgb.InstancePresence)
             {
                 OisterBuilding obj = null;
-                FactoryBuilding.get().extractAsync(sgb.Identity.sub, (b)=>obj = b as OisterBuilding);
+                FactoryBuilding.get().extractAsync(sgb.Identity.sub, (b)=>obj = b);
                 
                 // wait load
                 yield return new WaitUntil(()=>obj != null);
@@ -563,7 +563,7 @@ public class BiomeStartup : TiniesAtom, iBeeDyn
             {
                 // factory request validation
                 BrainCritterTiny obj = null;
-                FactoryTiny.get().extractAsync(sgb.Identity.sub, (b)=>obj = b as BrainCritterTiny);
+                FactoryTiny.get().extractAsync(sgb.Identity.sub, (b)=>obj = b);
                 
                 // wait load
                 yield return new WaitUntil(()=>obj != null);

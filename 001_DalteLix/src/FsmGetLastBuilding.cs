@@ -22,7 +22,7 @@ public class FsmGetLastBuilding : FsmStateAction {
             return;
         }
 
-        MonoBehaviour unit = building as MonoBehaviour;
+        MonoBehaviour unit = building;
         if (unit == null) {
             Debug.LogWarning("asking for selectino : has a selection but not a mono ? " +building);
             return;

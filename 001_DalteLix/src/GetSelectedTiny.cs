@@ -19,7 +19,7 @@ public class GetSelectedTiny : FsmStateAction {
             return;
         }
 
-        MonoBehaviour unit = selection as MonoBehaviour;
+        MonoBehaviour unit = selection;
         if (unit == null) {
             Debug.LogWarning("asking for selectino : has a selection but not a mono ? " +selection);
             return;

@@ -21,6 +21,6 @@ public class SignatureArtefact : SignatureEncyclopedia
   /// </summary>
   public static iTiniesFactoryObject extract(string uid)
   {
-    return (iTiniesFactoryObject)FactoriesMgr.getFactory<FactoryArtefact>().extract(uid);
+    return FactoriesMgr.getFactory<FactoryArtefact>().extract(uid);
   }
 }

@@ -17,7 +17,7 @@ public class TicoutSetSelection : Ticout
         if (selectedBrain != null)
         {
             TinySelector.instance.setControllableSelection(selectedBrain);
-            BrainUtility.SetPlayable(selectedBrain as BrainBase, true);
+            BrainUtility.SetPlayable(selectedBrain, true);
         }
 
         onDone?.Invoke();

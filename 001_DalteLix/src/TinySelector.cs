@@ -237,7 +237,7 @@ public class TinySelector : TiniesObject
 
   public ISelectableControllable getCurrentControllable()
   {
-    return controllables.getLast() as ISelectableControllable;
+    return controllables.getLast();
   }
 
 
