@@ -110,24 +110,24 @@ public static class DialogTextParser
 			if(first<0){
 				cur=source.Length;
 			}else{
-				int worked=source.IndexOf(")",first+1);
-				if(worked<0){
+				int end=source.IndexOf(")",first+1);
+				if(end<0){
 					break;
 				}
 
 				// The emotion name is the run of uppercase letters right after ")". For example,
 				// "(hi)ANGRY" reads "ANGRY".
-				int after=worked;
+				int after=end;
 				do{
 					after++;
 				}while((after<source.Length) && (Char.IsLetter(source[after]) && Char.IsUpper(source[after])));
-				string speakings=source.Substring(first+1, worked-first-1);
-				string colorRead=source.Substring(worked+1, after-worked-1);
+				string speakings=source.Substring(first+1, end-first-1);
+				string colorRead=source.Substring(end+1, after-end-1);
 				string catched=source.Substring(first, after-first);
 				
 				if(string.IsNullOrEmpty(colorRead)){
 					Debug.LogWarning("empty action from source:"+src);
-					cur=worked+1;
+					cur=end+1;
 				}else{
 					string color=getColor(colorRead);
 					if(color!=null){

@@ -227,10 +227,10 @@ public abstract class OisterDiscoverable : OisterTouchable, iTiniesSavable, iTin
 
         SaveViewEncyclopedia.Add(signature);
 
-        bool sure = isKnownInEncyclopedia();
+        bool isKnownNow = isKnownInEncyclopedia();
 
         // New discovery pops the discover feedback; otherwise the trinket feedback.
-        popFeedback(wasAlreadyKnown == sure ? false : true);
+        popFeedback(wasAlreadyKnown == isKnownNow ? false : true);
 
         TiniesAchievements.Instance?.checkAll();
 

@@ -67,11 +67,11 @@ public class TiniesPresence : TiniesObjectUpdate, iAppearance {
 	}
 
 	protected virtual WrapperAppearanceVisual createAppearance() {
-		WrapperAppearanceVisual bag = new WrapperAppearanceVisual(this);
-		bag = bag.setup();
-		if (bag == null)
+		WrapperAppearanceVisual appearance = new WrapperAppearanceVisual(this);
+		appearance = appearance.setup();
+		if (appearance == null)
 			return null;
-		return bag;
+		return appearance;
 	}
 
 	protected override bool CanUpdate() {
