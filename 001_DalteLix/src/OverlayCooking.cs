@@ -242,7 +242,7 @@ public class OverlayCooking : OverlayMediator
                     // Without tokens, only the debug context picks a value from 1 to 3, since
                     // Random.Range with ints leaves out the upper bound; elsewhere quarter stays 0
                     // and no heart animation plays.
-                    quarter = UnityEngine.Random.Range(1, 4);
+                    quarter = UnityEngine.Random.Range(1, ResurrectionTokens.recipesPerToken);
                 }
             }
             log("result.<color=green>CORRECT</color> quarter:" + quarter);
