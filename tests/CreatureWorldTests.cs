@@ -246,12 +246,8 @@ namespace DalteLix.Tests
             Engine.Frames(5);
             Assert.False(first.blockers[0].enabled);
 
-            var quit = SaveMgr.saveQuit();
-            Engine.Frames(150);
-            Assert.Equal(Cysharp.Threading.Tasks.UniTaskStatus.Succeeded, quit.Status);
+            SaveQuitAndReload();
             Object.Destroy(first.gameObject);
-            SaveMgr.unloadRuntime();
-            SaveMgr.runtimeBoot();
             Engine.Frame();
             var again = Door();
             Engine.Frames(30);

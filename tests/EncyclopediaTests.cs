@@ -1,4 +1,3 @@
-using Cysharp.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -48,11 +47,7 @@ namespace DalteLix.Tests
             Assert.Equal(before + 1, Encyclopedia.Instance.Count(MetaType.treasure));
             Assert.True(SaveViewEvents.PostGlobals.hasPostcard("!treasure.shell"));
 
-            UniTask quit = SaveMgr.saveQuit();
-            Engine.Frames(120);
-            Assert.Equal(UniTaskStatus.Succeeded, quit.Status);
-            SaveMgr.unloadRuntime();
-            SaveMgr.runtimeBoot();
+            SaveQuitAndReload();
             Assert.True(SaveViewEncyclopedia.IsUnlocked(shell));
             Assert.Equal(2, SaveViewEncyclopedia.Count(shell));
             Assert.Same(shell, Encyclopedia.Instance.GetSignature<SignatureTreasure>());

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Cysharp.Threading.Tasks;
 using DalteLix.Host;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -33,6 +34,19 @@ namespace DalteLix.Tests
         protected static void SetField(object target, string name, object value)
         {
             GameBoot.SetField(target, name, value);
+        }
+
+        /// <summary>
+        /// Saves and quits as the pause menu does, waits for the write, then loads the save again as
+        /// a new start does.
+        /// </summary>
+        protected static void SaveQuitAndReload()
+        {
+            UniTask quit = SaveMgr.saveQuit();
+            Engine.Frames(200);
+            Assert.Equal(UniTaskStatus.Succeeded, quit.Status);
+            SaveMgr.unloadRuntime();
+            SaveMgr.runtimeBoot();
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.IO;
-using Cysharp.Threading.Tasks;
 using HutongGames.PlayMaker;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -48,12 +47,8 @@ namespace DalteLix.Tests
             Engine.Frames(200);
             Assert.Equal("yes", fsm.Fsm.ActiveStateName);
 
-            UniTask quit = SaveMgr.saveQuit();
-            Engine.Frames(200);
-            Assert.Equal(UniTaskStatus.Succeeded, quit.Status);
-            SaveMgr.unloadRuntime();
+            SaveQuitAndReload();
             Object.Destroy(sequencer.gameObject);
-            SaveMgr.runtimeBoot();
 
             fsm = Sequence("met.elder", false, out _);
             Engine.Frames(10);

@@ -177,12 +177,8 @@ namespace DalteLix.Tests
             Assert.Equal(2, first.CurrentHappinessLvl);
             Assert.Equal(2f, first.CurrentHappinessBar);
 
-            var quit = SaveMgr.saveQuit();
-            Engine.Frames(150);
-            Assert.Equal(Cysharp.Threading.Tasks.UniTaskStatus.Succeeded, quit.Status);
+            SaveQuitAndReload();
             Object.Destroy(first.gameObject);
-            SaveMgr.unloadRuntime();
-            SaveMgr.runtimeBoot();
             Engine.Frame();
             var again = Happiness();
             Assert.Equal(2, again.CurrentHappinessLvl);
