@@ -9,6 +9,17 @@ namespace DalteLix.Tests
     public class CreatureWorldTests : EngineTest
     {
         /// <summary>
+        /// Holds the stick in one direction for 35 frames, then lets the tiny stop for 10.
+        /// </summary>
+        static void Walk(UnityEngine.InputSystem.Gamepad pad, Vector2 direction)
+        {
+            pad.leftStick.Set(direction);
+            Engine.Frames(35);
+            pad.leftStick.Set(Vector2.zero);
+            Engine.Frames(10);
+        }
+
+        /// <summary>
         /// A tiny of the prefab, with the kappas and balancing data a job needs beside the walking ones.
         /// </summary>
         static BrainCritterTiny Tiny(Vector2 position, DataBalancing data, params System.Type[] kappas)
@@ -174,20 +185,11 @@ namespace DalteLix.Tests
             Engine.Frames(10);
             Assert.False(prompt.isVisible());
 
-            pad.leftStick.Set(Vector2.right);
-            Engine.Frames(35);
-            pad.leftStick.Set(Vector2.zero);
-            Engine.Frames(10);
+            Walk(pad, Vector2.right);
             Assert.True(prompt.isVisible());
-            pad.leftStick.Set(Vector2.left);
-            Engine.Frames(35);
-            pad.leftStick.Set(Vector2.zero);
-            Engine.Frames(10);
+            Walk(pad, Vector2.left);
             Assert.False(prompt.isVisible());
-            pad.leftStick.Set(Vector2.right);
-            Engine.Frames(35);
-            pad.leftStick.Set(Vector2.zero);
-            Engine.Frames(10);
+            Walk(pad, Vector2.right);
 
             pad.buttonWest.Press();
             pad.buttonWest.Release();
@@ -237,10 +239,7 @@ namespace DalteLix.Tests
             var tiny = Tiny(new Vector2(0f, 0.1f), null, typeof(KappaTouchablesFinder), typeof(KappaToTouch));
             TinySelector.instance.setControllableSelection(tiny);
             Assert.True(first.blockers[0].enabled);
-            pad.leftStick.Set(Vector2.right);
-            Engine.Frames(35);
-            pad.leftStick.Set(Vector2.zero);
-            Engine.Frames(10);
+            Walk(pad, Vector2.right);
             pad.buttonWest.Press();
             pad.buttonWest.Release();
             Engine.Frames(5);
