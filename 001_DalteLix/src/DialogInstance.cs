@@ -113,11 +113,10 @@ public class DialogInstance {
 		
 		if(nextLine<seq.lines.Length){
 			setupLine(nextLine);
-			// Runs after setupLine, so the dialog vcam ends each line disabled even when
-			// focusTalker enabled it.
-			setVCamera(Vector2.zero,false);
 			return;
 		}
+		// The dialog vcam that focusTalker enabled is released once the last line is done.
+		setVCamera(Vector2.zero,false);
 		speakerAnimator.MakeCurrentSpeakerStopTalking();
 		solveFinishState();
 	}
