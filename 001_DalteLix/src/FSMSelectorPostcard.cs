@@ -129,11 +129,11 @@ public class FSMSelectorPostcard : TiniesObject
             if (!po.hasPostcard(sId + suffix_done) && po.hasPostcard(sId))
             {
                 toActivate = fsm;
-                // With activateAllValids, the loop keeps going and the last match overwrites the
-                // earlier ones; only that FSM is activated.
+                // With activateAllValids, each match is started here and the loop keeps going.
                 if (!activateAllValids){
                     return;
                 }
+                fsm.gameObject.SetActive(true);
             }
         }
     }
