@@ -304,9 +304,6 @@ public class FluidVisual : TiniesObjectUpdate
                 if (!surfacePoints[i].IsImmobile())
                 {
                     shouldUpdateMesh = true;
-                    // The break ends the spreading at the first moving point, so points after it
-                    // get no neighbour push this frame.
-                    break;
                 }
             }
         }
