@@ -70,6 +70,11 @@ public class OisterFly : OisterFindable,iTiniesSavable
     {
         base.reactDematerialize();
         cancelOverride();
+        // A fly that goes away leaves its tiny to the other flies.
+        if (targetTransform != null)
+        {
+            stopFollowingDirty();
+        }
     }
 
     public void beEaten()
@@ -207,6 +212,7 @@ public class OisterFly : OisterFindable,iTiniesSavable
             {
                 _dirtyMelasse = chosen.GetConcreteCapacityOfType<KappaDirtyMelasse>();
                 _dirtyFollow = chosen.GetConcreteCapacityOfType<KappaToBeFollowByFly>();
+                _dirtyFollow.Followed();
                 // It follows the tiny's firefly pivot transform, so the position tracks the tiny
                 // with no refresh needed.
                 this.targetTransform = chosen.GetConcreteCapacityOfType<KappaVisualInfo>().fireflyPivot;
