@@ -12,8 +12,8 @@ public class OisterMinigame_FishingForEvent : OisterMinigame_Fishing
 
     private bool fishedTreasure;
     /// <summary>
-    /// Counts catches only while no treasure has been found; neither field is reset in the code
-    /// shown.
+    /// Counts catches only while no treasure has been found; both fields start over each time the
+    /// activity makes the game available.
     /// </summary>
     private int fishAttempts;
 
@@ -21,6 +21,13 @@ public class OisterMinigame_FishingForEvent : OisterMinigame_Fishing
     private const int GuaranteedUnlockAttempt = 3;
 
     public Action onTreasureFished;
+
+    public override void InitializeMiniGame(float resetTime)
+    {
+        base.InitializeMiniGame(resetTime);
+        fishedTreasure = false;
+        fishAttempts = 0;
+    }
 
     protected override void OnQteSuccess()
     {
