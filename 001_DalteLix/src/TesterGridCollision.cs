@@ -15,13 +15,6 @@ public class TesterGridCollision : MonoBehaviour
         {
             isColliding = true;
         }
-
-        else
-        {
-            // Any trigger on a layer outside the mask clears the flag, even while a matching
-            // collider is still overlapping.
-            isColliding = false;
-        }
     }
 
     private void OnTriggerExit2D(Collider2D collision)
@@ -29,12 +22,6 @@ public class TesterGridCollision : MonoBehaviour
         if ((whatIsColliding & (1 << collision.gameObject.layer)) != 0)
         {
             isColliding = false;
-        }
-
-        else
-        {
-            // Leaving a collider on a layer outside the mask sets the flag.
-            isColliding = true;
         }
     }
 }
