@@ -6,11 +6,9 @@ public class TicoutSetMusicParameter : Ticout
 {
     public MusicParams musicParams;
 
-    /// <summary>
-    /// This step never invokes onDone after setting the phase.
-    /// </summary>
     public override void Execute(System.Action onDone)
     {
         Wrapper.Biomes.setBiomePhase(musicParams);
+        onDone?.Invoke();
     }
 }
