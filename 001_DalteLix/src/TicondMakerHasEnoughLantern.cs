@@ -13,9 +13,9 @@ public class TicondMakerHasEnoughLantern : FsmStateAction
 
 		uint lanternStepNumber = GlobalVillageFeatures.Instance.lanternCount;
 
-		// Satisfied while the lantern count is at most requestedCount, e.g. requestedCount 2 and a
-		// count of 3 is not satisfied.
-		bool statement = requestedCount >= lanternStepNumber;
+		// Satisfied once the lantern count reaches requestedCount, e.g. requestedCount 2 and a count
+		// of 3 is satisfied.
+		bool statement = lanternStepNumber >= requestedCount;
 
 		Fsm.Event(statement ? isSatisfied : isNotSatisfied);
 
