@@ -58,19 +58,20 @@ public class GuardianFactory:TiniesObject
             });
         }
 
-        // A ready object with no onReady needs no wait, so its entry is dropped.
-        if (preexist != null && onReady == null)
+        // With no onReady there is nothing to wait for, so the entry is dropped.
+        if (onReady == null)
         {
             stack.Remove(tid);
             return;
         }
 
         // If nothing was extracted, preexist is null here, so a given onReady logs and returns
-        // without firing, and the tid stays in stack.
+        // without firing; the entry is dropped so that a later request extracts again.
         TiniesObject to = preexist as TiniesObject;
         if (onReady != null && to == null)
         {
             Debug.LogError("can't wait ready state of non tinies objects <" + preexist?.GetType() + ">");
+            stack.Remove(tid);
             return;
         }
         StartCoroutine(
