@@ -12,8 +12,8 @@ public class PostalReactDialog : PostalReactor
 
 	public override void onEvent(PostalEvent evt)
 	{
-		// Every dialog event fires all outcomes; dialogUid is not compared.
-		if ((evt as PostalEventDialog) == null) return;
+		// Only the end of the dialog named by dialogUid fires the outcomes.
+		if ((evt as PostalEventDialog) == null || !evt.isEvent(dialogUid)) return;
 
 		foreach (var outc in outcomes)
 			outc.Execute();
