@@ -48,12 +48,10 @@ public static class BoundsExtensions
 
     /// <summary>
     /// Result is symmetric about the origin on x and y, keeping the larger absolute extent per
-    /// axis. Example: x from 1 to 3 after centring becomes -2 to 2.
+    /// axis. Example: x from 1 to 3 becomes -3 to 3.
     /// </summary>
     public static Bounds CenterAroundOrigin(this Bounds bounds)
     {
-        bounds.center = Vector3.zero;
-        
         if (Mathf.Abs(bounds.min.x) > Mathf.Abs(bounds.max.x))
             bounds.max = new Vector2(bounds.min.x * -1, bounds.max.y);
         else
