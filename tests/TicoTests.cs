@@ -17,11 +17,15 @@ namespace DalteLix.Tests
 
             UniTask sent = new TicoutPostcard { postOfficeUid = "PO&fsms", postcardUid = "tico_sent" }.ExecuteAsync();
             UniTask both = new TicoutUnlockWheelSlot { unlockIncrement = true, unlockTotal = 2 }.ExecuteAsync();
+            var forestPhase = new FmodWrapper.MusicParams { biomeName = SdStatics.FMODBiome.forest, biomeState = SdStatics.FMODBiomeState.phase_3 };
+            UniTask music = new TicoutSetMusicParameter { musicParams = forestPhase }.ExecuteAsync();
             Engine.Frame();
 
             Assert.Equal(UniTaskStatus.Succeeded, sent.Status);
             Assert.True(SaveViewEvents.PostFsms.hasPostcard("tico_sent"));
             Assert.Equal(UniTaskStatus.Succeeded, both.Status);
+            Assert.Equal(UniTaskStatus.Succeeded, music.Status);
+            Assert.Equal(SdStatics.FMODBiomeState.phase_3, FmodWrapper.Wrapper.Biomes.biomes[(int)SdStatics.FMODBiome.forest].phase);
 
             // Run fire-and-forget, an outcome gets no callback.
             TicoUtility.ExecuteAll(new Ticout[] { new TicoutStartDialog() });
