@@ -41,5 +41,35 @@ namespace DalteLix.Tests
             Assert.Equal("through", waiter.Fsm.ActiveStateName);
             Assert.True(PostOffice.fetchPost("globals").hasPostcard("gate.open"));
         }
+
+        [Fact]
+        public void ThePostcardSelectorStartsEveryPostedCinematicThatIsNotDoneWhenAllValidsAreOn()
+        {
+            SaveMgr.runtimeBoot();
+            Engine.Frames(120);
+            var cine = PostOffice.fetchPost(PostOffice.uid_cine);
+            foreach (string postcard in new[] { "intro", "feast", "farewell", "farewell_done" })
+                cine.sendPostcard(postcard);
+
+            var selector = new GameObject("cinematics");
+            selector.SetActive(false);
+            var fsms = new System.Collections.Generic.List<PlayMakerFSM>();
+            foreach (string name in new[] { "intro", "feast", "farewell" })
+            {
+                var fsm = new GameObject(name).AddComponent<PlayMakerFSM>();
+                fsm.transform.SetParent(selector.transform, false);
+                fsm.gameObject.SetActive(false);
+                fsms.Add(fsm);
+            }
+            var selection = selector.AddComponent<FSMSelectorPostcard>();
+            selection.fsms = fsms.ToArray();
+            selection.activateAllValids = true;
+            selector.SetActive(true);
+            Engine.Frames(5);
+
+            Assert.True(fsms[0].gameObject.activeSelf);
+            Assert.True(fsms[1].gameObject.activeSelf);
+            Assert.False(fsms[2].gameObject.activeSelf);
+        }
     }
 }
