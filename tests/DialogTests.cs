@@ -79,6 +79,24 @@ namespace DalteLix.Tests
             Assert.Empty(exceptions);
         }
 
+#pragma warning disable CS0612 // PostalReactDialog is marked obsolete.
+        [Fact]
+        public void AReactorToADialogRunsItsOutcomesAtTheEndOfThatDialogOnly()
+        {
+            SaveMgr.runtimeBoot();
+            Engine.Frames(120);
+            var reactor = new GameObject("reactor").AddComponent<PostalReactDialog>();
+            reactor.dialogUid = "elder_greeting";
+            reactor.outcomes = new DalteLix.Tico.Ticout[] { new TicoutPostcard { postOfficeUid = PostOffice.uid_globals, postcardUid = "elder.greeted" } };
+            PostOffice.mailboxes.refreshCandidates();
+
+            TiniesDialogMgr.MarkDialogAsPlayed("elder_farewell");
+            Assert.False(SaveViewEvents.PostGlobals.hasPostcard("elder.greeted"));
+            TiniesDialogMgr.MarkDialogAsPlayed("elder_greeting");
+            Assert.True(SaveViewEvents.PostGlobals.hasPostcard("elder.greeted"));
+        }
+#pragma warning restore CS0612
+
         [Fact]
         public void WaitingOnAMissingDialogEnds()
         {
