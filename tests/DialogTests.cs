@@ -18,13 +18,11 @@ namespace DalteLix.Tests
             Engine.Frame();
         }
 
-        [Fact]
-        public void ADialogPlaysLineByLineOnTheVerbAndIsMarkedPlayed()
+        /// <summary>
+        /// The dialog view under the common UI, and the camera rig with the dialog vcam, off.
+        /// </summary>
+        static UiDialog LayDialogView()
         {
-            GameBoot.Start();
-            var exceptions = new System.Collections.Generic.List<string>();
-            Application.logMessageReceived += (message, trace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
-            var pad = InputSystem.AddDevice<Gamepad>("XInputControllerWindows");
             var ui = GameBoot.Root("ui.dialog");
             ui.transform.SetParent(CommonUiMgr.instance.transform, false);
             var view = ui.AddComponent<UiDialog>();
@@ -37,8 +35,21 @@ namespace DalteLix.Tests
             CommonUiMgr.instance.dialog = view;
             ui.SetActive(true);
             var rig = GameBoot.Root("camera.rig");
-            SetField(rig.AddComponent<CameraResourcesLocator>(), "_dialogVCam", GameBoot.Child<Cinemachine.CinemachineVirtualCamera>(rig, "vcam.dialog"));
+            var vcam = GameBoot.Child<Cinemachine.CinemachineVirtualCamera>(rig, "vcam.dialog");
+            vcam.enabled = false;
+            SetField(rig.AddComponent<CameraResourcesLocator>(), "_dialogVCam", vcam);
             rig.SetActive(true);
+            return view;
+        }
+
+        [Fact]
+        public void ADialogPlaysLineByLineOnTheVerbAndIsMarkedPlayed()
+        {
+            GameBoot.Start();
+            var exceptions = new System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (message, trace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            var pad = InputSystem.AddDevice<Gamepad>("XInputControllerWindows");
+            var view = LayDialogView();
             Assert.True(GameBoot.RunUntilHomeMenu(3600) > 0, GameBoot.Waiting());
 
             SignatureTiny.GetDataBySub("job/diver").ui = new SignatureUi();
@@ -96,6 +107,32 @@ namespace DalteLix.Tests
             Assert.True(SaveViewEvents.PostGlobals.hasPostcard("elder.greeted"));
         }
 #pragma warning restore CS0612
+
+        [Fact]
+        public void AFocusTalkerDialogHoldsItsCameraOnTheSpeakerUntilItEnds()
+        {
+            var pad = TinyLayout.Level();
+            var view = LayDialogView();
+            SignatureTiny.GetDataBySub("job/diver").ui = new SignatureUi();
+            var diver = TinyLayout.Tiny("job/diver", new Vector2(6f, 0f));
+            Engine.Frames(30);
+            var talk = ScriptableObject.CreateInstance<DataTiniesDialog>();
+            talk.name = "diver_talk";
+            talk.lines = new[] { new DataTiniesDialogLine("biome_forest") { talker = "job/diver" } };
+            Resources.Register("dialogs/diver_talk", talk);
+
+            TiniesDialogMgr.Instance.callDialogByUid("diver_talk", new DataDialogParameters { focusTalker = true }, null);
+            Engine.Frames(6);
+            var vcam = CameraResourcesLocator.instance.dialogVCam;
+            Assert.Equal("Forest", view.dialogText.text);
+            Assert.True(vcam.enabled);
+            Assert.Equal(diver.position.x, vcam.transform.position.x, 2);
+
+            Tap(pad);
+            Tap(pad);
+            Assert.False(TiniesDialogMgr.Instance.IsAnyDialogLive);
+            Assert.False(vcam.enabled);
+        }
 
         [Fact]
         public void WaitingOnAMissingDialogEnds()
