@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using DalteLix.Host;
+using HutongGames.PlayMaker;
 using UnityEngine.StandIn;
 using UnityEngine;
 using Xunit;
@@ -39,6 +40,43 @@ namespace DalteLix.Tests
             Assert.False(availability.IsSatisfied());
         }
 
+        [Fact]
+        public void LanternConditionIsSatisfiedOnceTheLanternCountReachesTheRequestedOne()
+        {
+            SaveMgr.runtimeBoot();
+            Engine.Frames(120);
+            for (int i = 0; i < 3; i++)
+                GlobalVillageFeatures.Instance.incrLanternStep();
+            PlayMakerFSM Gate(int requested)
+            {
+                var fsm = new GameObject("gate").AddComponent<PlayMakerFSM>();
+                fsm.Fsm.AddState("check", new TicondMakerHasEnoughLantern { requestedCount = requested, isSatisfied = FsmEvent.GetFsmEvent("ENOUGH"), isNotSatisfied = FsmEvent.GetFsmEvent("TOO FEW") });
+                fsm.Fsm.AddState("open");
+                fsm.Fsm.AddState("closed");
+                fsm.Fsm.AddTransition("check", "ENOUGH", "open");
+                fsm.Fsm.AddTransition("check", "TOO FEW", "closed");
+                return fsm;
+            }
+            var (two, four) = (Gate(2), Gate(4));
+            Engine.Frames(5);
+
+            Assert.Equal("open", two.Fsm.ActiveStateName);
+            Assert.Equal("closed", four.Fsm.ActiveStateName);
+        }
+
+        /// <summary>
+        /// A QTE as its prefab holds it, with no modules.
+        /// </summary>
+        static T Qte<T>(string name, Transform parent) where T : QTE
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            var qte = go.AddComponent<T>();
+            SetField(qte, "invariantModules", new List<QTEModule>());
+            SetField(qte, "specificModules", new List<QTEModule>());
+            return qte;
+        }
+
         /// <summary>
         /// A QTE minigame as its prefab holds it, left inactive: a south-button press QTE, the start
         /// spot 2 units right, and a spawner tool that moves the selected tiny.
@@ -46,11 +84,7 @@ namespace DalteLix.Tests
         static T LayQteGame<T>(GameObject root) where T : OisterMinigameVillageQte
         {
             root.SetActive(false);
-            var qte = new GameObject("qte");
-            qte.transform.SetParent(root.transform, false);
-            var press = qte.AddComponent<ButtonPressQTE>();
-            SetField(press, "invariantModules", new List<QTEModule>());
-            SetField(press, "specificModules", new List<QTEModule>());
+            var press = Qte<ButtonPressQTE>("qte", root.transform);
             SetField(press, "_button", InputButtons.PAD_SOUTH);
             var spot = new GameObject("start").transform;
             spot.SetParent(root.transform, false);
@@ -140,6 +174,65 @@ namespace DalteLix.Tests
             pad.buttonEast.Release();
             Engine.Frames(5);
             Assert.Equal(new[] { "stop", "won", "stop" }, events);
+        }
+
+        /// <summary>
+        /// The contest's fishing game: cast (the south press), hook and catch QTEs in sequence, each
+        /// catch a roll for the treasure, the third one sure. Each time its activity is made available
+        /// it rolls again.
+        /// </summary>
+        [Fact]
+        public void EventFishingRollsForItsTreasureAgainEachTimeItsActivityMakesItAvailable()
+        {
+            var pad = TinyLayout.Level("job/cook");
+            var tiny = TinyLayout.Tiny("job/cook", new Vector2(0f, 0.1f));
+            Engine.Frames(30);
+            TinySelector.instance.setControllableSelection(tiny);
+
+            var root = new GameObject("fishing");
+            var game = LayQteGame<OisterMinigame_FishingForEvent>(root);
+            var sequence = Qte<SequentialQTE>("sequence", root.transform);
+            game.GetQTEController().transform.SetParent(sequence.transform, false);
+            foreach (var button in new[] { InputButtons.PAD_WEST, InputButtons.PAD_NORTH })
+                SetField(Qte<ButtonPressQTE>("step", sequence.transform), "_button", button);
+            SetField(game, "qteController", sequence);
+            SetField(game, "catchSpriteRenderer", GameBoot.Child<SpriteRenderer>(root, "catch"));
+            SetField(game, "possibleCatchSprites", new Sprite[1]);
+            SetField(game, "vfxHook", GameBoot.Child<ParticleSystem>(root, "vfx.hook"));
+            SetField(game, "vfxCatch", GameBoot.Child<ParticleSystem>(root, "vfx.catch"));
+            SetField(game, "confettiVfx", new ParticleSystem[0]);
+            var treasure = ScriptableObject.CreateInstance<SignatureTreasure>();
+            SetField(treasure, "identity", new TinyIdentity { meta = MetaType.treasure, sub = "boot" });
+            treasure.ui = new SignatureUi { icons = new Sprite[0] };
+            SetField(game, "treasureSignature", treasure);
+            var activity = new GameObject("activity.fishing").AddComponent<CareActivity_Fishing>();
+            SetField(activity, "minigame", game);
+            SetField(activity, "isManagedbyCareEvent", true);
+            SetField(activity, "decors", new GameObject[0]);
+            int treasures = 0;
+            game.onTreasureFished += () => treasures++;
+            root.SetActive(true);
+            Engine.Frames(30);
+
+            void Fish(int round)
+            {
+                activity.MakeAvailable();
+                for (int i = 0; i < 3 && treasures < round; i++)
+                {
+                    game.LaunchGame();
+                    Engine.Frames(90);
+                    foreach (var button in new[] { pad.buttonSouth, pad.buttonWest, pad.buttonNorth })
+                    {
+                        button.Press();
+                        button.Release();
+                        Engine.Frames(600);
+                    }
+                    Assert.False(game.GameIsInProgress());
+                }
+                Assert.Equal(round, treasures);
+            }
+            Fish(1);
+            Fish(2);
         }
 
         [Fact]
