@@ -43,10 +43,11 @@ namespace DalteLix.Tests
             return component;
         }
 
-        [Fact]
-        public void BuildingIsBuiltOnTheFirstRequest()
+        /// <summary>
+        /// The hut's signature, and its building prefab as Resources holds it.
+        /// </summary>
+        static SignatureBuilding Hut()
         {
-            StartGame();
             var hut = ScriptableObject.CreateInstance<SignatureBuilding>();
             SetField(hut, "identity", new TinyIdentity { meta = MetaType.building, sub = "hut" });
             var prefab = new GameObject("hut");
@@ -56,6 +57,14 @@ namespace DalteLix.Tests
             SetField(building, "bbox", prefab.AddComponent<BoundingBoxBounds>());
             SetField(building, "tintables", new List<SpriteRenderer>());
             Resources.Register("buildable/building/hut", prefab);
+            return hut;
+        }
+
+        [Fact]
+        public void BuildingIsBuiltOnTheFirstRequest()
+        {
+            StartGame();
+            var hut = Hut();
 
             Lay<GuardianFactory>("guardian.factory");
             var manager = Construction(Lay<ConstructionPresetPosition>("slot.hut", s => s.building = hut));
@@ -69,6 +78,31 @@ namespace DalteLix.Tests
             Assert.Equal("building_hut", built.name);
             Assert.True(hut.IsConstructed);
             Assert.Same(built, manager.lastConstructedBuilding);
+        }
+
+        /// <summary>
+        /// Requests for a building whose prefab is not there: one without onReady waits for nothing,
+        /// and one with onReady leaves nothing pending, so once the prefab is there a request hands
+        /// the building over.
+        /// </summary>
+        [Fact]
+        public void FactoryRequestsThatFindNoPrefabLeaveNothingPending()
+        {
+            StartGame();
+            var exceptions = new List<string>();
+            Application.logMessageReceived += (message, trace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            var factory = Lay<GuardianFactory>("guardian.factory");
+            var presences = new List<iTiniesFactoryObject>();
+            var hut = new TinyIdentity { meta = MetaType.building, sub = "hut" };
+            factory.request(new TinyIdentity { meta = MetaType.building, sub = "well" }, presences.Add);
+            factory.request(hut, presences.Add, _ => { });
+            Engine.Frames(5);
+            Assert.Empty(exceptions);
+
+            Hut();
+            factory.request(hut, presences.Add, _ => { });
+            Engine.Frames(5);
+            Assert.Equal(new[] { null, null, "building_hut" }, presences.ConvertAll(p => (p as Component)?.name));
         }
 
         static T Controller<T>(GameObject parent) where T : CareActivityController
