@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -93,6 +94,41 @@ namespace DalteLix.Tests
             T area = go.AddComponent<T>();
             SetField(area, field, box);
             return area;
+        }
+
+        [Fact]
+        public void FliesInSingleFollowModeLeaveADirtyTinyToTheOneFlyFollowingIt()
+        {
+            TinyLayout.Level("job/cook");
+            var tiny = Tiny(new Vector2(0f, 0.1f), null, typeof(KappaToBeFollowByFly));
+            tiny.SetPlayable(true);
+            var melasse = tiny.GetComponentInChildren<KappaBalancing>().gameObject.AddComponent<KappaDirtyMelasse>();
+            SetField(melasse, "particlesPattern", "melasse");
+            tiny.Add(melasse);
+            var pivot = new GameObject("firefly").transform;
+            pivot.SetParent(tiny.transform, false);
+            pivot.localPosition = new Vector3(0f, 1.5f);
+            SetField(tiny.GetConcreteCapacityOfType<KappaVisualInfo>(), "_fireflyPivot", pivot);
+            OisterFly Fly(float x)
+            {
+                var fly = new GameObject("fly").AddComponent<OisterFly>();
+                fly.transform.position = new Vector2(x, 1.5f);
+                fly.distanceFromFly = 5f;
+                return fly;
+            }
+            var flies = new[] { Fly(-3f), Fly(3f) };
+            Engine.Frames(30);
+
+            melasse.GetDirty();
+            Engine.Frames(180);
+            Assert.Equal(1, flies.Count(fly => Vector2.Distance(fly.transform.position, pivot.position) < 0.1f));
+            Assert.Equal(1, flies.Count(fly => Vector2.Distance(fly.transform.position, fly.flyInitialPosition) < 0.1f));
+
+            // The fly that goes away leaves the tiny to the other one.
+            OisterFly follower = flies.First(fly => Vector2.Distance(fly.transform.position, pivot.position) < 0.1f);
+            follower.dematerialize();
+            Engine.Frames(180);
+            Assert.True(Vector2.Distance(flies.First(fly => fly != follower).transform.position, pivot.position) < 0.1f);
         }
 
         [Fact]
