@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using DalteLix.Host;
 using DalteLix.Map;
 using UnityEngine;
@@ -122,6 +123,78 @@ namespace DalteLix.Tests
             Assert.NotNull(tiny);
             Assert.Equal("job/diver", tiny.signature.IdentitySub);
             Assert.Equal(30f, tiny.transform.position.x, 2f);
+        }
+
+        [Fact]
+        public void ATinyFallingIntoWaterSendsItsWaveToBothEndsOfTheSurface()
+        {
+            var pad = TinyLayout.Level("job/cook");
+            // A bank 3 high beside the pool, whose surface runs from x = -5 to 1 at y = 1.5.
+            TinyLayout.Floor(new Vector2(-7f, 1.5f), new Vector2(4f, 3f));
+            var tiny = TinyLayout.Tiny("job/cook", new Vector2(-6f, 3.1f));
+            Engine.Frames(30);
+            tiny.SetPlayable(true);
+            var water = GameBoot.Root("water");
+            var fluid = water.AddComponent<FluidVisual>();
+            fluid.polygonCollider2D = water.AddComponent<PolygonCollider2D>();
+            fluid.polygonCollider2D.isTrigger = true;
+            fluid.polygonCollider2D.SetPath(0, new[] { new Vector2(-5f, 1.5f), new Vector2(1f, 1.5f), new Vector2(1f, 0f), new Vector2(-5f, 0f) });
+            fluid.meshFilter = water.AddComponent<MeshFilter>();
+            fluid.myRenderer = water.AddComponent<MeshRenderer>();
+            fluid.myRenderer.sharedMaterial = new Material((Shader)null);
+            fluid.surfaceLine = GameBoot.Child<LineRenderer>(water, "surface");
+            fluid.surfaceParameters = ScriptableObject.CreateInstance<FluidSurfaceParameters>();
+            fluid.surfaceParameters.stiffness = 0.02f;
+            fluid.surfaceParameters.dampening = 0.04f;
+            fluid.surfaceParameters.spreadStrength = 0.05f;
+            var splash = GameBoot.Root("splash").AddComponent<SplashParticles>();
+            splash.particleSystems = new[] { GameBoot.Child<ParticleSystem>(splash.gameObject, "drops"), GameBoot.Child<ParticleSystem>(splash.gameObject, "foam") };
+            splash.particleSystemRenderers = System.Array.ConvertAll(splash.particleSystems, system => system.gameObject.AddComponent<ParticleSystemRenderer>());
+            fluid.prefabSplash = Engine.MakePrefab(splash.gameObject);
+            fluid.prefabBubbles = Engine.MakePrefab(GameBoot.Root("bubbles").AddComponent<ParticleSystem>().gameObject);
+            water.SetActive(true);
+            TinySelector.instance.setControllableSelection(tiny);
+            // The surface takes in the team's bodies after 8 s of level.
+            Engine.Frames(8 * 60);
+
+            pad.leftStick.Set(Vector2.right);
+            Engine.Frames(20);
+            pad.leftStick.Set(Vector2.zero);
+            Engine.Frames(60);
+            Assert.True(tiny.transform.position.x > -5f);
+            float Swell(int point) => Mathf.Abs(fluid.surfaceLine.GetPosition(point).y - 1.5f);
+            Assert.True(Swell(1) > 0.05f);
+            Assert.True(Swell(fluid.surfaceLine.positionCount - 2) > 0.05f);
+        }
+
+        [Fact]
+        public void TheGridCollisionTesterHeedsOnlyCollidersOnItsMask()
+        {
+            // The tester that CollisionGridGeneric moves over its cells, with the grid's mask.
+            var tester = new GameObject("GridCollisionTester");
+            tester.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            tester.AddComponent<BoxCollider2D>().isTrigger = true;
+            var test = tester.AddComponent<TesterGridCollision>();
+            test.whatIsColliding = 1 << TinyLayout.GroundLayer;
+            var wall = TinyLayout.Floor(new Vector2(-5f, 0f), Vector2.one);
+            var other = new GameObject("tiny body").AddComponent<BoxCollider2D>();
+            other.gameObject.layer = TinyLayout.TinyLayer;
+            other.transform.position = new Vector2(5f, 0f);
+            var seen = new List<bool>();
+            void Move(Component collider, float x)
+            {
+                collider.transform.position = new Vector2(x, 0f);
+                Engine.Frame();
+                seen.Add(test.isColliding);
+            }
+
+            Move(wall, 0f);
+            Move(other, 0f);
+            Move(other, 5f);
+            Move(wall, -5f);
+            Move(other, 0f);
+            Move(other, 5f);
+            Assert.Equal(new[] { true, true, true, false, false, false }, seen);
         }
     }
 }
