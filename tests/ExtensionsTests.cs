@@ -19,6 +19,17 @@ namespace DalteLix.Tests
         }
 
         [Fact]
+        public void BoundsCenteredAroundTheOriginKeepTheLargerExtentOfEachAxis()
+        {
+            var bounds = new Bounds();
+            bounds.SetMinMax(new Vector3(1, -4, 0), new Vector3(3, 1, 0));
+
+            Bounds centered = bounds.CenterAroundOrigin();
+            Assert.Equal(new Vector3(-3, -4, 0), centered.min);
+            Assert.Equal(new Vector3(3, 4, 0), centered.max);
+        }
+
+        [Fact]
         public void CameraFrameHoldsWhatItSees()
         {
             Screen.SetResolution(1600, 900, false);
