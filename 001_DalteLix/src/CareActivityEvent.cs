@@ -7,7 +7,7 @@ public abstract class CareActivityEvent : CareActivityAnimated, iTiniesSavable, 
 {
     // VillageParams
     [Serializable]
-    [Tooltip("Definir ici les conditions pour que cet Evenement de Village se joue lorsqu'on arrive dans le village")]
+    // Definir ici les conditions pour que cet Evenement de Village se joue lorsqu'on arrive dans le village
     public struct VillageParams
     {
         [Tooltip("Cycle de progression de l'aventure")]

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Serialized objective: how many activities are needed and the icon shown in its bubble.
 /// </summary>
 [Serializable]
-[Tooltip("Classe représentant un objectif : sa valeur, et son image")]
+// Classe représentant un objectif : sa valeur, et son image
 public class CareObjective 
 {
     [Tooltip("Quantity of activities to complete the goal")]

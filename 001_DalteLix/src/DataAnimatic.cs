@@ -17,7 +17,7 @@ public class DataAnimatic : DataVideo
     }
 
 
-    [Tooltip("une phrase qui viendra se jouer par dessus le ingame")]
+    // une phrase qui viendra se jouer par dessus le ingame
     public bool HasOverflow {
         get {
             // The demo-end animatic never plays an overflow line, even with a clip assigned.

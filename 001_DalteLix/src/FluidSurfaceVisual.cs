@@ -21,7 +21,7 @@ public class FluidSurfaceVisual : TiniesObjectUpdate {
     return "VFX:bulle surface eau";
   }
 
-  [Tooltip ("auto eval, world position of surface line")]
+  // auto eval, world position of surface line
   public float surfaceLineWorldY {
     get {
 

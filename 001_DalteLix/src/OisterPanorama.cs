@@ -40,7 +40,7 @@ public class OisterPanorama : OisterTouchable, ISelectableAbsorb, iTiniesSavable
 
     #endregion
 
-    [Header("panorama")]
+    // panorama
     bool AlreadyDone => save.IsUnlock;
 
 
